@@ -1,0 +1,13 @@
+using JALLEVIO.StickmanArcher.Manager;
+using UnityEngine;
+
+namespace JALLEVIO.StickmanArcher.Battle.Projectile.Hero
+{
+    /// <summary>
+    /// Normal attack projectile that uses the base behaviour unchanged.
+    /// </summary>
+    public class ThorAttackNormal : Projectile
+    {
+        private bool attackToBoss;
+    }
+}

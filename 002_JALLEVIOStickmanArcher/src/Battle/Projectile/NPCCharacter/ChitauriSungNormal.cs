@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace JALLEVIO.StickmanArcher.Battle.Projectile.NPCCharacter
+{
+    /// <summary>
+    /// Uses the base projectile behaviour with no overrides.
+    /// </summary>
+    public class ChitauriSungNormal : Projectile
+    {
+    }
+}
