@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Player;
+using JALLEVIO.StickmanArcher.Data;
 using UnityEngine;
 
 /// <summary>

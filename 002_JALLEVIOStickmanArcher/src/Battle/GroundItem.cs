@@ -2,7 +2,7 @@ using Archon.SwissArmyLib.Coroutines;
 using Archon.SwissArmyLib.Utils;
 
 using JALLEVIO.StickmanArcher.Data.Map;
-using JALLEVIO.StickmanArcher.Data.Map.MapItem;
+using static JALLEVIO.StickmanArcher.Data.Map.MapItem;
 using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Model.Character;

@@ -1,5 +1,5 @@
 using JALLEVIO.StickmanArcher.Helper;
-using JALLEVIO.StickmanArcher.Data.Map.MapItem;
+using static JALLEVIO.StickmanArcher.Data.Map.MapItem;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
 using UnityEngine;

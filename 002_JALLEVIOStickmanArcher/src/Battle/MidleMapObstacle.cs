@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Map.MapItem;
+using static JALLEVIO.StickmanArcher.Data.Map.MapItem;
 using JALLEVIO.StickmanArcher.Manager;
 using Sirenix.OdinInspector;
 using UnityEngine;
@@ -124,7 +124,7 @@ namespace JALLEVIO.StickmanArcher.Battle
             transform.localPosition = new Vector3(width, height, 0f);
 
             //xoay tít
-            if (vatCan.State_VatCan == VatCan.StateVatCan.True)
+            if (vatCan.State_VatCan == VatCan.StateVatCan.Xoay)
             {
                 // Spins to -180 degrees and back forever; Dispose kills this tween.
                 transform.DOLocalRotateQuaternion(Quaternion.Euler(0f, 0f, -180f), 2.5f).SetEase(Ease.InOutQuad).SetLoops(-1, LoopType.Yoyo);

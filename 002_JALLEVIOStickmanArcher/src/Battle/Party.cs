@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Data.Map;
-using JALLEVIO.StickmanArcher.Data.Map.MapItem;
+using static JALLEVIO.StickmanArcher.Data.Map.MapItem;
 using JALLEVIO.StickmanArcher.Effect;
-using JALLEVIO.StickmanArcher.Effect.CharacterEffect;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
@@ -20,7 +18,6 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 using Utilities;
 using Random = UnityEngine.Random;
-using JALLEVIO.StickmanArcher.UI.FromTo;
 using DG.Tweening;
 
 namespace JALLEVIO.StickmanArcher.Battle
@@ -126,7 +123,7 @@ namespace JALLEVIO.StickmanArcher.Battle
         /// picks a controller or support ground by hero ID, and the NPC side loads a ground from
         /// the matching BucMonster entry.
         /// </summary>
-        public IEnumerator InitPartySinglePlay(List<Character> listCharacters,bool isLeftSide, bool isStartBattle, List<BucMonster> listBuc)
+        public IEnumerator InitPartySinglePlay(List<Character> listCharacters,bool isLeftSide, bool isStartBattle, List<BucMonster> listBuc = null)
         {
             state = PartyState.None;
             characters = new List<Character>();

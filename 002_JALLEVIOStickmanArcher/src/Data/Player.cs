@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JALLEVIO.StickmanArcher.Elements;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;
 using JALLEVIO.StickmanArcher.Manager;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Archon.SwissArmyLib.Coroutines;
 using Archon.SwissArmyLib.Utils;
-using JALLEVIO.StickmanArcher.Extention;
 using JALLEVIO.StickmanArcher.Pool;
 using Sirenix.OdinInspector;
 using Spine.Unity;

@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
 using JALLEVIO.StickmanArcher.Pool;

@@ -1,6 +1,6 @@
 using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Data.Base;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Passive;

@@ -1,6 +1,6 @@
 using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Data.Base;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 
 using System;
 using JALLEVIO.StickmanArcher.Manager;

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using JALLEVIO.StickmanArcher.Sound;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Pool;
 using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Manager;

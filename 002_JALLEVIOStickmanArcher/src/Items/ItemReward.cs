@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Pool;
 using JALLEVIO.StickmanArcher.Sound;

@@ -4,7 +4,7 @@ using Sirenix.OdinInspector;
 using System.Collections;
 using Archon.SwissArmyLib.Coroutines;
 using Archon.SwissArmyLib.Utils;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Model.Character;
 using JALLEVIO.StickmanArcher.Pool;
 using JALLEVIO.StickmanArcher.Battle;

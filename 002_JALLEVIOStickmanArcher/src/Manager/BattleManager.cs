@@ -637,7 +637,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             }
             for (int i = 0; i < elementSkillParty.ListHeroRequriment.Count; i++)
             {
-                HeroInfo heroInfo = listHero.Find((Hero hero) => (hero.CachedHeroInfo.BaseName == elementSkillParty.ListHeroRequriment[i].BaseName && hero.CachedHeroInfo.MaxStar == elementSkillParty.ListHeroRequriment[i].CurrentStar)).CachedHeroInfo;
+                Info.HeroInfo heroInfo = listHero.Find((Hero hero) => (hero.CachedHeroInfo.BaseName == elementSkillParty.ListHeroRequriment[i].BaseName && hero.CachedHeroInfo.MaxStar == elementSkillParty.ListHeroRequriment[i].CurrentStar)).CachedHeroInfo;
                 if (heroInfo != null)
                     attackValueBaseLeftgroup += heroInfo.AttackValue;
             }
@@ -669,7 +669,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             yield return BetterCoroutines.WaitForEndOfFrame;
             List<Character> memberLeftSide = new List<Character>();
             List<Character> memberRightSide = new List<Character>();
-            List<HeroInfo> listHeroInfo = new List<HeroInfo>();
+            List<Info.HeroInfo> listHeroInfo = new List<Info.HeroInfo>();
 
             for (int i = 0; i < Player.Instance.PartyHeroes.Count; i++)
             {
@@ -680,7 +680,7 @@ namespace JALLEVIO.StickmanArcher.Manager
                 }
                 else
                 {
-                    HeroInfo heroInfo = Player.Instance.DictHeroInfo[heroName].Clone() as HeroInfo;
+                    Info.HeroInfo heroInfo = Player.Instance.DictHeroInfo[heroName].Clone() as Info.HeroInfo;
                     listHeroInfo.Add(heroInfo);
                 }
             }
@@ -1001,7 +1001,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             };
             UIBattleManager.Instance.Tutorial_Wave_2.Show(actionLogicShowTutorial, logicCompleteTutorial);
         }
-        IEnumerator InitLeftParty(List<HeroInfo> heroInfo, List<Character> members)
+        IEnumerator InitLeftParty(List<Info.HeroInfo> heroInfo, List<Character> members)
         {
             // Empty party slots are added as null so that member indices keep matching the
             // player's party slot order.

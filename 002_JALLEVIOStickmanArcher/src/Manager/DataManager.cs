@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Data.Base;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Data.DailyGift;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.Data.SkillParty;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JALLEVIO.StickmanArcher.Base;
 using JALLEVIO.StickmanArcher.Tutorials;
 using Sirenix.OdinInspector;
 using JALLEVIO.StickmanArcher.UI.RewardGiftDialog;

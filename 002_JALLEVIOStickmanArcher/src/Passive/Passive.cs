@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 
 namespace JALLEVIO.StickmanArcher.Passive
 {

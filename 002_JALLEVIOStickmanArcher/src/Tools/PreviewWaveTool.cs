@@ -5,7 +5,7 @@ using JALLEVIO.CamManager;
 using JALLEVIO.StickmanArcher.Battle;
 using JALLEVIO.StickmanArcher.Data.Background;
 using JALLEVIO.StickmanArcher.Data.Base;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Data.Map;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;

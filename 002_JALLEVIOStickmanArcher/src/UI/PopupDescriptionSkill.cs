@@ -1,4 +1,3 @@
-using JALLEVIO.StickmanArcher.Atlas;
 using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.Helper;
@@ -39,7 +38,7 @@ namespace JALLEVIO.StickmanArcher.UI
         /// <summary>
         /// Unlike the other Show methods, skill popups stay still by default.
         /// </summary>
-        public void ShowSkill(HeroInfo heroInfo, bool hasTween = false)
+        public void ShowSkill(Info.HeroInfo heroInfo, bool hasTween = false)
         {
             iconNormal.gameObject.SetActive(true);
             iconNormal.overrideSprite = GameManager.Instance.AtlasUI.GetSpriteIconSkillHero(heroInfo); ;
@@ -48,7 +47,7 @@ namespace JALLEVIO.StickmanArcher.UI
             Show(hasTween);
         }
 
-        public void ShowSkillPassive(JALLEVIO.StickmanArcher.Data.Constant.PassiveEnum passiveEnum, HeroInfo heroInfo,  bool hasTween = false)
+        public void ShowSkillPassive(JALLEVIO.StickmanArcher.Data.Constant.PassiveEnum passiveEnum, Info.HeroInfo heroInfo,  bool hasTween = false)
         {
             iconNormal.gameObject.SetActive(true);
             iconNormal.overrideSprite = GameManager.Instance.AtlasUI.GetSpritePassive(passiveEnum);

@@ -1,7 +1,6 @@
 using Archon.SwissArmyLib.Coroutines;
 using Archon.SwissArmyLib.Utils;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.Firebase;
 using JALLEVIO.StickmanArcher.Helper;

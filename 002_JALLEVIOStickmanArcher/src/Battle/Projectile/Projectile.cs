@@ -347,7 +347,7 @@ namespace JALLEVIO.StickmanArcher.Battle.Projectile
                     // explosion.
                     if (targetCharacter is Model.Character.NPC npc && npc.BaseNPC.Type == Constant.NpcType.Boss)
                     {
-                        if (attackBody.Type == Constant.AttackBodyType.Head)
+                        if (attackBody.Type == AttackBodyCollider.TypeBody.Head)
                         {
                             var actual_damage =
                                 Data.Formula.CalculateDamageAttackToCharacter(base_damage, attackBody.Type);

@@ -2,7 +2,7 @@ using Archon.SwissArmyLib.Coroutines;
 using JALLEVIO.StickmanArcher.Battle;
 using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Data.Base;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;
@@ -936,7 +936,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character
             SoundManager.PlaySound(sound_die);
         }
 
-        public virtual void ReceiveDamage(float damage, AttackBodyCollider attackPosition)
+        public virtual void ReceiveDamage(float damage, AttackBodyCollider attackPosition = null)
         {
             if (IsDead) return;
 

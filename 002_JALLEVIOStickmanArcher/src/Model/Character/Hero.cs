@@ -4,9 +4,8 @@ using JALLEVIO.StickmanArcher.Passive;
 using System.Collections.Generic;
 using UnityEngine;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using BaseNpc = JALLEVIO.StickmanArcher.Data.Base.BaseNpc;
-using JALLEVIO.StickmanArcher.Active;
 
 namespace JALLEVIO.StickmanArcher.Model.Character
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JALLEVIO.StickmanArcher.Base;
 using UnityEngine.UI;
 
 namespace JALLEVIO.StickmanArcher.UI.Battle

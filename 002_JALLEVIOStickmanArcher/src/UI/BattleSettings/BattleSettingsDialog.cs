@@ -3,7 +3,6 @@ using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Base;
 using EasyMobile;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;

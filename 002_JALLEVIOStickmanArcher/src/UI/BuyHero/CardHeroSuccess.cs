@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using JALLEVIO.StickmanArcher.Data.Atlas;
-using JALLEVIO.StickmanArcher.Data.Player;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;
 using JALLEVIO.StickmanArcher.Manager;

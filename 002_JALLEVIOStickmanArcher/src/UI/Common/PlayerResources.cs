@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Player;
+using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Sound;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using JALLEVIO.StickmanArcher.Data.Player;
-using JALLEVIO.StickmanArcher.Data.PlayerSetting;
+using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Firebase;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
@@ -8,7 +7,6 @@ using JALLEVIO.StickmanArcher.Sound;
 using DailyReward;
 using UnityEngine;
 using UnityEngine.UI;
-using Logger = JALLEVIO.StickmanArcher.Log.Logger;
 
 namespace JALLEVIO.StickmanArcher.UI.DailyGift
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Archon.SwissArmyLib.Coroutines;
 using Archon.SwissArmyLib.Utils;
-using JALLEVIO.StickmanArcher.Data.Player;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.UI.Shop;
@@ -12,7 +11,6 @@ using DG.Tweening;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
-using Logger = JALLEVIO.StickmanArcher.Log.Logger;
 
 namespace JALLEVIO.StickmanArcher.UI.DailyGift
 {

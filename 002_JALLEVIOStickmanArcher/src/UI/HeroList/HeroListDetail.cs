@@ -1,5 +1,5 @@
 using JALLEVIO.StickmanArcher.Data.Base;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;
 using JALLEVIO.StickmanArcher.Manager;

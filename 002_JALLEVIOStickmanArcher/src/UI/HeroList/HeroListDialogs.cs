@@ -1,10 +1,8 @@
 using Archon.SwissArmyLib.Coroutines;
 using Archon.SwissArmyLib.Utils;
 using JALLEVIO.StickmanArcher.Data.Base;
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
-using JALLEVIO.StickmanArcher.Process;
 using EnhancedUI.EnhancedScroller;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -46,7 +46,7 @@ namespace JALLEVIO.StickmanArcher.UI.LoadingScene
             });
         }
 
-        public void Hide(Action callBack) 
+        public void Hide(Action callBack = null) 
         {
             if (!canvasLoading.activeSelf)
             {    

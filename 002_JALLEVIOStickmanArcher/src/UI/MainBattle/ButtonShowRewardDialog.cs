@@ -10,7 +10,7 @@ using JALLEVIO.StickmanArcher.Info;
 using EasyMobile;
 using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Battle;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using Utilities;
 using JALLEVIO.StickmanArcher.Firebase;
 using JALLEVIO.StickmanArcher.Sound;

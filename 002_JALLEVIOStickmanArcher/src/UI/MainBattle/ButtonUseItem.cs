@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using UnityEngine;
 using DG.Tweening;
 using JALLEVIO.StickmanArcher.Model.Character;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using JALLEVIO.StickmanArcher.Battle;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;

@@ -1,6 +1,5 @@
 using JALLEVIO.StickmanArcher.Battle;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Sound;

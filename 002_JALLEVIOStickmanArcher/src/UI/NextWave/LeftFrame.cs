@@ -1,9 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using JALLEVIO.StickmanArcher.Atlas;
-using JALLEVIO.StickmanArcher.Data.Constant;
-using JALLEVIO.StickmanArcher.Data.Player;
+using static JALLEVIO.StickmanArcher.Data.Constant;
+using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.Firebase;
 using JALLEVIO.StickmanArcher.Helper;

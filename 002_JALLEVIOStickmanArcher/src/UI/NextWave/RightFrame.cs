@@ -1,7 +1,5 @@
 using System.Collections;
-using JALLEVIO.StickmanArcher.Atlas;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Player;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.Firebase;
 using JALLEVIO.StickmanArcher.Helper;

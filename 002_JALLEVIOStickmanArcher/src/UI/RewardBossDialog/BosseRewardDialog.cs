@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using JALLEVIO.StickmanArcher.Battle;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Player;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;
 using JALLEVIO.StickmanArcher.Manager;
-using JALLEVIO.StickmanArcher.UI.Dialog;
 using UnityEngine;
 using Utilities;
 namespace JALLEVIO.StickmanArcher.UI.RewardBossDialog

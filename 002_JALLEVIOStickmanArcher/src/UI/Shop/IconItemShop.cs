@@ -1,4 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Data.Shop;
 using JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2;
 using Sirenix.OdinInspector;

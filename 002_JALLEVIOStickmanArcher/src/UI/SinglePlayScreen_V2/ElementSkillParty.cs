@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Info;
 using JALLEVIO.StickmanArcher.Manager;
@@ -153,7 +152,7 @@ namespace JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2
             buttonSelectSkill.interactable     = isActive;
             switch (skillParty.SkillType)
             {
-                case SkillParty.Rain_Arrows:
+                case Data.Constant.SkillParty.Rain_Arrows:
                     // Only Rain_Arrows has a sprite here. Other skill types keep whatever sprite
                     // the image already had.
                     spriteSkill.overrideSprite = GameManager.Instance.AtlasUI.DictAtlas["skill_party_rain_arrow"];

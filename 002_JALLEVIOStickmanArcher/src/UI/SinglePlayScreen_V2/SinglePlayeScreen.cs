@@ -12,7 +12,6 @@ using JALLEVIO.StickmanArcher.Sound;
 using JALLEVIO.StickmanArcher.Tutorials;
 using JALLEVIO.StickmanArcher.UI.AlertCommon;
 using JALLEVIO.StickmanArcher.UI.Misc;
-using JALLEVIO.StickmanArcher.UI.SkillPartyDialog_V2;
 using DG.Tweening;
 using EnhancedUI.EnhancedScroller;
 using Sirenix.OdinInspector;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Sound;
 using JALLEVIO.StickmanArcher.Manager;
 using Utilities;

@@ -1,4 +1,3 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
 using EnhancedUI.EnhancedScroller;
 using System.Collections.Generic;
 using UnityEngine;

@@ -17,7 +17,6 @@ using UnityEngine.UI;
 using EnhancedUI.EnhancedScroller;
 using Sirenix.OdinInspector;
 using Utilities;
-using Debug = JALLEVIO.StickmanArcher.MadDebug.Debug;
 using JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2;
 using JALLEVIO.StickmanArcher.Passive;
 using JALLEVIO.StickmanArcher.UI.Misc;

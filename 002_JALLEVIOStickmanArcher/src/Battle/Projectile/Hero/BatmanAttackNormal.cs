@@ -1,9 +1,8 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
 using JALLEVIO.StickmanArcher.Model.Character.HeroGame;
 using JALLEVIO.StickmanArcher.Passive;
-using JALLEVIO.StickmanArcher.PopupQuest;
 using UnityEngine;
 using Utilities;
 
@@ -20,7 +19,7 @@ namespace JALLEVIO.StickmanArcher.Battle.Projectile.Hero
             
             base.TargetToCharactger(targetCharacter,attackBody);
             // The heal only applies to head hits while the shooter is alive.
-            if(attackBody.Type == AttackBodyCollider.AttackBodyType.Head && !actorCharacter.IsDead)
+            if(attackBody.Type == AttackBodyCollider.TypeBody.Head && !actorCharacter.IsDead)
             {
                 var batman = actorCharacter as Batman;
                 if (batman != null && !batman.ListPassive.IsNullOrEmpty())

@@ -1,4 +1,5 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
+using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
 using JALLEVIO.StickmanArcher.Model.Character.HeroGame;
@@ -62,7 +63,7 @@ namespace JALLEVIO.StickmanArcher.Battle.Projectile.Hero
             
             // The same 5-star-only head-shot heal as the normal attack, 10% of BaseDamage. Other
             // star counts throw.
-            if (attackBody.Type == AttackBodyCollider.AttackBodyType.Head)
+            if (attackBody.Type == AttackBodyCollider.TypeBody.Head)
             {
                 if (!actorCharacter.IsDead)
                 {

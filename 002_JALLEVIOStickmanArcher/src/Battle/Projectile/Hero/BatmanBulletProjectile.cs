@@ -1,5 +1,4 @@
 using JALLEVIO.StickmanArcher.Effect;
-using JALLEVIO.StickmanArcher.Effect.BaseEffect;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
 using JALLEVIO.StickmanArcher.Model.Character.HeroGame;

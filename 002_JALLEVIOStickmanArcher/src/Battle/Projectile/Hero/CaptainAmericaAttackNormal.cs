@@ -1,6 +1,4 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Effect;
-using JALLEVIO.StickmanArcher.Effect.BaseEffect;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;

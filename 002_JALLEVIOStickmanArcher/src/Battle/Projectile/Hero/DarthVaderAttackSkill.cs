@@ -1,11 +1,9 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
 using JALLEVIO.StickmanArcher.Model.Character.HeroGame;
 using JALLEVIO.StickmanArcher.Pool;
-using JALLEVIO.StickmanArcher.UI.FromTo;
 using DG.Tweening;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;

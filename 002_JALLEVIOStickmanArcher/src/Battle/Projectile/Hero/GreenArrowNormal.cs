@@ -1,7 +1,6 @@
 using System;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Effect;
-using JALLEVIO.StickmanArcher.Effect.CharacterEffect;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;
@@ -84,7 +83,7 @@ namespace JALLEVIO.StickmanArcher.Battle.Projectile.Hero
         /// </summary>
         private void PassiveIncreaseManaRegenHeadShot(AttackBodyCollider attackBody)
         {
-            if (attackBody == null || attackBody.Type != AttackBodyCollider.AttackBodyType.Head) return;
+            if (attackBody == null || attackBody.Type != AttackBodyCollider.TypeBody.Head) return;
             var hero = actorCharacter as JALLEVIO.StickmanArcher.Model.Character.Hero;
             if (hero == null || actorCharacter == null || actorCharacter.IsDead) return;
             if(hero.CachedHeroInfo.CurrentStar < 5) return;

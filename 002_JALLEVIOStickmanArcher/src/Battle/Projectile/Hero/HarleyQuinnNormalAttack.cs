@@ -1,4 +1,3 @@
-using JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Model.Character;

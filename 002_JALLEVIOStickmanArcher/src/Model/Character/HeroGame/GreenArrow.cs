@@ -1,5 +1,5 @@
 using JALLEVIO.StickmanArcher.Battle.Projectile;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Info;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Pool;
@@ -22,9 +22,9 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         private string skinShootSkill;
 
         [SerializeField]
-        private Projectile.Projectile projectile_normal;
+        private Projectile projectile_normal;
         [SerializeField]
-        private Projectile.Projectile projectile_skill;
+        private Projectile projectile_skill;
 
         private bool isActiveSkill;
 
@@ -42,7 +42,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
             {
                 for (int i = 0; i < listPassive.Count; ++i)
                 {
-                    if (listPassive[i].PassiveType == PassiveEnum.Increase_Mana_Passive_3Star && listPassive[i].Active)
+                    if (listPassive[i].PassiveType == PassiveEnum.Increase_Mana_Regen && listPassive[i].Active)
                     {
                         switch (cachedHeroInfo.CurrentStar)
                         {
@@ -77,7 +77,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
             {
                 for (int i = 0; i < listPassive.Count; ++i)
                 {
-                    if (listPassive[i].PassiveType == PassiveEnum.Increase_Mana_Passive_3Star && listPassive[i].Active)
+                    if (listPassive[i].PassiveType == PassiveEnum.Increase_Mana_Regen && listPassive[i].Active)
                     {
                         switch (cachedHeroInfo.CurrentStar)
                         {
@@ -113,7 +113,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         /// <summary>
         /// Projectile damage is the plain AttackValue; no passive bonus is applied here.
         /// </summary>
-        public Projectile.Projectile GetProjectile(bool shootSkill)
+        public Projectile GetProjectile(bool shootSkill)
         {
             int startIndex = cachedHeroInfo.CurrentStar - 1;
             var poolName = shootSkill ? projectile_skill.name : projectile_normal.name;
@@ -123,7 +123,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
                 PoolManager.InitPool(poolName, "Projectile/" + cachedHeroInfo.BaseName);
             }
             var obj = PoolManager.Get(poolName);
-            var projectile = obj.GetComponent<Projectile.Projectile>();
+            var projectile = obj.GetComponent<Projectile>();
             projectile.ResetProperty();
             projectile.InitProjectile(shootPosition.position, this, cachedHeroInfo.AttackValue);
             return projectile;

@@ -1,5 +1,5 @@
 using JALLEVIO.StickmanArcher.Battle.Projectile;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Pool;
@@ -16,9 +16,9 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
     public class HarleyQuinn : Hero
     {
         [SerializeField]
-        private Projectile.Projectile projectile_normal;
+        private Projectile projectile_normal;
         [SerializeField]
-        private Projectile.Projectile projectile_skill;
+        private Projectile projectile_skill;
 
         [SerializeField, SpineSkin]
         private string skinShootNormal;
@@ -123,7 +123,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         /// The boost is consumed by the next projectile only, normal or skill, adding 50%. Example:
         /// 100 attack gives 150.
         /// </summary>
-        public Projectile.Projectile GetProjectile(bool shootSkill)
+        public Projectile GetProjectile(bool shootSkill)
         {
             int startIndex = cachedHeroInfo.CurrentStar - 1;
             var poolName = shootSkill ? projectile_skill.name : projectile_normal.name;
@@ -133,7 +133,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
                 PoolManager.InitPool(poolName, "Projectile/" + cachedHeroInfo.BaseName);
             }
             var obj = PoolManager.Get(poolName);
-            var projectile = obj.GetComponent<Projectile.Projectile>();
+            var projectile = obj.GetComponent<Projectile>();
             projectile.ResetProperty();
             if (!isIncreaseAttack)
             {

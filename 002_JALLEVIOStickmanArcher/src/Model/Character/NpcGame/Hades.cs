@@ -14,7 +14,7 @@ using Spine;
 using Event = Spine.Event;
 using Random = UnityEngine.Random;
 using Archon.SwissArmyLib.Coroutines;
-using JALLEVIO.StickmanArcher.Data.Constant;
+using static JALLEVIO.StickmanArcher.Data.Constant;
 using Utilities;
 
 namespace JALLEVIO.StickmanArcher.Model.Character.NpcGame
@@ -514,7 +514,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.NpcGame
         public override void ReceiveDamage(Projectile projectile, AttackBodyCollider attackPosition)
         {
             // Only hits on the core collider do damage; hits elsewhere on the body are ignored.
-            if (attackPosition.Type == AttackBodyCollider.AttackBodyType.Core_Position)
+            if (attackPosition.Type == AttackBodyCollider.TypeBody.Different)
             {
                 base.ReceiveDamage(projectile, attackPosition);
             }

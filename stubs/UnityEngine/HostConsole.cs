@@ -1,0 +1,147 @@
+// Stand-in for the phone's screen and fingers (UnityEngine host): text commands that tap, drag and press keys on the
+// running scene, run game time, and print what the scene shows.
+//   wait S | tap NAME | drag NAME X1 Y1 X2 Y2 | key NAME | show | quit
+// NAME is an object's name, or a path suffix such as HomePageScreen/buttonPlay when several objects share it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class HostConsole
+    {
+        /// <summary>Runs one command line and returns what it prints; "quit" sends OnApplicationQuit and ends the host.</summary>
+        public static string Execute(string line)
+        {
+            var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return "";
+            try
+            {
+                switch (parts[0])
+                {
+                    case "wait":
+                        Host.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+                        return "";
+                    case "tap":
+                        return Tap(string.Join(" ", parts.Skip(1)));
+                    case "drag":
+                        var n = parts.Skip(parts.Length - 4).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+                        return Drag(string.Join(" ", parts.Skip(1).Take(parts.Length - 5)), new Vector2(n[0], n[1]), new Vector2(n[2], n[3]));
+                    case "key":
+                        Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
+                        Host.Step();
+                        return "";
+                    case "show":
+                        return Show();
+                    case "quit":
+                        Quit();
+                        return "";
+                    default:
+                        return "unknown command: " + parts[0];
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            {
+                return "bad command: " + line + " (" + e.Message + ")";
+            }
+        }
+
+        public static void Quit()
+        {
+            Host.Broadcast("OnApplicationQuit");
+            Application.RaiseQuitting();
+            PlayerPrefs.Save();
+            Host.QuitRequested = true;
+        }
+
+        static string PathOf(GameObject go) => Transform.PathOf(go.transform).TrimStart('/');
+
+        /// <summary>The active objects whose name, or path suffix, is the given one and that take input.</summary>
+        public static List<GameObject> Find(string name) =>
+            Host.AllObjects()
+                .Where(g => g.activeInHierarchy && (g.name == name || PathOf(g).EndsWith("/" + name)))
+                .Where(g => g.GetComponents<Component>().Any(c => c is Selectable || c is IPointerDownHandler || c is IPointerUpHandler
+                    || c is IPointerClickHandler || c is IDragHandler || c is EventTrigger))
+                .ToList();
+
+        static GameObject One(string name, out string error)
+        {
+            var found = Find(name);
+            error = found.Count == 0 ? "no active object to tap named " + name
+                : found.Count > 1 ? "several objects named " + name + ": " + string.Join(", ", found.Select(PathOf)) : null;
+            return found.Count == 1 ? found[0] : null;
+        }
+
+        static Vector2 ScreenPointOf(GameObject go)
+        {
+            var canvas = go.GetComponentInParent<Canvas>();
+            var cam = canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.worldCamera : null;
+            return cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
+        }
+
+        /// <summary>A click on a Button or Toggle, else a press and release on the object's pointer handlers; then one frame runs.</summary>
+        public static string Tap(string name)
+        {
+            var go = One(name, out var error);
+            if (go == null) return error;
+            string result = "";
+            var button = go.GetComponent<Button>();
+            var toggle = go.GetComponent<Toggle>();
+            if (button != null) result = button.Press() ? "" : name + " is not interactable";
+            else if (toggle != null)
+            {
+                if (!toggle.IsInteractable()) result = name + " is not interactable";
+                else toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+            }
+            else
+            {
+                var p = ScreenPointOf(go);
+                EventSystem.Pointer(go, p, p);
+            }
+            Host.Step();
+            return result;
+        }
+
+        /// <summary>A press at the first screen point, a drag over ten frames to the second and a release there.</summary>
+        public static string Drag(string name, Vector2 from, Vector2 to)
+        {
+            var go = One(name, out var error);
+            if (go == null) return error;
+            EventSystem.Pointer(go, from, to, 10, Host.Step);
+            Host.Step();
+            return "";
+        }
+
+        /// <summary>Each active object that shows something: its text, toggle state or bar value, and the active buttons.</summary>
+        public static string Show()
+        {
+            var sb = new StringBuilder();
+            foreach (var go in Host.AllObjects().Where(g => g.activeInHierarchy && g.transform.parent == null))
+                foreach (var g in GameObject.Walk(go, false))
+                {
+                    var shown = new List<string>();
+                    foreach (var c in g.GetComponents<Component>())
+                    {
+                        if (c is Behaviour b && !b.enabled) continue;
+                        switch (c)
+                        {
+                            case Text t when t.text.Length > 0: shown.Add("\"" + t.text + "\""); break;
+                            case TMP_Text t when t.text.Length > 0: shown.Add("\"" + t.text + "\""); break;
+                            case Toggle t: shown.Add(t.isOn ? "[toggle on]" : "[toggle off]"); break;
+                            case Button bt: shown.Add(bt.interactable ? "[button]" : "[button, disabled]"); break;
+                            case Slider s: shown.Add("[slider " + s.value.ToString("0.##", CultureInfo.InvariantCulture) + "]"); break;
+                            case Image i when i.type == Image.Type.Filled: shown.Add("[fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]"); break;
+                            case EnergyBar e: shown.Add("[bar " + e.valueCurrent + "/" + e.valueMax + "]"); break;
+                        }
+                    }
+                    if (shown.Count > 0) sb.AppendLine(PathOf(g) + " " + string.Join(" ", shown));
+                }
+            return sb.ToString();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for 2DxFX's shiny-reflect shader effect (_2dxFX_Shiny_Reflect): there is no renderer; it holds its settings.
+using UnityEngine;
+
+public class _2dxFX_Shiny_Reflect : MonoBehaviour
+{
+    public float Light = 1f;
+    public float LightSize = 0.5f;
+    public float Speed = 1f;
+    public float _Alpha = 1f;
+}
