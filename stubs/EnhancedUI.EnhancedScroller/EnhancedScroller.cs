@@ -28,6 +28,7 @@ namespace EnhancedUI.EnhancedScroller
         public virtual void RefreshCellView() { }
     }
 
+    [RequireComponent(typeof(ScrollRect))]
     public class EnhancedScroller : MonoBehaviour
     {
         public delegate void CellViewVisibilityChangedDelegate(EnhancedScrollerCellView cellView);
@@ -54,7 +55,7 @@ namespace EnhancedUI.EnhancedScroller
             set { dataDelegate = value; reloadPending = value != null; }
         }
 
-        public ScrollRect ScrollRect => GetComponent<ScrollRect>() ?? gameObject.AddComponent<ScrollRect>();
+        public ScrollRect ScrollRect => GetComponent<ScrollRect>();
         public int NumberOfCells => dataDelegate?.GetNumberOfCells(this) ?? 0;
         public float ScrollPosition { get => scrollPosition; set { scrollPosition = value; scrollerScrolled?.Invoke(this, Vector2.zero, value); } }
         public int StartDataIndex => 0;
@@ -65,7 +66,6 @@ namespace EnhancedUI.EnhancedScroller
 
         void EnsureParts()
         {
-            if (GetComponent<ScrollRect>() == null) gameObject.AddComponent<ScrollRect>();
             if (_container == null)
             {
                 var go = new GameObject("Container");

@@ -92,17 +92,20 @@ namespace UnityEngine
             string result = "";
             var button = go.GetComponent<Button>();
             var toggle = go.GetComponent<Toggle>();
-            if (button != null) result = button.Press() ? "" : name + " is not interactable";
-            else if (toggle != null)
+            Safely(() =>
             {
-                if (!toggle.IsInteractable()) result = name + " is not interactable";
-                else toggle.OnPointerClick(new PointerEventData(EventSystem.current));
-            }
-            else
-            {
-                var p = ScreenPointOf(go);
-                EventSystem.Pointer(go, p, p);
-            }
+                if (button != null) result = button.Press() ? "" : name + " is not interactable";
+                else if (toggle != null)
+                {
+                    if (!toggle.IsInteractable()) result = name + " is not interactable";
+                    else toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+                }
+                else
+                {
+                    var p = ScreenPointOf(go);
+                    EventSystem.Pointer(go, p, p);
+                }
+            });
             Host.Step();
             return result;
         }
@@ -112,9 +115,16 @@ namespace UnityEngine
         {
             var go = One(name, out var error);
             if (go == null) return error;
-            EventSystem.Pointer(go, from, to, 10, Host.Step);
+            Safely(() => EventSystem.Pointer(go, from, to, 10, Host.Step));
             Host.Step();
             return "";
+        }
+
+        /// <summary>As Unity's event system does, an exception in the game's handler is logged and the game goes on.</summary>
+        static void Safely(Action action)
+        {
+            try { action(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         /// <summary>Each active object that shows something: its text, toggle state or bar value, and the active buttons.</summary>

@@ -154,18 +154,7 @@ namespace UnityEngine
                 if (c.go.transform.parent == null) c.go.AddComponent<SceneRootState>().inactive = true;
                 else c.go.active = false;
             }
-            if (e.TryGetProperty("$children", out var children))
-            {
-                var pending = new List<(Component, JsonElement)>();
-                foreach (var node in children.EnumerateArray()) BuildNode(node, c.transform, "GameObject", pending);
-                foreach (var (child, _) in pending) if (IsOwn(child.GetType())) ctx.shared.TryAdd(child.GetType(), child);
-                foreach (var (child, fields) in pending)
-                {
-                    if (IsOwn(child.GetType())) ApplySettings(child, ctx);
-                    ApplyFields(child, fields, ctx);
-                }
-                foreach (var (child, _) in pending) Wire(child, ctx);
-            }
+            BuildChildren(c.go, e, ctx);
             ApplyFields(c, e, ctx);
         }
 
@@ -330,7 +319,7 @@ namespace UnityEngine
                 var f = fields.FirstOrDefault(x => x.Name == p.Name);
                 if (f == null && lenient) continue;
                 if (f == null) throw new ArgumentException(target.GetType().Name + " has no serialized field " + p.Name);
-                f.SetValue(target, Convert(p.Value, f.FieldType, target as Component, ctx));
+                f.SetValue(target, Convert(p.Value, f.FieldType, target as Component, ctx, f.Name));
                 ctx?.given.Add((target, f.Name));
             }
         }
@@ -339,7 +328,7 @@ namespace UnityEngine
             e.ValueKind == JsonValueKind.Array ? (i < e.GetArrayLength() ? e[i].GetSingle() : 0f)
             : e.TryGetProperty(n, out var v) ? v.GetSingle() : 0f;
 
-        internal static object Convert(JsonElement v, Type t, Component owner, Context ctx)
+        internal static object Convert(JsonElement v, Type t, Component owner, Context ctx, string name = "item")
         {
             if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
@@ -363,10 +352,18 @@ namespace UnityEngine
                 }
                 return new Color(F(v, 0, "r"), F(v, 1, "g"), F(v, 2, "b"), v.ValueKind == JsonValueKind.Array && v.GetArrayLength() < 4 ? 1f : F(v, 3, "a"));
             }
-            if (typeof(Object).IsAssignableFrom(t)) return Reference(v.GetString(), t, owner, ctx);
+            if (typeof(Object).IsAssignableFrom(t))
+                return v.ValueKind == JsonValueKind.Object ? NewReference(name, t, v, owner, ctx) : Reference(v.GetString(), t, owner, ctx);
+            if (v.ValueKind == JsonValueKind.Number && (t.IsArray || IsList(t)))
+            {
+                // A count where a list of references is expected: that many new children.
+                var element = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                using var doc = JsonDocument.Parse("[" + string.Join(",", Enumerable.Repeat("{}", v.GetInt32())) + "]");
+                return Convert(doc.RootElement, t, owner, ctx, name);
+            }
             if (t.IsArray)
             {
-                var items = v.EnumerateArray().Select(x => Convert(x, t.GetElementType(), owner, ctx)).ToArray();
+                var items = v.EnumerateArray().Select((x, i) => Convert(x, t.GetElementType(), owner, ctx, name + "_" + i)).ToArray();
                 var arr = Array.CreateInstance(t.GetElementType(), items.Length);
                 Array.Copy(items, arr, items.Length);
                 return arr;
@@ -374,7 +371,8 @@ namespace UnityEngine
             if (IsList(t))
             {
                 var list = (IList)Activator.CreateInstance(t);
-                foreach (var x in v.EnumerateArray()) list.Add(Convert(x, t.GetGenericArguments()[0], owner, ctx));
+                int i = 0;
+                foreach (var x in v.EnumerateArray()) list.Add(Convert(x, t.GetGenericArguments()[0], owner, ctx, name + "_" + i++));
                 return list;
             }
             var implicitOp = t.GetMethods(BindingFlags.Public | BindingFlags.Static)
@@ -386,6 +384,43 @@ namespace UnityEngine
             ApplyFields(obj, v, ctx);
             FillDefaults(obj);
             return obj;
+        }
+
+        /// <summary>
+        /// An object where a reference is expected: a new child named after the field, with the referenced component
+        /// (for a GameObject or Transform, none) given those fields.
+        /// </summary>
+        static Object NewReference(string name, Type t, JsonElement fields, Component owner, Context ctx)
+        {
+            if (ctx == null || owner == null) throw new ArgumentException("A new " + t.Name + " can only be made while building");
+            var go = NewChild(name, owner).gameObject;
+            BuildChildren(go, fields, ctx);
+            if (fields.TryGetProperty("$position", out var pos)) go.transform.localPosition = (Vector3)Convert(pos, typeof(Vector3), null, null);
+            if (fields.TryGetProperty("$active", out var act)) go.active = act.GetBoolean();
+            if (fields.TryGetProperty("$components", out var comps))
+                foreach (var cp in comps.EnumerateObject()) ApplyFields(go.AddComponent(ResolveType(cp.Name)), cp.Value, ctx);
+            if (t == typeof(GameObject)) return go;
+            if (t == typeof(Transform) || t == typeof(RectTransform)) return go.transform;
+            var c = go.AddComponent(t);
+            if (IsOwn(t) && ctx.scene) ApplySettings(c, ctx);
+            ApplyFields(c, fields, ctx);
+            if (IsOwn(t)) Wire(c, ctx);
+            return c;
+        }
+
+        /// <summary>Builds the "$children" nodes of the data under the object, with their components' values.</summary>
+        static void BuildChildren(GameObject go, JsonElement e, Context ctx)
+        {
+            if (!e.TryGetProperty("$children", out var children)) return;
+            var pending = new List<(Component, JsonElement)>();
+            foreach (var node in children.EnumerateArray()) BuildNode(node, go.transform, "GameObject", pending);
+            foreach (var (child, _) in pending) if (IsOwn(child.GetType())) ctx.shared.TryAdd(child.GetType(), child);
+            foreach (var (child, fields) in pending)
+            {
+                if (IsOwn(child.GetType()) && ctx.scene) ApplySettings(child, ctx);
+                ApplyFields(child, fields, ctx);
+            }
+            foreach (var (child, _) in pending) Wire(child, ctx);
         }
 
         /// <summary>A Resources path if one exists, else (while building) a child of that name, made if missing.</summary>
