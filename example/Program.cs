@@ -4,6 +4,7 @@
 using System;
 using JALLEVIO.StickmanArcher.Battle;
 using JALLEVIO.StickmanArcher.Manager;
+using JALLEVIO.StickmanArcher.Pool;
 using JALLEVIO.StickmanArcher.Tools;
 using UnityEngine;
 using WorldClockService;
@@ -18,11 +19,14 @@ public static class Program
     {
         Host.RegisterScene("GameStart", typeof(GameManager), typeof(GameStartScreen));
         Host.RegisterScene("UI", typeof(UIMainViewManager));
-        Host.RegisterScene("Battle", typeof(BattleManager), typeof(UIBattleManager), typeof(SoundBattleManager), typeof(EffectBattle));
-        Host.RegisterScene("Preview", typeof(PreviewWaveTool));
+        Host.RegisterScene("Battle", typeof(BattleManager), typeof(UIBattleManager), typeof(SoundBattleManager), typeof(EffectBattle), typeof(PoolManager));
+        Host.RegisterScene("Preview", typeof(PreviewWaveTool), typeof(PoolManager));
         LayerMask.Define(8, "left_side");
         LayerMask.Define(9, "right_side");
         LayerMask.Define(10, "items");
+        // Each side's projectiles pass through its own characters and projectiles.
+        Physics2D.IgnoreLayerCollision(8, 8);
+        Physics2D.IgnoreLayerCollision(9, 9);
     }
 
     public static int Main(string[] args)

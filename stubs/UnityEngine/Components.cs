@@ -117,7 +117,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public List<Vector3> points = new List<Vector3>();
+        public List<Vector3> points = new List<Vector3> { Vector3.zero, Vector3.forward };
         public float startWidth = 1f, endWidth = 1f, widthMultiplier = 1f;
         public Color startColor = Color.white, endColor = Color.white;
         public bool useWorldSpace = true, loop;

@@ -154,6 +154,7 @@ namespace UnityEngine
                 if (c.go.transform.parent == null) c.go.AddComponent<SceneRootState>().inactive = true;
                 else c.go.active = false;
             }
+            AddComponents(c.go, e, ctx);
             BuildChildren(c.go, e, ctx);
             ApplyFields(c, e, ctx);
         }
@@ -228,6 +229,7 @@ namespace UnityEngine
             if (IsOwn(ft))
             {
                 if (ctx.shared.TryGetValue(ft, out var found) && found) return found;
+                if (!ctx.scene && ctx.root.GetComponentInChildren(ft, true) is Component inPrefab) return inPrefab;
                 if (ctx.scene)
                 {
                     var live = Host.AllObjects().SelectMany(g => g.components).FirstOrDefault(x => x.GetType() == ft && !x.isDestroyed);
@@ -310,8 +312,9 @@ namespace UnityEngine
         /// Sets the target's serialized fields from a JSON object of field names; "$"-keys are meta data. A name the
         /// target lacks is an error in the game's data, and is skipped in a lenient read (JsonUtility).
         /// </summary>
-        internal static void ApplyFields(object target, JsonElement obj, Context ctx, bool lenient = false)
+        internal static void ApplyFields(object target, JsonElement obj, Context ctx, bool lenient = false, Component owner = null)
         {
+            owner = target as Component ?? owner;
             var fields = SerializedFields(target.GetType());
             foreach (var p in obj.EnumerateObject())
             {
@@ -319,7 +322,7 @@ namespace UnityEngine
                 var f = fields.FirstOrDefault(x => x.Name == p.Name);
                 if (f == null && lenient) continue;
                 if (f == null) throw new ArgumentException(target.GetType().Name + " has no serialized field " + p.Name);
-                f.SetValue(target, Convert(p.Value, f.FieldType, target as Component, ctx, f.Name));
+                f.SetValue(target, Convert(p.Value, f.FieldType, owner, ctx, f.Name));
                 ctx?.given.Add((target, f.Name));
             }
         }
@@ -381,7 +384,7 @@ namespace UnityEngine
             if (implicitOp != null && v.ValueKind != JsonValueKind.Object)
                 return implicitOp.Invoke(null, new[] { Convert(v, implicitOp.GetParameters()[0].ParameterType, owner, ctx) });
             var obj = Activator.CreateInstance(t, true);
-            ApplyFields(obj, v, ctx);
+            ApplyFields(obj, v, ctx, false, owner);
             FillDefaults(obj);
             return obj;
         }
@@ -397,8 +400,7 @@ namespace UnityEngine
             BuildChildren(go, fields, ctx);
             if (fields.TryGetProperty("$position", out var pos)) go.transform.localPosition = (Vector3)Convert(pos, typeof(Vector3), null, null);
             if (fields.TryGetProperty("$active", out var act)) go.active = act.GetBoolean();
-            if (fields.TryGetProperty("$components", out var comps))
-                foreach (var cp in comps.EnumerateObject()) ApplyFields(go.AddComponent(ResolveType(cp.Name)), cp.Value, ctx);
+            AddComponents(go, fields, ctx);
             if (t == typeof(GameObject)) return go;
             if (t == typeof(Transform) || t == typeof(RectTransform)) return go.transform;
             var c = go.AddComponent(t);
@@ -406,6 +408,18 @@ namespace UnityEngine
             ApplyFields(c, fields, ctx);
             if (IsOwn(t)) Wire(c, ctx);
             return c;
+        }
+
+        /// <summary>Adds the "$components" of the data to the object, with their values.</summary>
+        static void AddComponents(GameObject go, JsonElement e, Context ctx)
+        {
+            if (!e.TryGetProperty("$components", out var comps)) return;
+            foreach (var cp in comps.EnumerateObject())
+            {
+                var c = go.AddComponent(ResolveType(cp.Name));
+                ApplyFields(c, cp.Value, ctx);
+                if (IsOwn(c.GetType())) Wire(c, ctx);
+            }
         }
 
         /// <summary>Builds the "$children" nodes of the data under the object, with their components' values.</summary>
