@@ -13,7 +13,8 @@ namespace StickmanArcher.Tests
         [Fact]
         public void FirstStartSeedsThePlayerAndShowsTheHomePage()
         {
-            Game.Boot();
+            Game.Start();
+            Game.Run(5);
 
             Assert.Equal("UI", Host.ActiveSceneName);
             Assert.Equal(1000, Player.Instance.Gold);

@@ -1,0 +1,123 @@
+using System.Linq;
+using JALLEVIO.StickmanArcher.Data;
+using JALLEVIO.StickmanArcher.Manager;
+using JALLEVIO.StickmanArcher.Model.Character;
+using UnityEngine;
+using Xunit;
+
+namespace StickmanArcher.Tests
+{
+    public class BattleTests
+    {
+        [Fact]
+        public void FightWithoutALeaderShowsTheAlertInstead()
+        {
+            Game.Boot();
+            Player.Instance.HeroController = "nobody";
+            Game.Do("tap buttonSinglePlay");
+            Game.Run(2);
+            Player.Instance.HeroController = "nobody";
+            Game.Do("tap buttonFight");
+            Game.Run(1);
+
+            Assert.Equal("UI", Host.ActiveSceneName);
+            Assert.Contains("alertDialog/labelMessage \"Choose a leader for the party.\"", HostConsole.Show());
+        }
+
+        [Fact]
+        public void FightLoadsThePlayersWaveAndPlaysIt()
+        {
+            var battle = Game.Fight();
+
+            Assert.Equal(Player.BattleMode.PVE, Player.Instance.Mode);
+            Assert.Equal(1, battle.CurrentWave);
+            var hero = battle.LeftParty.Characters.Single(c => c != null);
+            Assert.Same(hero, battle.CurrentCharacter);
+            Assert.Equal(Character.CharacterAnimation.Idle, hero.CurrentAnimation);
+            Assert.Equal("chitauri_thuong_1", battle.RightParty.Characters.Single().Base_Character.Name);
+        }
+
+        [Fact]
+        public void AWaveWithoutItsFileUsesWave60()
+        {
+            var battle = Game.Fight(wave: 7);
+
+            Assert.Equal(new[] { "chitauri_thuong_3", "chitauri_sung_3" }, battle.RightParty.Characters.Select(c => c.Base_Character.Name));
+        }
+
+        [Fact]
+        public void APullFiresAnArrowThatHitsAndPaysWhenItKills()
+        {
+            var battle = Game.Fight();
+            var enemy = Game.Enemy(out var body);
+            float health = enemy.CurrentHeath, mana = battle.CurrentCharacter.CurrentManaRegen;
+
+            Game.Do(Game.AimAt(body));
+            Assert.Single(Object.FindObjectsOfType<JALLEVIO.StickmanArcher.Battle.Projectile.Projectile>());
+            Game.Run(2.5f);
+
+            Assert.Equal(health - ((Hero)battle.CurrentCharacter).CachedHeroInfo.AttackValue, enemy.CurrentHeath, 2);
+            Assert.True(battle.CurrentCharacter.CurrentManaRegen >= mana + 10);
+
+            int gold = Player.Instance.Gold;
+            for (int shot = 0; shot < 6 && !enemy.IsDead; shot++)
+            {
+                Game.Enemy(out body);
+                Game.Do(Game.AimAt(body));
+                Game.Run(2.5f);
+            }
+            Assert.True(enemy.IsDead);
+            // A type A monster pays its gold plus 25.
+            Assert.Equal(gold + (int)((BaseNpcGold(enemy)) + 25), Player.Instance.Gold);
+        }
+
+        static float BaseNpcGold(Character enemy) => ((NPC)enemy).Gold;
+
+        [Fact]
+        public void AShortPullFiresNothing()
+        {
+            var battle = Game.Fight();
+
+            Game.Do("drag heroTouch 960 540 950 540");
+
+            Assert.Empty(Object.FindObjectsOfType<JALLEVIO.StickmanArcher.Battle.Projectile.Projectile>());
+            Assert.Equal(Character.CharacterAnimation.Idle, battle.CurrentCharacter.CurrentAnimation);
+        }
+
+        [Fact]
+        public void AWonWaveMovesOnToTheNext()
+        {
+            var battle = Game.Fight();
+
+            for (int shot = 0; shot < 8 && battle.CurrentWave == 1; shot++)
+            {
+                Game.Enemy(out var body);
+                Game.Do(Game.AimAt(body));
+                Game.Run(2.5f);
+            }
+
+            Assert.Equal(2, battle.CurrentWave);
+            Assert.True(Host.RunUntil(() => battle.RightParty.Characters.Count == 2 && battle.State == BattleManager.BattleState.Playing, 15));
+        }
+
+        [Fact]
+        public void EnemiesShootFromTheThirdWave()
+        {
+            var battle = Game.Fight(wave: 3);
+            float health = battle.CurrentCharacter.CurrentHeath;
+
+            Assert.True(Host.RunUntil(() => battle.CurrentCharacter.CurrentHeath < health, 60));
+        }
+
+        [Fact]
+        public void ALostLeaderOffersASecondChanceThenGameOver()
+        {
+            var battle = Game.Fight();
+            battle.CurrentCharacter.ReceiveDamage(10000);
+
+            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.SecondChanceDialogs.CurrentState == UISystemScreen.States.Opened, 10));
+            Game.Do("tap secondChanceDialogs/buttonClose");
+            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.GameOverDialog.CurrentState == UISystemScreen.States.Opened, 5));
+        }
+    }
+}
