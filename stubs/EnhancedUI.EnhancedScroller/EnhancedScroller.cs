@@ -1,6 +1,6 @@
 // Stand-in for EnhancedScroller (EnhancedUI.EnhancedScroller), with the members the game added to it (_container,
 // ClearAllCell, scrollerLoadCellViewFinished). A reload asks the delegate for the count and a cell view for each index
-// and keeps every cell as a child of the container (no recycling); scrollerLoadCellViewFinished is called on the
+// and keeps every cell, named by its data index, as a child of the container (no recycling); scrollerLoadCellViewFinished is called on the
 // frame after a reload, once the caller has had the chance to set it.
 using System.Collections.Generic;
 using UnityEngine;
@@ -99,6 +99,8 @@ namespace EnhancedUI.EnhancedScroller
                 if (cell == null) continue;
                 cell.dataIndex = i;
                 cell.cellIndex = i;
+                // Cells are named by their data index ("HeroIconElement 2"), so a finger can tell them apart.
+                cell.name = cell.name.Replace("(Clone)", "") + " " + i;
                 cell.active = true;
                 if (cell.transform.parent != _container) cell.transform.SetParent(_container, false);
                 cell.gameObject.SetActive(true);

@@ -252,11 +252,15 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object { }
 
-    /// <summary>States named by the game play for stateLength seconds (the clips are missing); parameters are held.</summary>
+    /// <summary>
+    /// States named by the game play for stateLength seconds (the clips are missing); parameters are held. The objects
+    /// a state's clip would switch on are listed in the data as activateOnPlay, and are switched on when one plays.
+    /// </summary>
     public class Animator : Behaviour
     {
         public float speed = 1f;
         public float stateLength = 1f;
+        public List<GameObject> activateOnPlay = new List<GameObject>();
         public RuntimeAnimatorController runtimeAnimatorController;
         public bool applyRootMotion;
         int state;
@@ -270,6 +274,7 @@ namespace UnityEngine
         {
             state = stateNameHash;
             stateStart = Time.time - normalizedTime * stateLength;
+            foreach (var go in activateOnPlay) if (go != null) go.SetActive(true);
         }
 
         public void CrossFade(string stateName, float t, int layer = -1) => Play(stateName, layer);

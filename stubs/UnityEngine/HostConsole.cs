@@ -1,7 +1,8 @@
 // Stand-in for the phone's screen and fingers (UnityEngine host): text commands that tap, drag and press keys on the
 // running scene, run game time, and print what the scene shows.
 //   wait S | tap NAME | drag NAME X1 Y1 X2 Y2 | key NAME | show | quit
-// NAME is an object's name, or a path suffix such as HomePageScreen/buttonPlay when several objects share it.
+// NAME is an object's name, or names of its parents and its own joined by '/' (homePageScreen/buttonSinglePlay) when
+// several objects share the name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -61,10 +62,31 @@ namespace UnityEngine
 
         static string PathOf(GameObject go) => Transform.PathOf(go.transform).TrimStart('/');
 
+        /// <summary>
+        /// The object has the last name of the path, and its parents have the others in that order, not necessarily
+        /// next to each other: "singlePlayScreen/buttonAddSlot" names .../singlePlayScreen/buttonBuySlot/buttonAddSlot.
+        /// </summary>
+        static bool Named(GameObject g, string path)
+        {
+            var names = path.Split('/');
+            if (g.name != names[names.Length - 1]) return false;
+            var t = g.transform.parent;
+            for (int i = names.Length - 2; i >= 0; i--)
+            {
+                while (t != null && t.name != names[i]) t = t.parent;
+                if (t == null) return false;
+                t = t.parent;
+            }
+            return true;
+        }
+
+        /// <summary>A graphic of the object that is switched off, or not a raycast target, hides it from the finger.</summary>
+        static bool Hidden(GameObject g) => g.GetComponents<Graphic>().Any(x => !x.enabled || !x.raycastTarget);
+
         /// <summary>The active objects whose name, or path suffix, is the given one and that take input.</summary>
         public static List<GameObject> Find(string name) =>
             Host.AllObjects()
-                .Where(g => g.activeInHierarchy && (g.name == name || PathOf(g).EndsWith("/" + name)))
+                .Where(g => g.activeInHierarchy && !Hidden(g) && Named(g, name))
                 .Where(g => g.GetComponents<Component>().Any(c => c is Selectable || c is IPointerDownHandler || c is IPointerUpHandler
                     || c is IPointerClickHandler || c is IDragHandler || c is EventTrigger))
                 .ToList();
@@ -134,6 +156,7 @@ namespace UnityEngine
             foreach (var go in Host.AllObjects().Where(g => g.activeInHierarchy && g.transform.parent == null))
                 foreach (var g in GameObject.Walk(go, false))
                 {
+                    if (Hidden(g)) continue;
                     var shown = new List<string>();
                     foreach (var c in g.GetComponents<Component>())
                     {

@@ -184,12 +184,14 @@ namespace UnityEngine.UI
     public class GraphicRaycaster : BaseRaycaster
     {
         /// <summary>
-        /// Every active raycast target under this raycaster's canvas whose rectangle (screen pixels: the world
-        /// position of a screen-space UI object is its screen point) holds the pointer, front-most first.
+        /// Every active raycast target of this raycaster's canvas (the whole hierarchy when there is none) whose
+        /// rectangle (screen pixels: the world position of a screen-space UI object is its screen point) holds the
+        /// pointer, front-most first.
         /// </summary>
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
-            var hits = GetComponentsInChildren<Graphic>()
+            var canvas = GetComponentInParent<Canvas>();
+            var hits = (canvas != null ? canvas.transform : transform.root).GetComponentsInChildren<Graphic>()
                 .Where(g => g.raycastTarget && g.isActiveAndEnabled && Contains(g.rectTransform, eventData.position))
                 .Reverse()
                 .Select(g => new RaycastResult { gameObject = g.gameObject, module = this, screenPosition = eventData.position });
