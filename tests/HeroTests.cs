@@ -72,23 +72,25 @@ namespace StickmanArcher.Tests
         [Fact]
         public void BuyingAHeroSpendsGoldOrShowsTheAlert()
         {
-            Open("buttonHeroShop/button");
+            Game.Boot();
             TutorialManager.Instance.IsBuyHero = true;
-            Game.Do("tap buyHeroScreen/buttonClose");
-            Game.Run(1);
             Game.Do("tap buttonHeroShop/button");
             Game.Run(1);
 
+            // The free buy shows while its timer allows one; once used, the paid one shows.
+            Game.Do("tap buyHeroScreen/buttonBuyGoldFree");
+            Game.Run(3);
+            Assert.Equal(1000, Player.Instance.Gold);
             Game.Do("tap buyHeroScreen/buttonBuyGold");
             Game.Run(3);
             Assert.Equal(0, Player.Instance.Gold);
-            Assert.Equal(2, Player.Instance.ListHeroInfo.Count);
-            Assert.True(Player.Instance.ListHeroInfo[1].IsNewHero);
+            Assert.Equal(3, Player.Instance.ListHeroInfo.Count);
+            Assert.True(Player.Instance.ListHeroInfo[2].IsNewHero);
 
             Game.Do("tap buyHeroScreen/buttonBuyGold");
             Game.Run(0.5f);
             Assert.Contains("alertDialog/labelMessage \"Not enough gold.\"", HostConsole.Show());
-            Assert.Equal(2, Player.Instance.ListHeroInfo.Count);
+            Assert.Equal(3, Player.Instance.ListHeroInfo.Count);
         }
 
         [Fact]

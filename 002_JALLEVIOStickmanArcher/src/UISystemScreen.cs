@@ -1,4 +1,5 @@
 using DG.Tweening;
+using JALLEVIO.StickmanArcher.UI.Exit_Dialog;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -28,6 +29,7 @@ public class UISystemScreen : MonoBehaviour
     [SerializeField] protected GameObject backgroundScreen;
     [SerializeField] private Button buttonClose;
     [SerializeField] private float timeAnimation = 0.2f;
+    [SerializeField] private ExitDialog exitDialog;
 
     public UnityEvent OnStartAnimationShow = new UnityEvent();
     public UnityEvent OnFinishAnimationShow = new UnityEvent();
@@ -51,6 +53,27 @@ public class UISystemScreen : MonoBehaviour
         if (currentState == States.Closed)
         {
             gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// The phone's back key closes the top window; on the last one left (the home page or the
+    /// battle screen) it asks to exit.
+    /// </summary>
+    private void Update()
+    {
+        var windows = UISystemManager.Windows;
+        if (!Input.GetKeyDown(KeyCode.Escape) || windows.Count == 0 || windows[windows.Count - 1] != this)
+        {
+            return;
+        }
+        if (windows.Count == 1)
+        {
+            exitDialog.ShowExit();
+        }
+        else
+        {
+            Hide();
         }
     }
 

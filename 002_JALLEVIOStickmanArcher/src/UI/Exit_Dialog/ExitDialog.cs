@@ -76,6 +76,16 @@ namespace JALLEVIO.StickmanArcher.UI.Exit_Dialog
             Show();
         }
 
+        public override void Show()
+        {
+            buttonCancel.onClick.AddListener(() =>
+            {
+                SoundManager.ButtonClick();
+                Hide();
+            });
+            base.Show();
+        }
+
         void Dispose()
         {
             labelTitleOk.SetActive(false);

@@ -69,7 +69,7 @@ namespace JALLEVIO.StickmanArcher.UI.HomePage
             // ManagerTimer to initialize its date instead.
             if (!ManagerTimer.Instance.IsInitialized)
             {
-                UIMainViewManager.Instance.ExitsDialog.ShowDialogRetryInternet(() => ManagerTimer.Instance.InitializeDate());
+                UIMainViewManager.Instance.ExitsDialog.ShowDialogRetryInternet(() => ManagerTimer.Instance.InitTime());
             }
             else
             {

@@ -76,6 +76,12 @@ namespace JALLEVIO.StickmanArcher.UI.HomePage
                 OpenCoinShop();
             });
 
+            buttonLeaderBoard.onClick.AddListener(() =>
+            {
+                SoundManager.ButtonClick();
+                OpenLeaderBoard();
+            });
+
             buttonCombo.onClick.AddListener(() =>
             {
                 SoundManager.ButtonClick();

@@ -146,6 +146,7 @@ namespace JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2
       });
 
       buttonFight.onClick.AddListener(FightBattle);
+      heroController.SetEventButton(UIMainViewManager.Instance.DialogSelectHero.Show);
 
       OnFinishAnimationShow.AddListener(() =>
       {

@@ -1,0 +1,229 @@
+using System.Linq;
+using DailyReward;
+using I2.Loc;
+using JALLEVIO.StickmanArcher.Data;
+using JALLEVIO.StickmanArcher.Helper;
+using JALLEVIO.StickmanArcher.Manager;
+using JALLEVIO.StickmanArcher.Sound;
+using JALLEVIO.StickmanArcher.UI.LanguageDialog;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace StickmanArcher.Tests
+{
+    public class MenuTests
+    {
+        [Fact]
+        public void TheMusicButtonSwitchesTheMusicAndTheChoiceIsKept()
+        {
+            Game.Boot();
+            Game.Do("tap buttonSettings");
+            Game.Run(1);
+            var music = (AudioItem)Fields.Get(SoundManager.Instance, "music");
+
+            Game.Do("tap music/button");
+            Assert.False(Player.Instance.MusicOn);
+            Assert.True(music.AudioSource.mute);
+            Assert.Contains("music/label \"Music: off\"", HostConsole.Show());
+            Game.Do("tap sound/button");
+            Assert.False(Player.Instance.SoundOn);
+
+            Game.Boot(keepSaves: true);
+            Assert.False(Player.Instance.MusicOn);
+            Assert.True(((AudioItem)Fields.Get(SoundManager.Instance, "music")).AudioSource.mute);
+        }
+
+        [Fact]
+        public void ChoosingALanguageAppliesItAndKeepsIt()
+        {
+            Game.Boot();
+            Game.Do("tap buttonSettings");
+            Game.Run(1);
+            Game.Do("tap buttonOpenLanguageDialog");
+            Game.Run(1);
+
+            Game.Do("tap languageDialog/Korean");
+            Game.Run(1);
+            Assert.Equal(ItemLanguage.LanguageType.Korean, Player.Instance.Language);
+            Assert.Equal("Korean", LocalizationManager.CurrentLanguage);
+            Assert.Contains("settingDialog/labelValueLanguage \"한국어\"", HostConsole.Show());
+
+            Game.Boot(keepSaves: true);
+            Assert.Equal("Korean", LocalizationManager.CurrentLanguage);
+        }
+
+        [Fact]
+        public void EachLanguageMapsToOneOfI2s()
+        {
+            Game.Boot();
+            foreach (ItemLanguage.LanguageType language in System.Enum.GetValues(typeof(ItemLanguage.LanguageType)))
+            {
+                GameHelper.ChangeLanguage(language);
+                Assert.True(LocalizationManager.HasLanguage(LocalizationManager.CurrentLanguage));
+            }
+            Assert.Equal(8, Enumerable.Range(0, 8).Select(i => { GameHelper.ChangeLanguage((ItemLanguage.LanguageType)i); return LocalizationManager.CurrentLanguage; }).Distinct().Count());
+        }
+
+        [Fact]
+        public void ClaimingTheDailyGiftPaysThatDayAndStartsTheCooldown()
+        {
+            Game.Boot();
+            Assert.True(Host.RunUntil(() => TimedRewards.Instance.CanClaim, 5));
+            Game.Do("tap buttonDailyGift/button");
+            Game.Run(1);
+
+            Game.Do("tap daiyGiftDialog/buttonClaim");
+            Game.Run(1);
+            // Day 1 gives 500 gold.
+            Assert.Equal(1500, Player.Instance.Gold);
+            Assert.Equal(0, TimedRewards.Instance.LastReward);
+            Assert.False(TimedRewards.Instance.CanClaim);
+
+            Game.Do("tap daiyGiftDialog/buttonClaim");
+            Game.Run(0.5f);
+            Assert.Contains("alertDialog/labelMessage \"The next gift is not ready yet.\"", HostConsole.Show());
+            Assert.Equal(1500, Player.Instance.Gold);
+        }
+
+        [Fact]
+        public void WithoutTheClockTheDailyGiftOffersARetryThatStartsIt()
+        {
+            Game.Boot();
+            Fields.Set(ManagerTimer.Instance, "isInitialized", false);
+
+            Game.Do("tap buttonDailyGift/button");
+            Game.Run(1);
+            Assert.Contains("exitDialogs/labelContent \"Please check the connection and try again.\"", HostConsole.Show());
+            Assert.Equal(UISystemScreen.States.Closed, UIMainViewManager.Instance.DialogDailyGift.CurrentState);
+
+            Game.Do("tap exitDialogs/buttonOK");
+            Game.Run(1);
+            Assert.True(ManagerTimer.Instance.IsInitialized);
+        }
+
+        [Fact]
+        public void TheBackKeyClosesTheTopWindowThenAsksToQuit()
+        {
+            Game.Boot();
+            Game.Do("tap buttonSettings");
+            Game.Run(1);
+
+            Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Equal(UISystemScreen.States.Closed, UIMainViewManager.Instance.SettingsDialog.CurrentState);
+            Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Contains("exitDialogs/labelTitleDialog \"Exit game\"", HostConsole.Show());
+            Game.Do("tap exitDialogs/buttonCancel");
+            Game.Run(1);
+            Assert.False(Host.QuitRequested);
+
+            Game.Do("key Escape");
+            Game.Run(1);
+            Game.Do("tap exitDialogs/buttonOK");
+            Assert.True(Host.QuitRequested);
+        }
+
+        [Fact]
+        public void TheBackKeyInBattleLeadsBackToTheMenu()
+        {
+            Game.Fight();
+
+            Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Contains("exitDialog/labelTitleDialog \"Leave battle\"", HostConsole.Show());
+            Game.Do("tap exitDialog/buttonOK");
+            Game.Run(4);
+            Assert.Equal("UI", Host.ActiveSceneName);
+        }
+
+        [Fact]
+        public void TheLeaderboardIsNotReadyAndWaitsForTheAlertToClose()
+        {
+            Game.Boot();
+
+            Game.Do("tap buttonLeaderBoard");
+            Game.Run(0.5f);
+            Assert.Contains("alertDialog/labelMessage \"This feature is coming soon.\"", HostConsole.Show());
+            Assert.Contains("is not interactable", HostConsole.Execute("tap buttonLeaderBoard"));
+
+            Game.Do("tap alertDialog/buttonClose");
+            Game.Run(0.5f);
+            Assert.Contains("homePageScreen/buttonLeaderBoard [button]", HostConsole.Show());
+        }
+
+        [Fact]
+        public void TheHeroListShowsHeroesAndMonstersAndHoldingASkillExplainsIt()
+        {
+            Game.Boot();
+            Game.Do("tap buttonHeroList");
+            Game.Run(1);
+            Assert.Contains("detail/characterName \"GREEN ARROW\"", HostConsole.Show());
+
+            var skill = UIMainViewManager.Instance.HeroListDialogs.GetComponentsInChildren<JALLEVIO.StickmanArcher.UI.UpgradeScreen_V2.SkillHeroInfo>()[0];
+            var popup = ((Component)Fields.Get(UIMainViewManager.Instance, "popupDescSkill")).gameObject;
+            bool shownWhileHeld = false;
+            EventSystem.Pointer(skill.gameObject, Vector2.zero, new Vector2(5, 0), 10, () => { Host.Step(); shownWhileHeld |= popup.activeSelf; });
+            Game.Run(0.5f);
+            Assert.True(shownWhileHeld);
+            Assert.False(popup.activeSelf);
+
+            Game.Do("tap toggleMonsters");
+            Game.Run(1);
+            Assert.Contains("detail/characterName \"HADES\"", HostConsole.Show());
+            Game.Do("tap ItemRow 0/listItemHero_1/toggle");
+            Game.Run(1);
+            Assert.Contains("detail/characterName \"CHITAURI SOLDIER\"", HostConsole.Show());
+        }
+    
+
+        [Fact]
+        public void ThePartySkillDialogPagesThroughTheSkillsStars()
+        {
+            Game.Boot();
+            Game.Do("tap buttonSinglePlay");
+            Game.Run(2);
+
+            Game.Do("tap buttonShowSkillParty");
+            Game.Run(1);
+            string shown = HostConsole.Show();
+            Assert.Contains("frameDeatail/labelSkillName \"RAIN OF ARROWS\"", shown);
+            Assert.Contains("frameDeatail/labelDescSkill \"Arrows rain on up to 5 enemies.\"", shown);
+            Assert.Contains("frameDeatail/buttonPreviousSkillStar [button, disabled]", shown);
+
+            Game.Do("tap buttonNextSkillStar");
+            Assert.Contains("frameDeatail/labelDescSkill \"Arrows rain on up to 9 enemies.\"", HostConsole.Show());
+        }
+
+        [Fact]
+        public void TheLeaderIconOpensThePickerThatChoosesTheLeader()
+        {
+            Game.Boot();
+            var batman = new JALLEVIO.StickmanArcher.Info.HeroInfo("batman_3", 1);
+            Player.Instance.ReceiveHero(batman);
+            Game.Do("tap buttonSinglePlay");
+            Game.Run(2);
+
+            Game.Do("tap singlePlayScreen/heroController/button");
+            Game.Run(1);
+            Game.Do("tap ElementHeroControllerRow 0/listElements_1/toggle");
+
+            Assert.Equal(batman.ID, Player.Instance.HeroController);
+        }
+
+        [Fact]
+        public void TheMenuOpensOnTheScreenTheBattleAskedFor()
+        {
+            Game.Boot();
+            GameManager.Instance.OpenView = "buy_view";
+
+            GameHelper.OpenScene("UI");
+            Game.Run(2);
+
+            Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.BuyHeroScreen.CurrentState);
+            Assert.Equal(UISystemScreen.States.Closed, UIMainViewManager.Instance.HomePageScreen.CurrentState);
+            Assert.Equal("", GameManager.Instance.OpenView);
+        }
+    }
+}
