@@ -154,3 +154,113 @@ namespace StickmanArcher.Tests
         }
     }
 }
+namespace StickmanArcher.Tests
+{
+    public class BattleDropTests
+    {
+        static int Quantity(Constant.ItemType type) => Player.Instance.ListItemInfo.Single(i => i.ItemType == type).Quantity;
+
+        /// <summary>Shoots the falling item until it is taken, aiming a second of fall below it.</summary>
+        static void ShootDown(JALLEVIO.StickmanArcher.Items.Items item)
+        {
+            for (int shot = 0; shot < 5 && item.isActiveAndEnabled; shot++)
+            {
+                Game.Do(Game.AimAt(item.transform.position + Vector3.down));
+                Game.Run(2.5f);
+            }
+        }
+
+        static T Falling<T>() where T : JALLEVIO.StickmanArcher.Items.Items
+        {
+            T item = null;
+            Assert.True(Host.RunUntil(() => (item = Object.FindObjectOfType<T>()) != null && item.transform.position.y < 9, 20));
+            return item;
+        }
+
+        [Fact]
+        public void AKillDropsAHealThatAShotAddsToTheStock()
+        {
+            Game.Fight(wave: 2, () => ObscuredPrefs.SetInt("pref_count_show_items_buffhp", 1));
+            int heals = Quantity(Constant.ItemType.Buff_Hp_Party);
+
+            Game.Enemy(out _).ReceiveDamage(10000);
+            ShootDown(Falling<JALLEVIO.StickmanArcher.Items.ItemBuffHeath>());
+
+            Assert.Equal(heals + 1, Quantity(Constant.ItemType.Buff_Hp_Party));
+        }
+
+        [Fact]
+        public void TheTenthWavesChestGivesGoldAndAnItemThroughTheRewardDialog()
+        {
+            Game.Fight(wave: 10);
+            Game.Do("tap tutorial_wave_2/buttonOk");
+            var chest = Falling<JALLEVIO.StickmanArcher.Items.ItemReward>();
+            ShootDown(chest);
+            Assert.True(Host.RunUntil(() => HostConsole.Find("buttonRewardNormal/button").Count == 1, 10));
+            int gold = Player.Instance.Gold, items = Player.Instance.ListItemInfo.Sum(i => i.Quantity);
+
+            Game.Do("tap buttonRewardNormal/button");
+            Game.Run(1);
+            Assert.Equal(0, Time.timeScale);
+            Game.Do("tap buttonClaimNormal");
+            Game.Run(1);
+
+            // 250 to 400 gold at wave 10.
+            Assert.InRange(Player.Instance.Gold - gold, 250, 400);
+            Assert.Equal(items + 1, Player.Instance.ListItemInfo.Sum(i => i.Quantity));
+            Assert.Equal(1, Time.timeScale);
+        }
+
+        [Fact]
+        public void TheRainOfArrowsHitsTheEnemiesThenCoolsDown()
+        {
+            // Both heroes at their full two stars meet the rain of arrows at star 1.
+            var battle = Game.Fight(wave: 4, () =>
+            {
+                var harley = new HeroInfo("harley_quinn_2", 1);
+                harley.UpgradeStar(2);
+                Player.Instance.ListHeroInfo[0].UpgradeStar(2);
+                Player.Instance.ReceiveHero(harley);
+                Player.Instance.AddHeroToParty(harley.ID, 1);
+            });
+            float health = battle.RightParty.Characters.Sum(c => c.CurrentHeath);
+
+            // Five arrows take random slots; this seed sends some over the enemies.
+            Random.InitState(3);
+            Game.Do("tap skill_rain_arrow(Clone)/buttonUseSkill");
+            Game.Run(2);
+
+            Assert.True(battle.RightParty.Characters.Sum(c => c.CurrentHeath) < health);
+            Assert.True(TutorialManager.Instance.IsActiveSkillParty);
+            Assert.Contains("is not interactable", HostConsole.Execute("tap skill_rain_arrow(Clone)/buttonUseSkill"));
+            Game.Run(11);
+            Assert.Equal("", HostConsole.Execute("tap skill_rain_arrow(Clone)/buttonUseSkill"));
+        }
+
+        [Fact]
+        public void TheFirstBattleGuidesTheAimUntilTheFirstKill()
+        {
+            var battle = Game.Fight(wave: 1);
+            var hand = (GameObject)Fields.Get(battle, "tutorialhand_movehand");
+            Assert.True(hand.activeSelf);
+
+            Game.Enemy(out _).ReceiveDamage(10000);
+            Game.Run(1);
+            Assert.True(TutorialManager.Instance.IsHandMoveCharacter);
+            Assert.False(hand.activeSelf);
+        }
+
+        [Fact]
+        public void TheTenthWaveTutorialGivesTwoOfEachItemOnce()
+        {
+            Game.Fight(wave: 10);
+            int items = Player.Instance.ListItemInfo.Sum(i => i.Quantity);
+
+            Game.Do("tap tutorial_wave_2/buttonOk");
+
+            Assert.Equal(items + 2 * Player.Instance.ListItemInfo.Count, Player.Instance.ListItemInfo.Sum(i => i.Quantity));
+            Assert.True(TutorialManager.Instance.IsReceiveItemInBattle);
+            Assert.Equal(1, Time.timeScale);
+        }
+    }
+}

@@ -60,9 +60,10 @@ namespace StickmanArcher.Tests
         }
 
         /// <summary>From the home page, Single Play then Fight, until the battle plays the given wave.</summary>
-        public static BattleManager Fight(int wave = 1)
+        public static BattleManager Fight(int wave = 1, Action setup = null)
         {
             Boot();
+            setup?.Invoke();
             Player.Instance.CurrentWave = wave;
             Do("tap buttonSinglePlay");
             Run(2);

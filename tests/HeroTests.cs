@@ -176,15 +176,18 @@ namespace StickmanArcher.Tests
         {
             Game.Boot();
             var harley = new HeroInfo("harley_quinn_3", 1);
+            harley.UpgradeStar(2);
+            Player.Instance.ListHeroInfo[0].UpgradeStar(2);
             Player.Instance.ReceiveHero(harley);
             Player.Instance.AddHeroToParty(harley.ID, 1);
             Game.Do("tap buttonSinglePlay");
             Game.Run(2);
 
-            // Green Arrow and Harley Quinn at star 1 meet the rain of arrows at star 1 only.
+            // Green Arrow and Harley Quinn at star 2 meet the rain of arrows at star 1; the one at star 2 (both
+            // heroes at star 3) is listed, as Harley Quinn can reach it, and locked.
             Assert.Equal(DataManager.ListAllSkillParties.Single(s => s.SkillStar == 1).Id, Player.Instance.IdCurrentSkillParty);
             var rows = Object.FindObjectsOfType<UnityEngine.UI.Button>().Where(b => b.name == "buttonSelectSkill").ToList();
-            Assert.Equal(3, rows.Count);
+            Assert.Equal(2, rows.Count);
             Assert.Single(rows, b => b.interactable);
 
             // Without Harley Quinn the party has no skill.
