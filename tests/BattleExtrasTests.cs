@@ -1,5 +1,6 @@
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
+using JALLEVIO.StickmanArcher.Battle.Projectile;
 using JALLEVIO.StickmanArcher.Data;
 using JALLEVIO.StickmanArcher.Effect;
 using JALLEVIO.StickmanArcher.Info;
@@ -209,6 +210,62 @@ namespace StickmanArcher.Tests
             Assert.InRange(Player.Instance.Gold - gold, 250, 400);
             Assert.Equal(items + 1, Player.Instance.ListItemInfo.Sum(i => i.Quantity));
             Assert.Equal(1, Time.timeScale);
+        }
+
+        [Fact]
+        public void TheSpecialChestPaysItsRewardThroughTheRewardedAd()
+        {
+            // Enemies of the first wave stand still while the chest's 90 to 149 seconds pass.
+            Game.Fight(wave: 1);
+            JALLEVIO.StickmanArcher.Items.ItemReward chest = null;
+            Assert.True(Host.RunUntil(() => (chest = Object.FindObjectsOfType<JALLEVIO.StickmanArcher.Items.ItemReward>()
+                .FirstOrDefault(r => r.name == "item_reward_special")) != null && chest.transform.position.y < 9, 160));
+            ShootDown(chest);
+            Assert.True(Host.RunUntil(() => HostConsole.Find("buttonRewardSpecial/button").Count == 1, 10));
+            int before = Player.Instance.Gold + Player.Instance.Gem + Player.Instance.ListItemInfo.Sum(i => i.Quantity);
+
+            Game.Do("tap buttonRewardSpecial/button");
+            Game.Run(1);
+
+            Assert.True(Player.Instance.Gold + Player.Instance.Gem + Player.Instance.ListItemInfo.Sum(i => i.Quantity) > before);
+            Assert.Empty(HostConsole.Find("buttonRewardSpecial/button"));
+        }
+
+        [Fact]
+        public void ABoomLandingOnAnEnemyHitsThenBurnsIt()
+        {
+            Game.Fight(wave: 1);
+            JALLEVIO.StickmanArcher.Items.Boom boom = null;
+            Assert.True(Host.RunUntil(() => (boom = Object.FindObjectOfType<JALLEVIO.StickmanArcher.Items.Boom>()) != null, 90));
+            var enemy = Game.Enemy(out _);
+            boom.transform.position = new Vector3(enemy.transform.position.x, boom.transform.position.y, 0);
+            float health = enemy.CurrentHeath;
+
+            Assert.True(Host.RunUntil(() => !boom.isActiveAndEnabled, 20));
+            // A hit of 10 + 40 % and five burns of 3 + 3 % of the maximum health, one a second.
+            Assert.Equal(health - 10 - 0.4f * enemy.MaxHeath, enemy.CurrentHeath, 3);
+            Game.Run(6);
+            Assert.Equal(health - 25 - 0.55f * enemy.MaxHeath, enemy.CurrentHeath, 3);
+        }
+
+        [Fact]
+        public void TheSunshineShotByTheHeroSpreadsTowardTheEnemies()
+        {
+            // Wave 31 drops the sunshine at once, and its ring flies off first.
+            var battle = Game.Fight(wave: 31);
+            JALLEVIO.StickmanArcher.Items.ItemSunshine sun = null;
+            Assert.True(Host.RunUntil(() => (sun = Object.FindObjectOfType<JALLEVIO.StickmanArcher.Items.ItemSunshine>()) != null, 5));
+            Assert.Equal(20, Object.FindObjectsOfType<ProjectileSunshine>().Length);
+            Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<ProjectileSunshine>().Length == 0, 20));
+            float health = battle.RightParty.Characters.Sum(c => c.CurrentHeath);
+
+            Game.Do(Game.AimAt(sun.transform.position));
+            Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<ProjectileSunshine>().Length == 8, 3));
+            Game.Run(1);
+            Assert.All(Object.FindObjectsOfType<ProjectileSunshine>(), p => Assert.True(p.transform.position.x > sun.transform.position.x + 1));
+            Game.Run(4);
+
+            Assert.True(battle.RightParty.Characters.Sum(c => c.CurrentHeath) < health);
         }
 
         [Fact]
