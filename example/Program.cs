@@ -20,7 +20,7 @@ public static class Program
         Host.RegisterScene("GameStart", typeof(GameManager), typeof(GameStartScreen));
         Host.RegisterScene("UI", typeof(UIMainViewManager));
         Host.RegisterScene("Battle", typeof(BattleManager), typeof(UIBattleManager), typeof(SoundBattleManager), typeof(EffectBattle), typeof(PoolManager));
-        Host.RegisterScene("Preview", typeof(PreviewWaveTool), typeof(PoolManager));
+        Host.RegisterScene("Preview", typeof(GameManager), typeof(PreviewWaveTool), typeof(PoolManager));
         LayerMask.Define(8, "left_side");
         LayerMask.Define(9, "right_side");
         LayerMask.Define(10, "items");

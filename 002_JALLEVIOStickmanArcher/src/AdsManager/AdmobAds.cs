@@ -215,8 +215,8 @@ public class AdmobAds
     }
 
     /// <summary>
-    /// The callback is cleared after one run so it fires once per show, then the next ad is
-    /// preloaded.
+    /// The callback is cleared after one run so it fires once per show, then the shown ad is
+    /// dropped and the next one preloaded.
     /// </summary>
     private void HandleInterstitialClosed(object sender, EventArgs args)
     {
@@ -226,6 +226,8 @@ public class AdmobAds
             onClosedAdsIntersitial = null;
         }
 
+        _interstitial.Destroy();
+        _interstitial = null;
         RequestInterstitial();
     }
 
