@@ -74,6 +74,23 @@ namespace StickmanArcher.Tests
         static float BaseNpcGold(Character enemy) => ((NPC)enemy).Gold;
 
         [Fact]
+        public void AHeadShotGivesTheShooterMoreMana()
+        {
+            var battle = Game.Fight();
+            var hero = battle.CurrentCharacter;
+            var enemy = Game.Enemy(out _);
+            var head = enemy.GetComponentsInChildren<AttackBodyCollider>().Single(c => c.Type == AttackBodyCollider.TypeBody.Head);
+            float health = enemy.CurrentHeath, mana = hero.CurrentManaRegen;
+
+            Game.Do(Game.AimAt(head.GetComponent<Collider2D>().bounds.center));
+            Assert.True(Host.RunUntil(() => { if (enemy.CurrentHeath < health) return true; mana = hero.CurrentManaRegen; return false; }, 3));
+
+            // 25 for the head where the body gives 10; the damage itself is the arrow's own.
+            Assert.InRange(hero.CurrentManaRegen - mana, 25, 27);
+            Assert.Equal(health - ((Hero)hero).CachedHeroInfo.AttackValue, enemy.CurrentHeath, 2);
+        }
+
+        [Fact]
         public void AShortPullFiresNothing()
         {
             var battle = Game.Fight();
