@@ -171,10 +171,10 @@ namespace StickmanArcher.Tests
             }
         }
 
-        static T Falling<T>() where T : JALLEVIO.StickmanArcher.Items.Items
+        static T Falling<T>(float seconds = 20) where T : JALLEVIO.StickmanArcher.Items.Items
         {
             T item = null;
-            Assert.True(Host.RunUntil(() => (item = Object.FindObjectOfType<T>()) != null && item.transform.position.y < 9, 20));
+            Assert.True(Host.RunUntil(() => (item = Object.FindObjectOfType<T>()) != null && item.transform.position.y < 9, seconds));
             return item;
         }
 
@@ -217,9 +217,8 @@ namespace StickmanArcher.Tests
         {
             // Enemies of the first wave stand still while the chest's 90 to 149 seconds pass.
             Game.Fight(wave: 1);
-            JALLEVIO.StickmanArcher.Items.ItemReward chest = null;
-            Assert.True(Host.RunUntil(() => (chest = Object.FindObjectsOfType<JALLEVIO.StickmanArcher.Items.ItemReward>()
-                .FirstOrDefault(r => r.name == "item_reward_special")) != null && chest.transform.position.y < 9, 160));
+            var chest = Falling<JALLEVIO.StickmanArcher.Items.ItemReward>(160);
+            Assert.Equal("item_reward_special", chest.name);
             ShootDown(chest);
             Assert.True(Host.RunUntil(() => HostConsole.Find("buttonRewardSpecial/button").Count == 1, 10));
             int before = Player.Instance.Gold + Player.Instance.Gem + Player.Instance.ListItemInfo.Sum(i => i.Quantity);
@@ -235,8 +234,7 @@ namespace StickmanArcher.Tests
         public void ABoomLandingOnAnEnemyHitsThenBurnsIt()
         {
             Game.Fight(wave: 1);
-            JALLEVIO.StickmanArcher.Items.Boom boom = null;
-            Assert.True(Host.RunUntil(() => (boom = Object.FindObjectOfType<JALLEVIO.StickmanArcher.Items.Boom>()) != null, 90));
+            var boom = Falling<JALLEVIO.StickmanArcher.Items.Boom>(90);
             var enemy = Game.Enemy(out _);
             boom.transform.position = new Vector3(enemy.transform.position.x, boom.transform.position.y, 0);
             float health = enemy.CurrentHeath;
