@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Archon.SwissArmyLib.Utils
 {
-    public enum UpdateLoop { Update, LateUpdate, FixedUpdate }
+    public enum UpdateLoop { Update, LateUpdate }
 }
 
 namespace Archon.SwissArmyLib.Coroutines

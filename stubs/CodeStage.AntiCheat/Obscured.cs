@@ -12,14 +12,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredInt(int v) { value = v; }
         public static implicit operator ObscuredInt(int v) => new ObscuredInt(v);
         public static implicit operator int(ObscuredInt v) => v.value;
-        public static ObscuredInt operator ++(ObscuredInt v) => new ObscuredInt(v.value + 1);
-        public static ObscuredInt operator --(ObscuredInt v) => new ObscuredInt(v.value - 1);
         public bool Equals(ObscuredInt o) => value == o.value;
         public int CompareTo(ObscuredInt o) => value.CompareTo(o.value);
         public override bool Equals(object o) => o is ObscuredInt i && Equals(i);
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
-        public string ToString(string format) => value.ToString(format);
     }
 
     [Serializable]
@@ -34,16 +31,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override bool Equals(object o) => o is ObscuredFloat f && Equals(f);
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
-        public string ToString(string format) => value.ToString(format);
     }
 
     [Serializable]
     public struct ObscuredBool
     {
         [SerializeField] bool value;
-        ObscuredBool(bool v) { value = v; }
-        public static implicit operator ObscuredBool(bool v) => new ObscuredBool(v);
-        public static implicit operator bool(ObscuredBool v) => v.value;
         public override string ToString() => value.ToString();
     }
 
@@ -65,15 +58,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     {
         public static void SetInt(string key, int value) => PlayerPrefs.SetInt(key, value);
         public static int GetInt(string key, int defaultValue = 0) => PlayerPrefs.GetInt(key, defaultValue);
-        public static void SetFloat(string key, float value) => PlayerPrefs.SetFloat(key, value);
-        public static float GetFloat(string key, float defaultValue = 0f) => PlayerPrefs.GetFloat(key, defaultValue);
         public static void SetString(string key, string value) => PlayerPrefs.SetString(key, value);
         public static string GetString(string key, string defaultValue = "") => PlayerPrefs.GetString(key, defaultValue);
         public static void SetBool(string key, bool value) => PlayerPrefs.SetInt(key, value ? 1 : 0);
         public static bool GetBool(string key, bool defaultValue = false) => PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
         public static bool HasKey(string key) => PlayerPrefs.HasKey(key);
-        public static void DeleteKey(string key) => PlayerPrefs.DeleteKey(key);
-        public static void DeleteAll() => PlayerPrefs.DeleteAll();
         public static void Save() => PlayerPrefs.Save();
     }
 }

@@ -13,13 +13,12 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce, Flash, InFlash, OutFlash, InOutFlash }
+    public enum Ease { Linear, OutSine, OutQuad, InOutQuad, OutBack, InOutBack, InBounce, InOutBounce }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum PathType { Linear, CatmullRom, CubicBezier }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
+    public enum RotateMode { Fast }
+    public enum PathType { Linear, CatmullRom }
+    public enum PathMode { Full3D }
+    public enum AxisConstraint { None = 0, Z = 8 }
 
     public abstract class Tween
     {
@@ -30,7 +29,7 @@ namespace DG.Tweening
         internal int loops = 1, completedLoops;
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
-        internal bool unscaled, speedBased, playing = true, started, active = true, autoKill = true;
+        internal bool unscaled, speedBased, playing = true, started, active = true;
         internal TweenCallback onStart, onUpdate, onStepComplete, onComplete, onKill;
 
         /// <summary>Captures the start value (and, when speed-based, turns the speed into a duration).</summary>
@@ -87,18 +86,10 @@ namespace DG.Tweening
             if (complete) onComplete?.Invoke();
             onKill?.Invoke();
         }
-
-        public void Complete() => Kill(true);
         public void Pause() => playing = false;
         public void Play() => playing = true;
         public void TogglePause() => playing = !playing;
-        public void Restart() { elapsed = 0; completedLoops = 0; delayElapsed = 0; started = false; playing = true; }
-        public bool IsActive() => active;
         public bool IsPlaying() => active && playing;
-        public bool IsComplete() => !active && loops >= 0 && completedLoops >= loops;
-        public float Duration(bool includeLoops = true) => duration;
-        public float Elapsed(bool includeLoops = true) => elapsed;
-        public int CompletedLoops() => completedLoops;
     }
 
     public class Tweener : Tween
@@ -109,17 +100,9 @@ namespace DG.Tweening
         internal override void Apply(float t, int loop) => apply(t, loop);
     }
 
-    public sealed class Sequence : Tween
-    {
-        internal override void Begin() { }
-        internal override void Apply(float t, int loop) { }
-    }
-
     public static class DOTween
     {
         static readonly List<Tween> tweens = new List<Tween>();
-        public static bool defaultAutoKill = true;
-        public static Ease defaultEaseType = Ease.OutQuad;
 
         static DOTween()
         {
@@ -167,14 +150,8 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
             Make(null, getter, setter, _ => endValue, duration, (a, b, t) => a + (b - a) * t, (a, b) => Math.Abs(b - a));
-        public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
-            Make(null, getter, setter, _ => endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * t), (a, b) => Math.Abs(b - a));
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
             Make(null, getter, setter, _ => endValue, duration, Vector2.LerpUnclamped, Vector2.Distance);
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            Make(null, getter, setter, _ => endValue, duration, Vector3.LerpUnclamped, Vector3.Distance);
-        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
-            Make(null, getter, setter, _ => endValue, duration, ColorLerp);
 
         internal static Color ColorLerp(Color a, Color b, float t) =>
             new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
@@ -190,39 +167,23 @@ namespace DG.Tweening
             foreach (var t in list) t.Kill(complete);
             return list.Count;
         }
-
-        public static int KillAll(bool complete = false) { var list = tweens.ToList(); foreach (var t in list) t.Kill(complete); return list.Count; }
         public static int Pause(object targetOrId) { var list = tweens.Where(t => Matches(t, targetOrId)).ToList(); list.ForEach(t => t.Pause()); return list.Count; }
-        public static int Play(object targetOrId) { var list = tweens.Where(t => Matches(t, targetOrId)).ToList(); list.ForEach(t => t.Play()); return list.Count; }
-        public static int Complete(object targetOrId) { var list = tweens.Where(t => Matches(t, targetOrId)).ToList(); list.ForEach(t => t.Complete()); return list.Count; }
-        public static int TotalPlayingTweens() => tweens.Count(t => t.playing);
-        public static Sequence Sequence() { var s = new Sequence(); return s; }
-        public static void Init() { }
-        public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }
     }
 
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween => t;
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
         public static Tweener SetOptions(this Tweener t, AxisConstraint lockPosition, AxisConstraint lockRotation = AxisConstraint.None) => t;
-        public static Tweener SetOptions(this Tweener t, bool snapping) => t;
     }
 
     public static class ShortcutExtensions
@@ -237,15 +198,10 @@ namespace DG.Tweening
             DOTween.Make(target, () => get(), v => set(v), c => new Color(c.r, c.g, c.b, alpha), duration, DOTween.ColorLerp);
 
         public static Tweener DOMove(this Transform t, Vector3 end, float duration, bool snapping = false) => V3(t, () => t.position, v => t.position = v, end, duration);
-        public static Tweener DOMoveX(this Transform t, float end, float duration, bool snapping = false) => F(t, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z), end, duration);
-        public static Tweener DOMoveY(this Transform t, float end, float duration, bool snapping = false) => F(t, () => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z), end, duration);
         public static Tweener DOLocalMove(this Transform t, Vector3 end, float duration, bool snapping = false) => V3(t, () => t.localPosition, v => t.localPosition = v, end, duration);
-        public static Tweener DOLocalMoveX(this Transform t, float end, float duration, bool snapping = false) => F(t, () => t.localPosition.x, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z), end, duration);
         public static Tweener DOLocalMoveY(this Transform t, float end, float duration, bool snapping = false) => F(t, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z), end, duration);
         public static Tweener DOScale(this Transform t, Vector3 end, float duration) => V3(t, () => t.localScale, v => t.localScale = v, end, duration);
         public static Tweener DOScale(this Transform t, float end, float duration) => V3(t, () => t.localScale, v => t.localScale = v, new Vector3(end, end, end), duration);
-        public static Tweener DORotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast) =>
-            V3(t, () => t.eulerAngles, v => t.eulerAngles = v, end, duration);
         public static Tweener DOLocalRotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)
         {
             // Angles are taken the short way round in Fast mode, as DOTween does, and the raw way in the others.
@@ -268,11 +224,8 @@ namespace DG.Tweening
         }
 
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f) => Punch(t, () => t.localScale, v => t.localScale = v, punch, duration, vibrato);
-        public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f, bool snapping = false) => Punch(t, () => t.localPosition, v => t.localPosition = v, punch, duration, vibrato);
-        public static Tweener DOPunchRotation(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f) => Punch(t, () => t.localEulerAngles, v => t.localEulerAngles = v, punch, duration, vibrato);
         public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true) => Punch(t, () => t.localScale, v => t.localScale = v, Vector3.one * strength, duration, vibrato);
         public static Tweener DOShakeRotation(this Transform t, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true) => Punch(t, () => t.localEulerAngles, v => t.localEulerAngles = v, new Vector3(0, 0, strength), duration, vibrato);
-        public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true) => Punch(t, () => t.localPosition, v => t.localPosition = v, Vector3.one * strength, duration, vibrato);
 
         /// <summary>An oscillation around the start value that dies out and ends on it.</summary>
         static Tweener Punch(Transform t, Func<Vector3> get, Action<Vector3> set, Vector3 amount, float duration, int vibrato)
@@ -290,18 +243,9 @@ namespace DG.Tweening
                 k => t.localPosition = Vector3.LerpUnclamped(start, end, k) + Vector3.up * jumpPower * Mathf.Abs(Mathf.Sin(k * Mathf.PI * Math.Max(1, numJumps))));
         }
 
-        public static Tweener DOJump(this Transform t, Vector3 end, float jumpPower, int numJumps, float duration, bool snapping = false)
-        {
-            Vector3 start = Vector3.zero;
-            return DOTween.Make(t, duration, () => start = t.position,
-                k => t.position = Vector3.LerpUnclamped(start, end, k) + Vector3.up * jumpPower * Mathf.Abs(Mathf.Sin(k * Mathf.PI * Math.Max(1, numJumps))));
-        }
-
         /// <summary>Moves along the points (straight between them) from the current position; speed-based turns the duration into a speed.</summary>
         public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null) =>
             Path(t, () => t.position, v => t.position = v, path, duration);
-        public static Tweener DOLocalPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null) =>
-            Path(t, () => t.localPosition, v => t.localPosition = v, path, duration);
 
         static Tweener Path(Transform tr, Func<Vector3> get, Action<Vector3> set, Vector3[] path, float duration)
         {
@@ -332,33 +276,14 @@ namespace DG.Tweening
         }
 
         public static int DOKill(this Component c, bool complete = false) => DOTween.Kill(c, complete);
-        public static int DOKill(this Material m, bool complete = false) => DOTween.Kill(m, complete);
-        public static int DOPause(this Component c) => DOTween.Pause(c);
-        public static int DOPlay(this Component c) => DOTween.Play(c);
-        public static int DOComplete(this Component c) => DOTween.Complete(c);
 
         public static Tweener DOFade(this SpriteRenderer r, float end, float duration) => Fade(r, () => r.color, c => r.color = c, end, duration);
-        public static Tweener DOColor(this SpriteRenderer r, Color end, float duration) => DOTween.Make(r, () => r.color, c => r.color = c, _ => end, duration, DOTween.ColorLerp);
         public static Tweener DOFade(this Graphic g, float end, float duration) => Fade(g, () => g.color, c => g.color = c, end, duration);
-        public static Tweener DOColor(this Graphic g, Color end, float duration) => DOTween.Make(g, () => g.color, c => g.color = c, _ => end, duration, DOTween.ColorLerp);
         public static Tweener DOFillAmount(this Image i, float end, float duration) => F(i, () => i.fillAmount, v => i.fillAmount = v, end, duration);
-        public static Tweener DOFade(this CanvasGroup g, float end, float duration) => F(g, () => g.alpha, v => g.alpha = v, end, duration);
-        public static Tweener DOFade(this AudioSource a, float end, float duration) => F(a, () => a.volume, v => a.volume = v, end, duration);
-        public static Tweener DOFade(this Material m, float end, float duration) => Fade(m, () => m.color, c => m.color = c, end, duration);
-        public static Tweener DOColor(this Material m, Color end, float duration) => DOTween.Make(m, () => m.color, c => m.color = c, _ => end, duration, DOTween.ColorLerp);
         public static Tweener DOFloat(this Material m, float end, string property, float duration) => F(m, () => m.GetFloat(property), v => m.SetFloat(property, v), end, duration);
-        public static Tweener DOAnchorPos(this RectTransform t, Vector2 end, float duration, bool snapping = false) =>
-            DOTween.Make(t, () => t.anchoredPosition, v => t.anchoredPosition = v, _ => end, duration, Vector2.LerpUnclamped, Vector2.Distance);
         public static Tweener DOAnchorPos3D(this RectTransform t, Vector3 end, float duration, bool snapping = false) =>
             DOTween.Make(t, () => t.anchoredPosition3D, v => t.anchoredPosition3D = v, _ => end, duration, Vector3.LerpUnclamped, Vector3.Distance);
-        public static Tweener DOSizeDelta(this RectTransform t, Vector2 end, float duration, bool snapping = false) =>
-            DOTween.Make(t, () => t.sizeDelta, v => t.sizeDelta = v, _ => end, duration, Vector2.LerpUnclamped, Vector2.Distance);
-        public static Tweener DOOrthoSize(this Camera c, float end, float duration) => F(c, () => c.orthographicSize, v => c.orthographicSize = v, end, duration);
-        public static Tweener DOText(this Text t, string end, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) =>
-            DOTween.Make(t, duration, null, k => t.text = end.Substring(0, Mathf.Clamp((int)Math.Round(end.Length * k), 0, end.Length)));
     }
-
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
 
     internal static class Eases
     {
@@ -368,20 +293,12 @@ namespace DG.Tweening
             switch (e)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1 - Mathf.Cos(t * Mathf.PI / 2);
                 case Ease.OutSine: return Mathf.Sin(t * Mathf.PI / 2);
-                case Ease.InOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1) / 2;
-                case Ease.InQuad: return t * t;
-                case Ease.OutQuad: case Ease.Unset: return 1 - (1 - t) * (1 - t);
+                case Ease.OutQuad: return 1 - (1 - t) * (1 - t);
                 case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - Mathf.Pow(-2 * t + 2, 2) / 2;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1 - Mathf.Pow(1 - t, 3);
-                case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - Mathf.Pow(-2 * t + 2, 3) / 2;
-                case Ease.InBack: return (s + 1) * t * t * t - s * t * t;
                 case Ease.OutBack: return 1 + (s + 1) * Mathf.Pow(t - 1, 3) + s * Mathf.Pow(t - 1, 2);
                 case Ease.InOutBack:
                     return t < 0.5f ? Mathf.Pow(2 * t, 2) * ((s2 + 1) * 2 * t - s2) / 2 : (Mathf.Pow(2 * t - 2, 2) * ((s2 + 1) * (t * 2 - 2) + s2) + 2) / 2;
-                case Ease.OutBounce: return Bounce(t);
                 case Ease.InBounce: return 1 - Bounce(1 - t);
                 case Ease.InOutBounce: return t < 0.5f ? (1 - Bounce(1 - 2 * t)) / 2 : (1 + Bounce(2 * t - 1)) / 2;
                 default: return t;
@@ -403,10 +320,4 @@ namespace DG.Tweening
 namespace DG.Tweening.Plugins.Options
 {
     public struct FloatOptions { }
-    public struct VectorOptions { }
-    public struct PathOptions { }
-}
-
-namespace DG.Tweening.Core
-{
 }

@@ -9,9 +9,8 @@ using UnityEngine;
 
 namespace EasyMobile
 {
-    public enum RewardedAdNetwork { None, AdMob, UnityAds }
-    public enum InterstitialAdNetwork { None, AdMob, UnityAds }
-    public enum IAPProductType { Consumable, NonConsumable, Subscription }
+    public enum RewardedAdNetwork { AdMob }
+    public enum InterstitialAdNetwork { AdMob }
 
     public sealed class AdPlacement
     {
@@ -57,8 +56,6 @@ namespace EasyMobile
         public IAPProduct(string name) { Name = name; Id = name; }
         public string Name { get; }
         public string Id { get; }
-        public IAPProductType Type => IAPProductType.Consumable;
-        public string Price => "";
     }
 
     public static class InAppPurchasing
@@ -73,11 +70,8 @@ namespace EasyMobile
             var file = Resources.Load<TextAsset>("EasyMobile/Products");
             return file == null ? new List<string>() : System.Text.Json.JsonSerializer.Deserialize<List<string>>(file.text);
         }
-
-        public static bool IsInitialized() => true;
         public static IAPProduct GetIAPProductByName(string productName) =>
             Catalogue().Contains(productName) ? new IAPProduct(productName) : null;
-        public static IAPProduct[] GetAllIAPProducts() => Catalogue().Select(n => new IAPProduct(n)).ToArray();
 
         /// <summary>For tests only: the next purchase is answered as paid.</summary>
         public static void ApproveNextPurchaseForTest() => approveNext = true;
@@ -90,8 +84,5 @@ namespace EasyMobile
             Debug.Log("InAppPurchasing: purchase of " + productName + (paid ? " completed" : " failed (unpaid)"));
             Host.NextFrame(() => { if (paid) PurchaseCompleted?.Invoke(product); else PurchaseFailed?.Invoke(product); });
         }
-
-        public static void Purchase(IAPProduct product) => Purchase(product.Name);
-        public static void RestorePurchases() => Host.NextFrame(() => RestoreCompleted?.Invoke());
     }
 }

@@ -6,12 +6,8 @@ using UnityEngine;
 public class EnergyBar : MonoBehaviour
 {
     public int valueCurrent;
-    public int valueMin;
     public int valueMax = 100;
-    public float ValueF { get => valueMax == valueMin ? 0 : (float)(valueCurrent - valueMin) / (valueMax - valueMin); set => valueCurrent = valueMin + (int)Math.Round(value * (valueMax - valueMin)); }
     public void SetValueMax(int max) => valueMax = max;
-    public void SetValueMin(int min) => valueMin = min;
-    public void SetValueCurrent(int v) => valueCurrent = v;
 }
 
 namespace EnergyBarToolkit
@@ -19,10 +15,7 @@ namespace EnergyBarToolkit
     [Serializable]
     public class ObjectFinder
     {
-        public enum Method { ByPath, ByTag, ByType, ByReference }
-        public Method chosenMethod = Method.ByReference;
         public GameObject reference;
-        public string path = "";
         public string tag = "";
     }
 

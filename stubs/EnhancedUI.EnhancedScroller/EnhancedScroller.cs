@@ -21,7 +21,6 @@ namespace EnhancedUI.EnhancedScroller
 
     public class EnhancedScrollerCellView : MonoBehaviour
     {
-        public string cellIdentifier;
         [System.NonSerialized] public int cellIndex;
         [System.NonSerialized] public int dataIndex;
         [System.NonSerialized] public bool active;
@@ -34,10 +33,6 @@ namespace EnhancedUI.EnhancedScroller
         public delegate void CellViewVisibilityChangedDelegate(EnhancedScrollerCellView cellView);
         public delegate void ScrollerScrolledDelegate(EnhancedScroller scroller, Vector2 val, float scrollPosition);
         public delegate void ScrollerLoadCellViewFinishedDelegate(EnhancedScroller scroller);
-        public enum ScrollDirectionEnum { Vertical, Horizontal }
-
-        public ScrollDirectionEnum scrollDirection;
-        public float spacing;
         public RectTransform _container;
         public CellViewVisibilityChangedDelegate cellViewVisibilityChanged;
         public ScrollerScrolledDelegate scrollerScrolled;
@@ -58,9 +53,6 @@ namespace EnhancedUI.EnhancedScroller
         public ScrollRect ScrollRect => GetComponent<ScrollRect>();
         public int NumberOfCells => dataDelegate?.GetNumberOfCells(this) ?? 0;
         public float ScrollPosition { get => scrollPosition; set { scrollPosition = value; scrollerScrolled?.Invoke(this, Vector2.zero, value); } }
-        public int StartDataIndex => 0;
-        public int EndDataIndex => cells.Count - 1;
-        public List<EnhancedScrollerCellView> ActiveCells => cells;
 
         void Awake() => EnsureParts();
 
@@ -130,10 +122,5 @@ namespace EnhancedUI.EnhancedScroller
         {
             foreach (var c in cells.ToArray()) if (c) c.RefreshCellView();
         }
-
-        public void JumpToDataIndex(int dataIndex, float scrollerOffset = 0, float cellOffset = 0, bool useSpacing = true) =>
-            ScrollPosition = dataIndex;
-
-        public EnhancedScrollerCellView GetCellViewAtDataIndex(int dataIndex) => cells.Find(c => c && c.dataIndex == dataIndex);
     }
 }

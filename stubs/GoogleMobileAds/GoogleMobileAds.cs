@@ -14,13 +14,11 @@ namespace GoogleMobileAds.Api
     {
         public class Builder
         {
-            public Builder AddTestDevice(string deviceId) => this;
-            public Builder AddKeyword(string keyword) => this;
             public AdRequest Build() => new AdRequest();
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } = ""; }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class Reward : EventArgs
     {
@@ -31,13 +29,12 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize SmartBanner = new AdSize(0, 50);
         public AdSize(int width, int height) { Width = width; Height = height; }
         public int Width { get; }
         public int Height { get; }
     }
 
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom }
 
     public class InterstitialAd
     {

@@ -39,10 +39,7 @@ namespace I2.Loc
                 OnLocalizeEvent?.Invoke();
             }
         }
-
-        public static string CurrentLanguageCode { get => current; set => CurrentLanguage = value; }
         public static bool HasLanguage(string language) => Sources.ContainsKey(language);
-        public static List<string> GetAllLanguages(bool skipDisabled = true) => Sources.Keys.ToList();
 
         public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
         {
@@ -51,12 +48,6 @@ namespace I2.Loc
             if (Sources.TryGetValue(lang, out var terms) && terms.TryGetValue(Term, out var text)) return text;
             if (Sources.TryGetValue("English", out var english) && english.TryGetValue(Term, out var fallback)) return fallback;
             return Term;
-        }
-
-        public static bool TryGetTranslation(string Term, out string Translation)
-        {
-            Translation = GetTranslation(Term);
-            return Translation != Term;
         }
     }
 }

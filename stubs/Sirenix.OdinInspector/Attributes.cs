@@ -3,7 +3,7 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    public enum ButtonSizes { Small, Medium, Large, Gigantic }
+    public enum ButtonSizes { Small }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public abstract class OdinAttribute : Attribute { }

@@ -13,9 +13,6 @@ namespace Spine
     {
         public EventData(string name) { Name = name; }
         public string Name { get; }
-        public string String { get; set; } = "";
-        public int Int { get; set; }
-        public float Float { get; set; }
     }
 
     public class Event
@@ -23,9 +20,6 @@ namespace Spine
         public Event(float time, EventData data) { Time = time; Data = data; }
         public EventData Data { get; }
         public float Time { get; }
-        public string String => Data.String;
-        public int Int => Data.Int;
-        public float Float => Data.Float;
         public override string ToString() => Data.Name;
     }
 
@@ -47,11 +41,6 @@ namespace Spine
         public float TimeScale { get; set; } = 1f;
         public float TrackTime { get; set; }
         public float Delay { get; set; }
-        public float AnimationTime => Animation.Duration > 0 ? (Loop ? TrackTime % Animation.Duration : Math.Min(TrackTime, Animation.Duration)) : 0;
-        public float AnimationEnd => Animation.Duration;
-        public bool IsComplete => TrackTime >= Animation.Duration;
-        public float MixDuration { get; set; }
-        public TrackEntry Next { get; internal set; }
         internal int completions;
         public event AnimationState.TrackEntryDelegate Start, Interrupt, End, Complete, Dispose;
         public event AnimationState.TrackEntryEventDelegate Event;
@@ -89,19 +78,7 @@ namespace Spine
             return entry;
         }
 
-        public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop) => SetAnimation(trackIndex, animation.Name, loop);
-
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            if (GetCurrent(trackIndex) == null) return SetAnimation(trackIndex, animationName, loop);
-            var anim = find(animationName) ?? throw new ArgumentException("Animation not found: " + animationName, nameof(animationName));
-            var entry = new TrackEntry { Animation = anim, TrackIndex = trackIndex, Loop = loop, Delay = delay };
-            queued.Add(entry);
-            return entry;
-        }
-
         public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
-        public IEnumerable<TrackEntry> Tracks => tracks.Where(t => t != null);
 
         public void ClearTrack(int trackIndex)
         {
@@ -157,14 +134,7 @@ namespace Spine
     {
         public Bone(string name) { Data = new BoneData(name); }
         public BoneData Data { get; }
-        public float X { get; set; }
-        public float Y { get; set; }
         public float Rotation { get; set; }
-        public float ScaleX { get; set; } = 1f;
-        public float ScaleY { get; set; } = 1f;
-        public float WorldX => X;
-        public float WorldY => Y;
-        public void UpdateWorldTransform() { }
     }
 
     public class BoneData
@@ -187,15 +157,7 @@ namespace Spine
         public float B { get; set; } = 1f;
         public float A { get; set; } = 1f;
         public Skin Skin { get; private set; }
-        public bool FlipX { get; set; }
-        public float ScaleX { get; set; } = 1f;
-        public float ScaleY { get; set; } = 1f;
         public void SetSkin(string skinName) { Skin = new Skin(skinName); }
-        public void SetSkin(Skin skin) { Skin = skin; }
-        public void SetSlotsToSetupPose() { }
-        public void SetToSetupPose() { }
-        public void SetBonesToSetupPose() { }
-        public void UpdateWorldTransform() { }
         public Bone FindBone(string boneName) => boneName == null ? null : bones.TryGetValue(boneName, out var b) ? b : bones[boneName] = new Bone(boneName);
     }
 }
@@ -203,10 +165,6 @@ namespace Spine
 namespace Spine.Unity
 {
     [AttributeUsage(AttributeTargets.Field)] public class SpineSkin : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SpineAnimation : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SpineBone : Attribute { }
-
-    public class SkeletonDataAsset : ScriptableObject { }
 
     /// <summary>One animation of the missing art, as a prefab's data may describe it.</summary>
     [Serializable]
@@ -220,13 +178,10 @@ namespace Spine.Unity
 
     public abstract class SkeletonRenderer : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
-        public string initialSkinName = "default";
         public float defaultDuration = 1f;
         public List<BlankAnimation> animations = new List<BlankAnimation>();
         Skeleton skeleton;
         public Skeleton Skeleton => skeleton ?? (skeleton = new Skeleton());
-        public bool valid => true;
         public virtual void Initialize(bool overwrite) { if (overwrite) skeleton = null; }
 
         internal Animation Find(string name)
@@ -242,15 +197,9 @@ namespace Spine.Unity
         public float timeScale = 1f;
         public bool loop;
         public bool clearStateOnDisable;
-        [SerializeField] string _animationName;
         Spine.AnimationState state;
 
         public Spine.AnimationState AnimationState => state ?? (state = new Spine.AnimationState(Find));
-        public string AnimationName
-        {
-            get => AnimationState.GetCurrent(0)?.Animation.Name;
-            set { if (!string.IsNullOrEmpty(value)) AnimationState.SetAnimation(0, value, loop); else AnimationState.ClearTrack(0); }
-        }
 
         public void ClearState() => AnimationState.ClearTracks();
         public override void Initialize(bool overwrite) { base.Initialize(overwrite); if (overwrite) state = null; }
@@ -260,19 +209,13 @@ namespace Spine.Unity
 
     public class SkeletonGraphic : UnityEngine.UI.MaskableGraphic
     {
-        public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
         public bool freeze;
-        public string startingAnimation;
-        public bool startingLoop;
         public float defaultDuration = 1f;
         public List<BlankAnimation> animations = new List<BlankAnimation>();
         Spine.AnimationState state;
-        Skeleton skeleton;
 
         public Spine.AnimationState AnimationState => state ?? (state = new Spine.AnimationState(Find));
-        public Skeleton Skeleton => skeleton ?? (skeleton = new Skeleton());
-        public void Initialize(bool overwrite) { if (overwrite) { state = null; skeleton = null; } }
 
         Animation Find(string name)
         {
@@ -283,14 +226,12 @@ namespace Spine.Unity
         void Update() { if (!freeze) AnimationState.Update(Time.deltaTime * timeScale); }
     }
 
-    public class SkeletonUtility : MonoBehaviour { }
-
     public class SkeletonUtilityBone : MonoBehaviour
     {
         public enum Mode { Follow, Override }
         public Mode mode;
         public string boneName;
-        public bool position = true, rotation = true, scale;
+        public bool position = true, rotation = true;
     }
 
     /// <summary>Keeps its transform where the named bone is (the bones hold no motion: the art is missing).</summary>
@@ -298,9 +239,7 @@ namespace Spine.Unity
     {
         public SkeletonRenderer skeletonRenderer;
         public string boneName;
-        public bool followBoneRotation = true, followZPosition = true, followLocalScale;
-        public bool valid => skeletonRenderer != null;
-        public void Initialize() { }
+        public bool followBoneRotation = true;
         public void DoLateUpdate()
         {
             if (skeletonRenderer == null || string.IsNullOrEmpty(boneName)) return;

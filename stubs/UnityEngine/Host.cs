@@ -38,7 +38,6 @@ namespace UnityEngine
 
         /// <summary>Registers the root component types Unity would find in the scene of that name.</summary>
         public static void RegisterScene(string name, params Type[] rootTypes) => scenes[name] = rootTypes;
-        public static bool HasScene(string name) => scenes.ContainsKey(name);
 
         /// <summary>Ends every object and timer and starts the clock again, as a fresh start of the player.</summary>
         public static void Reset()
@@ -297,8 +296,6 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(match).ToArray()) c.Stop();
         }
 
-        internal static IEnumerable<Coroutine> Coroutines => coroutines;
-
         static void RunCoroutines(int phase)
         {
             foreach (var co in coroutines.ToArray())
@@ -342,8 +339,6 @@ namespace UnityEngine
 
         internal static void CancelTimers(object owner, string name) =>
             timers.RemoveAll(t => ReferenceEquals(t.owner, owner) && (name == null || t.name == name));
-
-        internal static bool HasTimer(object owner, string name) => timers.Any(t => ReferenceEquals(t.owner, owner) && t.name == name);
 
         static void RunTimers()
         {
@@ -412,7 +407,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -433,22 +427,18 @@ namespace UnityEngine
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
 
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => predicate();
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; completed?.Invoke(this); }
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => instanceId;
         public override string ToString() => name + " (" + GetType().Name + ")";
         public override bool Equals(object other) => ReferenceEquals(this, other);
@@ -37,12 +36,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Cloner.Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Cloner.Clone(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Clone(original, parent, true, (position, rotation));
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
@@ -64,12 +58,6 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => Host.FindObjects(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Host.FindObjects(typeof(T)).Cast<T>().ToArray();
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -103,9 +91,6 @@ namespace UnityEngine
         public bool activeInHierarchy => !isDestroyed && !isTemplate && active && (transformField.parentField == null || transformField.parentField.go.activeInHierarchy);
         public string tag { get; set; } = "Untagged";
         public int layer { get => layerValue; set => layerValue = value; }
-        public bool isStatic { get; set; }
-        public SceneManagement.Scene scene => new SceneManagement.Scene(persistent ? "DontDestroyOnLoad" : sceneName);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -132,17 +117,11 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.isDestroyed && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => !c.isDestroyed && c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.isDestroyed && c is T).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
             Walk(this, includeInactive).SelectMany(g => g.components).FirstOrDefault(c => !c.isDestroyed && type.IsInstanceOfType(c));
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Walk(this, includeInactive).SelectMany(g => g.components).Where(c => !c.isDestroyed && c is T).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
         public T GetComponentInParent<T>()
         {
@@ -154,13 +133,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = transformField; t != null; t = t.parentField) list.AddRange(t.go.GetComponents<T>());
-            return list.ToArray();
-        }
-
         internal static IEnumerable<GameObject> Walk(GameObject root, bool includeInactive)
         {
             if (!includeInactive && !root.active) yield break;
@@ -168,18 +140,6 @@ namespace UnityEngine
             foreach (var child in root.transformField.children.ToArray())
                 foreach (var g in Walk(child.go, includeInactive)) yield return g;
         }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var c in components.ToArray()) Host.Call(c, methodName, value == null ? new object[0] : new[] { value });
-        }
-
-        public static GameObject Find(string name) =>
-            Host.AllObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Transform.PathOf(g.transformField).EndsWith("/" + name)));
-
-        public static GameObject FindWithTag(string tag) => Host.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -191,15 +151,8 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -223,7 +176,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -234,32 +186,7 @@ namespace UnityEngine
             }
             return Host.StartCoroutine(routine, this, null, 0);
         }
-
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Host.Call(this, methodName, new object[0]));
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.owner == this && c.Root == routine);
         public void StopAllCoroutines() => Host.StopCoroutines(c => c.owner == this);
-
-        public void Invoke(string methodName, float time) =>
-            Host.At(Time.time + time, () => { if (!isDestroyed) Host.Call(this, methodName, new object[0]); }, this, methodName);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            void Run()
-            {
-                if (isDestroyed) return;
-                Host.Call(this, methodName, new object[0]);
-                Host.At(Time.time + repeatRate, Run, this, methodName);
-            }
-            Host.At(Time.time + time, Run, this, methodName);
-        }
-
-        public void CancelInvoke() => Host.CancelTimers(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelTimers(this, methodName);
-        public bool IsInvoking(string methodName) => Host.HasTimer(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -274,8 +201,6 @@ namespace UnityEngine
         }
     }
 
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentField;
@@ -289,7 +214,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public bool hasChanged { get; set; }
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -339,7 +263,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentField == null ? localScl : Vector3.Scale(parentField.lossyScale, localScl);
         public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
-        public Vector3 forward => rotation * Vector3.forward;
 
         static Quaternion FromTo(Vector3 from, Vector3 to)
         {
@@ -348,7 +271,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -356,17 +278,9 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
-
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void Translate(Vector3 t) => position += t;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 euler) => localRot = localRot * Quaternion.Euler(euler);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle, axis);
 
         public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
         public void SetSiblingIndex(int index)
@@ -378,22 +292,6 @@ namespace UnityEngine
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (ReferenceEquals(t, p)) return true; return false; }
-
-        /// <summary>Finds a direct child by name, or a descendant by a path of names joined with '/'.</summary>
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var part in n.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.go.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
-        public Transform FindChild(string n) => Find(n);
 
         internal static string PathOf(Transform t) => t.parentField == null ? "/" + t.go.name : PathOf(t.parentField) + "/" + t.go.name;
     }
@@ -404,8 +302,6 @@ namespace UnityEngine
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
 
         public Vector2 anchoredPosition
         {
@@ -424,10 +320,6 @@ namespace UnityEngine
             corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
             corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
         }
-
-        public enum Axis { Horizontal, Vertical }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) =>
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
     }
 
     // Attributes Unity's serializer and inspector read.
@@ -436,16 +328,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type type) { this.type = type; } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute
-    {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-        public int order { get; set; }
-    }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 }

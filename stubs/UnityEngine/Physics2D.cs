@@ -12,34 +12,22 @@ namespace UnityEngine
         static readonly string[] names = new string[32];
         static LayerMask() { names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI"; }
         public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         /// <summary>Layers are project settings: the host names them with LayerMask.Define.</summary>
         public static void Define(int layer, string name) => names[layer] = name;
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => names[layer] ?? "";
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
         public RigidbodyType2D bodyType;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool simulated = true;
         public bool freezeRotation;
         public RigidbodyConstraints2D constraints;
-        public CollisionDetectionMode2D collisionDetectionMode;
-        public RigidbodyInterpolation2D interpolation;
-        public bool useFullKinematicContacts;
         public Vector2 velocity;
         public float angularVelocity;
 
@@ -51,15 +39,6 @@ namespace UnityEngine
 
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => rotation = angle;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) => angularVelocity += torque / mass;
-        public void Sleep() { }
-        public void WakeUp() { }
-        public bool IsSleeping() => false;
-        public bool IsAwake() => true;
 
         internal void Integrate(float dt)
         {
@@ -78,14 +57,10 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicsMaterial2D : Object { public float friction = 0.4f, bounciness; }
-
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
-        public PhysicsMaterial2D sharedMaterial;
-        public bool usedByEffector;
 
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
@@ -108,16 +83,12 @@ namespace UnityEngine
         internal virtual bool IsCircle => false;
         internal Vector2 WorldCenter => transform.TransformPoint(offset);
         internal float WorldRadius => LocalSize.x / 2 * Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.y));
-
-        public bool OverlapPoint(Vector2 p) => IsCircle ? (p - WorldCenter).magnitude <= WorldRadius : bounds.Contains(new Vector3(p.x, p.y, bounds.center.z));
         public Vector2 ClosestPoint(Vector2 p) => bounds.ClosestPoint(new Vector3(p.x, p.y, bounds.center.z));
-        public bool IsTouching(Collider2D other) => Physics2D.Overlap(this, other);
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public float edgeRadius;
         protected override Vector2 LocalSize => size;
     }
 
@@ -158,22 +129,8 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
         public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint2D GetContact(int index) => contacts[index];
-    }
-
-    public struct RaycastHit2D
-    {
-        public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public static class Physics2D
@@ -206,12 +163,6 @@ namespace UnityEngine
             Bounds ba = a.bounds, bb = b.bounds;
             return ba.min.x <= bb.max.x && ba.max.x >= bb.min.x && ba.min.y <= bb.max.y && ba.max.y >= bb.min.y;
         }
-
-        public static Collider2D OverlapPoint(Vector2 point) =>
-            Colliders().FirstOrDefault(c => c.OverlapPoint(point));
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
-            Colliders().Where(c => (c.ClosestPoint(point) - point).magnitude <= radius).ToArray();
 
         static List<Collider2D> Colliders() =>
             Host.FindObjects(typeof(Collider2D)).Cast<Collider2D>().ToList();

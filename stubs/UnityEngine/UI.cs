@@ -14,54 +14,33 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public Material materialField;
         public virtual Material material { get => materialField; set => materialField = value; }
-        public Canvas canvas => GetComponentInParent<Canvas>();
         public RectTransform rectTransform => (RectTransform)transform;
         public void SetNativeSize() { }
-        public void SetAllDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color = new Color(color.r, color.g, color.b, alpha);
     }
 
-    public abstract class MaskableGraphic : Graphic { public bool maskable = true; }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize = 14;
-        public Font font;
-        public TextAnchor alignment;
-        public bool resizeTextForBestFit;
-        public FontStyle fontStyle;
     }
-
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public enum Type { Filled }
         public Sprite sprite;
         public Sprite overrideSpriteField;
         public Type type;
-        public FillMethod fillMethod;
         public float fillAmount = 1f;
-        public bool fillClockwise = true;
-        public int fillOrigin;
-        public bool preserveAspect;
         public Sprite overrideSprite { get => overrideSpriteField ?? sprite; set => overrideSpriteField = value; }
     }
-
-    public class RawImage : MaskableGraphic { public Texture texture; public Rect uvRect; }
 
     public class Selectable : UIBehaviour
     {
         public bool interactableField = true;
-        public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
         public virtual bool interactable { get => interactableField; set => interactableField = value; }
         public bool IsInteractable() => interactableField && isActiveAndEnabled;
-        public virtual void Select() { }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -84,10 +63,8 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
-        public Graphic graphic;
 
         public bool isOn { get => m_IsOn; set => Set(value, true); }
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
 
         public ToggleGroup group
         {
@@ -118,12 +95,6 @@ namespace UnityEngine.UI
         internal void Unregister(Toggle t) => toggles.Remove(t);
         internal int ActiveCount() => toggles.Count(t => t.isOn);
         internal void NotifyOn(Toggle on) { foreach (var t in toggles.ToArray()) if (t != on && t.isOn) t.isOn = false; }
-        public void NotifyToggleOn(Toggle t, bool sendCallback = true) => NotifyOn(t);
-        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff(bool sendCallback = true) { foreach (var t in toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-        public void RegisterToggle(Toggle t) => Register(t);
-        public void UnregisterToggle(Toggle t) => Unregister(t);
     }
 
     public class Slider : Selectable
@@ -133,52 +104,13 @@ namespace UnityEngine.UI
         public float minValue, maxValue = 1f;
         [SerializeField] float m_Value;
         public float value { get => m_Value; set { var v = Mathf.Clamp(value, minValue, maxValue); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); } }
-        public float normalizedValue { get => maxValue == minValue ? 0 : (m_Value - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal = true, vertical = true, inertia = true;
-        public float elasticity = 0.1f, decelerationRate = 0.135f;
-        public Vector2 velocity;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; } = 1f;
-        public Vector2 normalizedPosition { get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
-        public void StopMovement() => velocity = Vector2.zero;
-    }
-
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
-    public class RectMask2D : UIBehaviour { }
-    public class Outline : UIBehaviour { public Color effectColor = Color.black; }
-    public class Shadow : UIBehaviour { public Color effectColor = Color.black; }
-
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public ScaleMode uiScaleMode;
-        public Vector2 referenceResolution = new Vector2(1920, 1080);
-        public float matchWidthOrHeight;
-    }
-
-    public abstract class LayoutGroup : UIBehaviour { public RectOffset padding = new RectOffset(); }
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; public bool childForceExpandWidth, childForceExpandHeight; }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize = new Vector2(100, 100); public Vector2 spacing; }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class LayoutElement : UIBehaviour { public float minWidth, minHeight, preferredWidth, preferredHeight; }
-
-    [Serializable]
-    public class RectOffset { public int left, right, top, bottom; }
-
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
+        public bool horizontal = true, vertical = true;
+        public float elasticity = 0.1f;
     }
 
     public class GraphicRaycaster : BaseRaycaster

@@ -28,7 +28,6 @@ namespace UnityEngine
         /// <summary>The first look waits for the answer (10 s at most), so a request takes one frame of game time.</summary>
         public bool isDone { get { try { request.Wait(TimeSpan.FromSeconds(10)); } catch (AggregateException) { } return request.IsCompleted; } }
         public string text => request.IsCompletedSuccessfully ? request.Result : "";
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public string error => !request.IsCompleted || request.IsCompletedSuccessfully ? null
             : request.Exception?.GetBaseException().Message ?? "request cancelled";
         public void Dispose() { }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static Object Load(string path) => Wiring.Load(path, null);
         public static Object Load(string path, Type systemTypeInstance) => Wiring.Load(path, systemTypeInstance);
         public static T Load<T>(string path) where T : Object => Wiring.Load(path, typeof(T)) as T;
-        public static void UnloadUnusedAssets() { }
     }
 
     public static class Wiring

@@ -3,8 +3,5 @@ using UnityEngine;
 
 public class _2dxFX_Shiny_Reflect : MonoBehaviour
 {
-    public float Light = 1f;
-    public float LightSize = 0.5f;
     public float Speed = 1f;
-    public float _Alpha = 1f;
 }
