@@ -93,11 +93,7 @@ namespace StickmanArcher.Tests
         [Fact]
         public void GameOverPaysGemsWhichTheAdDoublesAndTheRateBonusComesOnce()
         {
-            var battle = Game.Fight(wave: 3);
-            battle.CurrentCharacter.ReceiveDamage(10000);
-            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.SecondChanceDialogs.CurrentState == UISystemScreen.States.Opened, 10));
-            Game.Do("tap secondChanceDialogs/buttonClose");
-            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.GameOverDialog.CurrentState == UISystemScreen.States.Opened, 5));
+            Game.GameOver(Game.Fight(wave: 3));
             int gems = Player.Instance.Gem - 100;
             Assert.True(gems > 0);
 

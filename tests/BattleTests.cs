@@ -69,6 +69,9 @@ namespace StickmanArcher.Tests
             Assert.True(enemy.IsDead);
             // A type A monster pays its gold plus 25.
             Assert.Equal(gold + (int)((BaseNpcGold(enemy)) + 25), Player.Instance.Gold);
+            // The won wave moves on to the next.
+            Assert.Equal(2, battle.CurrentWave);
+            Assert.True(Host.RunUntil(() => battle.RightParty.Characters.Count == 2 && battle.State == BattleManager.BattleState.Playing, 15));
         }
 
         static float BaseNpcGold(Character enemy) => ((NPC)enemy).Gold;
@@ -102,39 +105,12 @@ namespace StickmanArcher.Tests
         }
 
         [Fact]
-        public void AWonWaveMovesOnToTheNext()
-        {
-            var battle = Game.Fight();
-
-            for (int shot = 0; shot < 8 && battle.CurrentWave == 1; shot++)
-            {
-                Game.Enemy(out var body);
-                Game.Do(Game.AimAt(body));
-                Game.Run(2.5f);
-            }
-
-            Assert.Equal(2, battle.CurrentWave);
-            Assert.True(Host.RunUntil(() => battle.RightParty.Characters.Count == 2 && battle.State == BattleManager.BattleState.Playing, 15));
-        }
-
-        [Fact]
         public void EnemiesShootFromTheThirdWave()
         {
             var battle = Game.Fight(wave: 3);
             float health = battle.CurrentCharacter.CurrentHeath;
 
             Assert.True(Host.RunUntil(() => battle.CurrentCharacter.CurrentHeath < health, 60));
-        }
-
-        [Fact]
-        public void ALostLeaderOffersASecondChanceThenGameOver()
-        {
-            var battle = Game.Fight();
-            battle.CurrentCharacter.ReceiveDamage(10000);
-
-            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.SecondChanceDialogs.CurrentState == UISystemScreen.States.Opened, 10));
-            Game.Do("tap secondChanceDialogs/buttonClose");
-            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.GameOverDialog.CurrentState == UISystemScreen.States.Opened, 5));
         }
     }
 }

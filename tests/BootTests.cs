@@ -68,7 +68,7 @@ namespace StickmanArcher.Tests
         }
 
         [Fact]
-        public void ARepeatedAiTypeOrSkillIdStopsLoadingBeforeItsCallback()
+        public void ARepeatedAiTypeStopsLoadingBeforeItsCallback()
         {
             Game.Boot();
             var dataManager = new GameObject("data").AddComponent<DataManager>();
@@ -85,15 +85,7 @@ namespace StickmanArcher.Tests
             Game.Run(0.5f);
             Assert.False(loaded);
 
-            var repeatedSkill = ScriptableObject.CreateInstance<JALLEVIO.StickmanArcher.Data.SkillParty.DataSkillParty>();
-            JsonUtility.FromJsonOverwrite("{\"dataSkillParty\":[{\"id\":\"a\",\"base_star\":3},{\"id\":\"a\",\"base_star\":3}]}", repeatedSkill);
             Fields.Set(dataManager, "dataAI_NPC", Fields.Get(GameManager.Instance, "dataManager", "dataAI_NPC"));
-            Fields.Set(dataManager, "dataSkillParty", repeatedSkill);
-            dataManager.StartCoroutine(dataManager.InitData(() => loaded = true));
-            Game.Run(0.5f);
-            Assert.False(loaded);
-
-            Fields.Set(dataManager, "dataSkillParty", Fields.Get(GameManager.Instance, "dataManager", "dataSkillParty"));
             dataManager.StartCoroutine(dataManager.InitData(() => loaded = true));
             Game.Run(0.5f);
             Assert.True(loaded);

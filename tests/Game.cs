@@ -72,6 +72,15 @@ namespace StickmanArcher.Tests
             return BattleManager.Instance;
         }
 
+        /// <summary>The leader dies and the second chance is declined, until the game-over dialog is open.</summary>
+        public static void GameOver(BattleManager battle)
+        {
+            battle.CurrentCharacter.ReceiveDamage(10000);
+            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.SecondChanceDialogs.CurrentState == UISystemScreen.States.Opened, 10));
+            Do("tap secondChanceDialogs/buttonClose");
+            Assert.True(Host.RunUntil(() => UIBattleManager.Instance.GameOverDialog.CurrentState == UISystemScreen.States.Opened, 5));
+        }
+
         /// <summary>
         /// The drag on the touch input that sends the leader's arrow through the point: the pull's angle (at most 45
         /// degrees up) and strength are solved for the arrow's arc from the shoot position.

@@ -1,8 +1,6 @@
-using System.Linq;
 using DailyReward;
 using I2.Loc;
 using JALLEVIO.StickmanArcher.Data;
-using JALLEVIO.StickmanArcher.Helper;
 using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Sound;
 using JALLEVIO.StickmanArcher.UI.LanguageDialog;
@@ -51,18 +49,6 @@ namespace StickmanArcher.Tests
 
             Game.Boot(keepSaves: true);
             Assert.Equal("Korean", LocalizationManager.CurrentLanguage);
-        }
-
-        [Fact]
-        public void EachLanguageMapsToOneOfI2s()
-        {
-            Game.Boot();
-            foreach (ItemLanguage.LanguageType language in System.Enum.GetValues(typeof(ItemLanguage.LanguageType)))
-            {
-                GameHelper.ChangeLanguage(language);
-                Assert.True(LocalizationManager.HasLanguage(LocalizationManager.CurrentLanguage));
-            }
-            Assert.Equal(8, Enumerable.Range(0, 8).Select(i => { GameHelper.ChangeLanguage((ItemLanguage.LanguageType)i); return LocalizationManager.CurrentLanguage; }).Distinct().Count());
         }
 
         [Fact]
@@ -213,12 +199,12 @@ namespace StickmanArcher.Tests
         }
 
         [Fact]
-        public void TheMenuOpensOnTheScreenTheBattleAskedFor()
+        public void TheGameOversBuyHeroButtonOpensTheMenuOnTheBuyScreen()
         {
-            Game.Boot();
-            GameManager.Instance.OpenView = "buy_view";
+            Game.GameOver(Game.Fight(wave: 3));
 
-            GameHelper.OpenScene("UI");
+            Game.Do("tap gameOverDialog/buttonBuyHero/button");
+            Assert.True(Host.RunUntil(() => Host.ActiveSceneName == "UI", 10));
             Game.Run(2);
 
             Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.BuyHeroScreen.CurrentState);

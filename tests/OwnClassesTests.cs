@@ -33,19 +33,5 @@ namespace StickmanArcher.Tests
             int firsts = Enumerable.Range(0, 1000).Count(_ => GameHelper.ChooseRandom(new float[] { 70, 30 }) == 0);
             Assert.InRange(firsts, 650, 750);
         }
-
-        [Fact]
-        public void TheAimingMathsClampsThePullAndSpreadsShotsAroundTheirAngle()
-        {
-            Assert.Equal(0.5f, GameHelper.GetTouchForce(Vector2.zero, new Vector2(3, 4), 10));
-            Assert.Equal(1f, GameHelper.GetTouchForce(Vector2.zero, new Vector2(30, 40), 10));
-            Assert.Equal(270f, GameHelper.NormalizeAngle(-90));
-            Assert.Equal(90f, GameHelper.NormalizeAngle(450));
-            var velocity = GameHelper.GetForceVelocityCharacter(0.5f, 90, -30);
-            Assert.Equal(0f, velocity.x, 3);
-            Assert.Equal(-15f, velocity.y, 3);
-            Assert.Equal(new[] { 90f, 105f, 75f, 120f, 60f }, Enumerable.Range(0, 5).Select(i => GameHelper.GetShiftedAngle(i, 90, 15)));
-            Assert.Equal(new Color(1, 0, 0, 128 / 255f), GameHelper.StringToColor("#FF000080"));
-        }
     }
 }

@@ -4,7 +4,6 @@
 // catalogue is the project's IAP settings: Resources/EasyMobile/Products.json, a list of product names.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace EasyMobile
@@ -64,6 +63,7 @@ namespace EasyMobile
         public static event Action<IAPProduct> PurchaseFailed;
         public static event Action RestoreCompleted;
         static bool approveNext;
+        static InAppPurchasing() { Host.ResetStatics += () => approveNext = false; }
 
         static List<string> Catalogue()
         {

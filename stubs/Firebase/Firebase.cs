@@ -1,7 +1,6 @@
-// Stand-in for Firebase and Firebase Analytics (Firebase, Firebase.Analytics): dependency checks answer available;
-// analytics events are written to the log with their parameters.
+// Stand-in for Firebase and Firebase Analytics (Firebase, Firebase.Analytics): analytics events are written to the
+// log with their parameters.
 using System.Linq;
-using System.Threading.Tasks;
 
 namespace Firebase
 {

@@ -2,7 +2,6 @@
 // languages, each an object of term → text. The current language is kept; a term missing in it falls back to English,
 // and a term missing from the file is returned as itself.
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 

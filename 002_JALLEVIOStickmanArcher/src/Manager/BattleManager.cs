@@ -36,6 +36,7 @@ using EasyMobile;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
+using HeroInfo = JALLEVIO.StickmanArcher.Info.HeroInfo;
 
 namespace JALLEVIO.StickmanArcher.Manager
 {
@@ -637,7 +638,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             }
             for (int i = 0; i < elementSkillParty.ListHeroRequriment.Count; i++)
             {
-                Info.HeroInfo heroInfo = listHero.Find((Hero hero) => (hero.CachedHeroInfo.BaseName == elementSkillParty.ListHeroRequriment[i].BaseName && hero.CachedHeroInfo.MaxStar == elementSkillParty.ListHeroRequriment[i].CurrentStar)).CachedHeroInfo;
+                HeroInfo heroInfo = listHero.Find((Hero hero) => (hero.CachedHeroInfo.BaseName == elementSkillParty.ListHeroRequriment[i].BaseName && hero.CachedHeroInfo.MaxStar == elementSkillParty.ListHeroRequriment[i].CurrentStar)).CachedHeroInfo;
                 if (heroInfo != null)
                     attackValueBaseLeftgroup += heroInfo.AttackValue;
             }
@@ -669,7 +670,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             yield return BetterCoroutines.WaitForEndOfFrame;
             List<Character> memberLeftSide = new List<Character>();
             List<Character> memberRightSide = new List<Character>();
-            List<Info.HeroInfo> listHeroInfo = new List<Info.HeroInfo>();
+            List<HeroInfo> listHeroInfo = new List<HeroInfo>();
 
             for (int i = 0; i < Player.Instance.PartyHeroes.Count; i++)
             {
@@ -680,7 +681,7 @@ namespace JALLEVIO.StickmanArcher.Manager
                 }
                 else
                 {
-                    Info.HeroInfo heroInfo = Player.Instance.DictHeroInfo[heroName].Clone() as Info.HeroInfo;
+                    HeroInfo heroInfo = Player.Instance.DictHeroInfo[heroName].Clone() as HeroInfo;
                     listHeroInfo.Add(heroInfo);
                 }
             }
@@ -1001,7 +1002,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             };
             UIBattleManager.Instance.Tutorial_Wave_2.Show(actionLogicShowTutorial, logicCompleteTutorial);
         }
-        IEnumerator InitLeftParty(List<Info.HeroInfo> heroInfo, List<Character> members)
+        IEnumerator InitLeftParty(List<HeroInfo> heroInfo, List<Character> members)
         {
             // Empty party slots are added as null so that member indices keep matching the
             // player's party slot order.

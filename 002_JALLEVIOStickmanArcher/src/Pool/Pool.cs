@@ -60,7 +60,11 @@ namespace JALLEVIO.StickmanArcher.Pool
         {
             var go = Object.Instantiate(settings.Prefabs, settings.Parents);
             go.name = settings.Prefabs.name;
-            var poolItems = go.GetComponent<PoolItems>() ?? go.AddComponent<PoolItems>();
+            var poolItems = go.GetComponent<PoolItems>();
+            if (poolItems == null)
+            {
+                poolItems = go.AddComponent<PoolItems>();
+            }
             poolItems.Pool = this;
             items.Add(go);
             return go;

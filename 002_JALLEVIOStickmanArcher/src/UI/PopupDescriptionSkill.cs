@@ -7,6 +7,7 @@ using JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using HeroInfo = JALLEVIO.StickmanArcher.Info.HeroInfo;
 namespace JALLEVIO.StickmanArcher.UI
 {
     /// <summary>
@@ -38,7 +39,7 @@ namespace JALLEVIO.StickmanArcher.UI
         /// <summary>
         /// Unlike the other Show methods, skill popups stay still by default.
         /// </summary>
-        public void ShowSkill(Info.HeroInfo heroInfo, bool hasTween = false)
+        public void ShowSkill(HeroInfo heroInfo, bool hasTween = false)
         {
             iconNormal.gameObject.SetActive(true);
             iconNormal.overrideSprite = GameManager.Instance.AtlasUI.GetSpriteIconSkillHero(heroInfo); ;
@@ -47,7 +48,7 @@ namespace JALLEVIO.StickmanArcher.UI
             Show(hasTween);
         }
 
-        public void ShowSkillPassive(JALLEVIO.StickmanArcher.Data.Constant.PassiveEnum passiveEnum, Info.HeroInfo heroInfo,  bool hasTween = false)
+        public void ShowSkillPassive(JALLEVIO.StickmanArcher.Data.Constant.PassiveEnum passiveEnum, HeroInfo heroInfo,  bool hasTween = false)
         {
             iconNormal.gameObject.SetActive(true);
             iconNormal.overrideSprite = GameManager.Instance.AtlasUI.GetSpritePassive(passiveEnum);

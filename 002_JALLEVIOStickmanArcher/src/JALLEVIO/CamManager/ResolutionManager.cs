@@ -32,7 +32,6 @@ namespace JALLEVIO.CamManager
 
 		public Vector3 CanvasTopLeft { get; private set; }
 		public Vector3 CanvasTopRight { get; private set; }
-		public Vector3 CanvasBottomLeft { get; private set; }
 		public Vector3 CanvasBottomRight { get; private set; }
 		public float CanvasWidth { get; private set; }
 		public float CanvasHeight { get; private set; }
@@ -61,7 +60,6 @@ namespace JALLEVIO.CamManager
 			Vector3 center = (ScreenBottomLeft + ScreenTopRight) / 2;
 			CanvasTopLeft = center + new Vector3(-CanvasWidth / 2, CanvasHeight / 2, 0);
 			CanvasTopRight = center + new Vector3(CanvasWidth / 2, CanvasHeight / 2, 0);
-			CanvasBottomLeft = center + new Vector3(-CanvasWidth / 2, -CanvasHeight / 2, 0);
 			CanvasBottomRight = center + new Vector3(CanvasWidth / 2, -CanvasHeight / 2, 0);
 
 			foreach (var border in FindObjectsOfType<BorderCanvas>())

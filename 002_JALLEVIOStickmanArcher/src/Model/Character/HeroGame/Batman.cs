@@ -9,6 +9,7 @@ using QuickEngine.Extensions;
 using Spine.Unity;
 using System.Collections;
 using UnityEngine;
+using Projectile = JALLEVIO.StickmanArcher.Battle.Projectile;
 
 namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
 {
@@ -24,11 +25,11 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         private string skinShootSkill;
 
         [SerializeField]
-        private Projectile projectile_normal;
+        private Projectile.Projectile projectile_normal;
         [SerializeField]
-        private Projectile projectile_skill;
+        private Projectile.Projectile projectile_skill;
         [SerializeField]
-        private Projectile projectile_bullet;
+        private Projectile.Projectile projectile_bullet;
 
         private bool isActiveSkill;
 
@@ -115,7 +116,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         /// Takes a projectile from the pool named after the prefab, creating the pool on first use,
         /// and sets damage to attack plus the low-health bonus.
         /// </summary>
-        public Projectile GetProjectile(bool shootSkill)
+        public Projectile.Projectile GetProjectile(bool shootSkill)
         {
             var _projectile = shootSkill ? projectile_skill : projectile_normal;
             var poolName = _projectile.name;
@@ -127,7 +128,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
 
             var obj = PoolManager.Get(poolName);
 
-            var projectile = obj.GetComponent<Projectile>();
+            var projectile = obj.GetComponent<Projectile.Projectile>();
             projectile.ResetProperty();
 
             // IncreaseAttack may double damage: with the passive and low health it returns the
@@ -186,7 +187,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         /// Pooled bullet is mirrored to face the hero's side and placed at a random point within
         /// 1.5 horizontally and 0.5 vertically of the hero.
         /// </summary>
-        public Projectile GetProjectileBullet()
+        public Projectile.Projectile GetProjectileBullet()
         {
             var poolName = projectile_bullet.name;
 
@@ -205,7 +206,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
             float randomX = Random.Range(this.transform.position.x - 1.5f, this.transform.position.x + 1.5f);
             float randomY = Random.Range(this.transform.position.y - 0.5f, this.transform.position.y + 0.5f);
 
-            var projectile = obj.GetComponent<Projectile>();
+            var projectile = obj.GetComponent<Projectile.Projectile>();
             projectile.ResetProperty();
             float damage = cachedHeroInfo.AttackValue + IncreaseAttack();
             projectile.InitProjectile(shootPosition.position, this, damage);

@@ -7,6 +7,7 @@ using Spine.Unity;
 using Utilities;
 using UnityEngine;
 using JALLEVIO.StickmanArcher.Battle.Projectile.Hero;
+using Projectile = JALLEVIO.StickmanArcher.Battle.Projectile;
 
 namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
 {
@@ -22,9 +23,9 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         private string skinShootSkill;
 
         [SerializeField]
-        private Projectile projectile_normal;
+        private Projectile.Projectile projectile_normal;
         [SerializeField]
-        private Projectile projectile_skill;
+        private Projectile.Projectile projectile_skill;
 
         private bool isActiveSkill;
 
@@ -113,7 +114,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         /// <summary>
         /// Projectile damage is the plain AttackValue; no passive bonus is applied here.
         /// </summary>
-        public Projectile GetProjectile(bool shootSkill)
+        public Projectile.Projectile GetProjectile(bool shootSkill)
         {
             int startIndex = cachedHeroInfo.CurrentStar - 1;
             var poolName = shootSkill ? projectile_skill.name : projectile_normal.name;
@@ -123,7 +124,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
                 PoolManager.InitPool(poolName, "Projectile/" + cachedHeroInfo.BaseName);
             }
             var obj = PoolManager.Get(poolName);
-            var projectile = obj.GetComponent<Projectile>();
+            var projectile = obj.GetComponent<Projectile.Projectile>();
             projectile.ResetProperty();
             projectile.InitProjectile(shootPosition.position, this, cachedHeroInfo.AttackValue);
             return projectile;

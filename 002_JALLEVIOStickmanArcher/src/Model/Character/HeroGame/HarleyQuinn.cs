@@ -6,6 +6,7 @@ using JALLEVIO.StickmanArcher.Pool;
 using Spine.Unity;
 using UnityEngine;
 using Utilities;
+using Projectile = JALLEVIO.StickmanArcher.Battle.Projectile;
 
 namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
 {
@@ -16,9 +17,9 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
     public class HarleyQuinn : Hero
     {
         [SerializeField]
-        private Projectile projectile_normal;
+        private Projectile.Projectile projectile_normal;
         [SerializeField]
-        private Projectile projectile_skill;
+        private Projectile.Projectile projectile_skill;
 
         [SerializeField, SpineSkin]
         private string skinShootNormal;
@@ -123,7 +124,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
         /// The boost is consumed by the next projectile only, normal or skill, adding 50%. Example:
         /// 100 attack gives 150.
         /// </summary>
-        public Projectile GetProjectile(bool shootSkill)
+        public Projectile.Projectile GetProjectile(bool shootSkill)
         {
             int startIndex = cachedHeroInfo.CurrentStar - 1;
             var poolName = shootSkill ? projectile_skill.name : projectile_normal.name;
@@ -133,7 +134,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
                 PoolManager.InitPool(poolName, "Projectile/" + cachedHeroInfo.BaseName);
             }
             var obj = PoolManager.Get(poolName);
-            var projectile = obj.GetComponent<Projectile>();
+            var projectile = obj.GetComponent<Projectile.Projectile>();
             projectile.ResetProperty();
             if (!isIncreaseAttack)
             {
