@@ -54,7 +54,7 @@ namespace StickmanArcher.Tests
             Game.Boot();
             Player.Instance.ListHeroInfo.Add(new JALLEVIO.StickmanArcher.Info.HeroInfo("batman_3", 4));
             Player.Instance.PartyHeroes[1] = Player.Instance.ListHeroInfo[1].ID;
-            Host.Broadcast("OnApplicationPause", true);
+            Game.Do("pause");
 
             Game.Boot(keepSaves: true);
             Assert.Equal(2, Player.Instance.ListHeroInfo.Count);
@@ -62,7 +62,7 @@ namespace StickmanArcher.Tests
             Assert.Equal(Player.Instance.ListHeroInfo[1].ID, Player.Instance.PartyHeroes[1]);
 
             Player.Instance.Gem += 50;
-            HostConsole.Quit();
+            Game.Do("quit");
             Game.Boot(keepSaves: true);
             Assert.Equal(150, Player.Instance.Gem);
         }

@@ -26,6 +26,7 @@ namespace StickmanArcher.Tests
             panel.CheatGold();
             panel.CheatGem();
 
+            Game.Do("quit");
             Game.Boot(keepSaves: true);
             Assert.Equal(gold + 500, Player.Instance.Gold);
             Assert.Equal(gem + 500, Player.Instance.Gem);

@@ -5,7 +5,6 @@ using JALLEVIO.StickmanArcher.Manager;
 using JALLEVIO.StickmanArcher.Sound;
 using JALLEVIO.StickmanArcher.UI.LanguageDialog;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace StickmanArcher.Tests
@@ -107,8 +106,12 @@ namespace StickmanArcher.Tests
 
             Game.Do("key Escape");
             Game.Run(1);
+            Player.Instance.Gem += 50;
             Game.Do("tap exitDialogs/buttonOK");
             Assert.True(Host.QuitRequested);
+            // The game saved on its way out.
+            Game.Boot(keepSaves: true);
+            Assert.Equal(150, Player.Instance.Gem);
         }
 
         [Fact]
@@ -147,12 +150,12 @@ namespace StickmanArcher.Tests
             Game.Run(1);
             Assert.Contains("detail/characterName \"GREEN ARROW\"", HostConsole.Show());
 
-            var skill = UIMainViewManager.Instance.HeroListDialogs.GetComponentsInChildren<JALLEVIO.StickmanArcher.UI.UpgradeScreen_V2.SkillHeroInfo>()[0];
             var popup = ((Component)Fields.Get(UIMainViewManager.Instance, "popupDescSkill")).gameObject;
-            bool shownWhileHeld = false;
-            EventSystem.Pointer(skill.gameObject, Vector2.zero, new Vector2(5, 0), 10, () => { Host.Step(); shownWhileHeld |= popup.activeSelf; });
+            Game.Do("down heroListDialogs/listSkillInfo_0");
             Game.Run(0.5f);
-            Assert.True(shownWhileHeld);
+            Assert.True(popup.activeSelf);
+            Game.Do("up heroListDialogs/listSkillInfo_0");
+            Game.Run(0.5f);
             Assert.False(popup.activeSelf);
 
             Game.Do("tap toggleMonsters");

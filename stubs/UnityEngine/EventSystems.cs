@@ -72,13 +72,12 @@ namespace UnityEngine.EventSystems
         /// <summary>
         /// A press, an optional drag and a release on one object, in screen points: pointer handlers and EventTrigger
         /// entries on the object get down, begin-drag/drag/end-drag (through each step) and up, then click when the
-        /// press did not move. Returns false when the object has no handler for the press.
+        /// press did not move.
         /// </summary>
-        public static bool Pointer(GameObject target, Vector2 from, Vector2 to, int steps = 10, Action betweenSteps = null)
+        public static void Pointer(GameObject target, Vector2 from, Vector2 to, int steps = 10, Action betweenSteps = null)
         {
-            if (target == null || !target.activeInHierarchy) return false;
-            var data = new PointerEventData(current) { position = from, pressPosition = from, pointerPress = target };
-            bool handled = Send<IPointerDownHandler>(target, EventTriggerType.PointerDown, data, h => h.OnPointerDown(data));
+            if (target == null || !target.activeInHierarchy) return;
+            var data = Press(target, from);
             bool moved = (to - from).magnitude > 1f;
             if (moved)
             {
@@ -90,28 +89,39 @@ namespace UnityEngine.EventSystems
                     Vector2 p = Vector2.Lerp(from, to, (float)i / steps);
                     data.delta = p - data.position;
                     data.position = p;
-                    handled |= Send<IDragHandler>(target, EventTriggerType.Drag, data, h => h.OnDrag(data));
+                    Send<IDragHandler>(target, EventTriggerType.Drag, data, h => h.OnDrag(data));
                     betweenSteps?.Invoke();
                 }
                 Send<IEndDragHandler>(target, EventTriggerType.EndDrag, data, h => h.OnEndDrag(data));
             }
-            handled |= Send<IPointerUpHandler>(target, EventTriggerType.PointerUp, data, h => h.OnPointerUp(data));
-            data.dragging = false;
-            if (!moved) handled |= Send<IPointerClickHandler>(target, EventTriggerType.PointerClick, data, h => h.OnPointerClick(data));
-            return handled;
+            Release(target, data, !moved);
         }
 
-        static bool Send<T>(GameObject target, EventTriggerType type, PointerEventData data, Action<T> call) where T : class
+        /// <summary>A press on the object at the screen point: its pointer-down handlers and entries.</summary>
+        public static PointerEventData Press(GameObject target, Vector2 at)
         {
-            bool any = false;
-            if (!target.activeInHierarchy) return false;
+            var data = new PointerEventData(current) { position = at, pressPosition = at, pointerPress = target };
+            Send<IPointerDownHandler>(target, EventTriggerType.PointerDown, data, h => h.OnPointerDown(data));
+            return data;
+        }
+
+        /// <summary>The release of a press: pointer-up, then click when asked (the press did not move).</summary>
+        public static void Release(GameObject target, PointerEventData data, bool click)
+        {
+            Send<IPointerUpHandler>(target, EventTriggerType.PointerUp, data, h => h.OnPointerUp(data));
+            data.dragging = false;
+            if (click) Send<IPointerClickHandler>(target, EventTriggerType.PointerClick, data, h => h.OnPointerClick(data));
+        }
+
+        static void Send<T>(GameObject target, EventTriggerType type, PointerEventData data, Action<T> call) where T : class
+        {
+            if (!target.activeInHierarchy) return;
             foreach (var c in target.GetComponents<Component>())
             {
                 if (c is Behaviour b && !b.isActiveAndEnabled) continue;
-                if (c is T h) { call(h); any = true; }
-                if (c is EventTrigger et && et.triggers.Any(e => e.eventID == type)) { et.Fire(type, data); any = true; }
+                if (c is T h) call(h);
+                if (c is EventTrigger et && et.triggers.Any(e => e.eventID == type)) et.Fire(type, data);
             }
-            return any;
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the phone's screen and fingers (UnityEngine host): text commands that tap, drag and press keys on the
 // running scene, run game time, and print what the scene shows.
-//   wait S | tap NAME | drag NAME X1 Y1 X2 Y2 | key NAME | show | quit
+//   wait S | tap NAME | drag NAME X1 Y1 X2 Y2 | down NAME | up NAME | key NAME | pause | resume | show | quit
 // NAME is an object's name, or names of its parents and its own joined by '/' (homePageScreen/buttonSinglePlay) when
 // several objects share the name.
 using System;
@@ -33,6 +33,15 @@ namespace UnityEngine
                     case "drag":
                         var n = parts.Skip(parts.Length - 4).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
                         return Drag(string.Join(" ", parts.Skip(1).Take(parts.Length - 5)), new Vector2(n[0], n[1]), new Vector2(n[2], n[3]));
+                    case "down":
+                        return Down(string.Join(" ", parts.Skip(1)));
+                    case "up":
+                        return Up(string.Join(" ", parts.Skip(1)));
+                    case "pause":
+                    case "resume":
+                        Host.Broadcast("OnApplicationPause", parts[0] == "pause");
+                        Host.Step();
+                        return "";
                     case "key":
                         Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
                         Host.Step();
@@ -52,13 +61,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Quit()
-        {
-            Host.Broadcast("OnApplicationQuit");
-            Application.RaiseQuitting();
-            PlayerPrefs.Save();
-            Host.QuitRequested = true;
-        }
+        public static void Quit() => Application.Quit();
 
         static string PathOf(GameObject go) => Transform.PathOf(go.transform).TrimStart('/');
 
@@ -138,6 +141,30 @@ namespace UnityEngine
             var go = One(name, out var error);
             if (go == null) return error;
             Safely(() => EventSystem.Pointer(go, from, to, 10, Host.Step));
+            Host.Step();
+            return "";
+        }
+
+        static readonly Dictionary<GameObject, PointerEventData> held = new Dictionary<GameObject, PointerEventData>();
+        static HostConsole() { Host.ResetStatics += held.Clear; }
+
+        /// <summary>A finger pressed on the object and held there until "up" names it; then one frame runs.</summary>
+        public static string Down(string name)
+        {
+            var go = One(name, out var error);
+            if (go == null) return error;
+            Safely(() => held[go] = EventSystem.Press(go, ScreenPointOf(go)));
+            Host.Step();
+            return "";
+        }
+
+        /// <summary>The held finger lifted from the object: up, then click; then one frame runs.</summary>
+        public static string Up(string name)
+        {
+            var go = held.Keys.FirstOrDefault(g => Named(g, name));
+            if (go == null) return "no finger is down on " + name;
+            Safely(() => EventSystem.Release(go, held[go], true));
+            held.Remove(go);
             Host.Step();
             return "";
         }

@@ -38,11 +38,17 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        /// <summary>The host ends its loop when this is set.</summary>
-        public static void Quit() { Debug.Log("Application.Quit"); Host.QuitRequested = true; }
+        /// <summary>The game gets OnApplicationQuit, the prefs are saved, and the host ends its loop.</summary>
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+            Host.Broadcast("OnApplicationQuit");
+            quitting?.Invoke();
+            PlayerPrefs.Save();
+            Host.QuitRequested = true;
+        }
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
         public static event Action quitting;
-        internal static void RaiseQuitting() => quitting?.Invoke();
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; }
@@ -95,6 +101,7 @@ namespace UnityEngine
     {
         static Dictionary<string, JsonElement> values;
         static string folder;
+        static PlayerPrefs() { Host.ResetStatics += () => values = null; }
 
         public static string Folder
         {
