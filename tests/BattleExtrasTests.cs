@@ -108,6 +108,13 @@ namespace StickmanArcher.Tests
             Game.Run(5);
             Assert.Equal("UI", Host.ActiveSceneName);
             Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.UpgradeHeroScreen.CurrentState);
+            // Backing out goes through Single Play to the home page.
+            Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.SinglePlayScreen.CurrentState);
+            Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.HomePageScreen.CurrentState);
         }
 
         [Fact]

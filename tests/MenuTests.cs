@@ -213,6 +213,10 @@ namespace StickmanArcher.Tests
             Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.BuyHeroScreen.CurrentState);
             Assert.Equal(UISystemScreen.States.Closed, UIMainViewManager.Instance.HomePageScreen.CurrentState);
             Assert.Equal("", GameManager.Instance.OpenView);
+            // Backing out ends on the home page.
+            Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.HomePageScreen.CurrentState);
         }
     }
 }

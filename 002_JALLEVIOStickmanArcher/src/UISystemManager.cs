@@ -19,12 +19,16 @@ public static class UISystemManager
     }
 
     /// <summary>
-    /// Closing the top window shows the one under it again if that one is not open.
+    /// Closing the top window shows the one under it again if that one is not open. A window with
+    /// others above it only closes: it stays on the list until they have closed.
     /// </summary>
     public static void Close(UISystemScreen screen)
     {
         bool wasTop = windows.Count > 0 && windows[windows.Count - 1] == screen;
-        windows.Remove(screen);
+        if (wasTop)
+        {
+            windows.Remove(screen);
+        }
         windows.RemoveAll(window => window == null);
         screen.CloseWindow();
         if (wasTop && windows.Count > 0 && windows[windows.Count - 1].CurrentState == UISystemScreen.States.Closed)

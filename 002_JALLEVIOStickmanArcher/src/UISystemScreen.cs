@@ -88,14 +88,19 @@ public class UISystemScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// However the screen was switched off, it is closed and off the window list.
+    /// However the screen was switched off, it is closed, and off the window list unless windows
+    /// above it will show it again when they close.
     /// </summary>
     public virtual void OnDisable()
     {
         currentState = States.Closed;
         transform.DOKill();
         transform.localScale = Vector3.one;
-        UISystemManager.Windows.Remove(this);
+        var windows = UISystemManager.Windows;
+        if (windows.Count > 0 && windows[windows.Count - 1] == this)
+        {
+            windows.RemoveAt(windows.Count - 1);
+        }
     }
 
     /// <summary>
