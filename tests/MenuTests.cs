@@ -100,6 +100,12 @@ namespace StickmanArcher.Tests
             Game.Do("key Escape");
             Game.Run(1);
             Assert.Contains("exitDialogs/labelTitleDialog \"Exit game\"", HostConsole.Show());
+            // The back key closes the dialog, once.
+            Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Equal(UISystemScreen.States.Closed, UIMainViewManager.Instance.ExitsDialog.CurrentState);
+            Game.Do("key Escape");
+            Game.Run(1);
             Game.Do("tap exitDialogs/buttonCancel");
             Game.Run(1);
             Assert.False(Host.QuitRequested);

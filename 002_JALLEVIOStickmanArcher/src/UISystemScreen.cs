@@ -38,6 +38,11 @@ public class UISystemScreen : MonoBehaviour
 
     private States currentState = States.Closed;
 
+    /// <summary>
+    /// The frame whose back key press a window has already acted on.
+    /// </summary>
+    private static int backKeyFrame = -1;
+
     public States CurrentState => currentState;
 
     /// <summary>
@@ -58,15 +63,17 @@ public class UISystemScreen : MonoBehaviour
 
     /// <summary>
     /// The phone's back key closes the top window; on the last one left (the home page or the
-    /// battle screen) it asks to exit.
+    /// battle screen) it asks to exit. One press acts once, so the window uncovered by it does not
+    /// see the same press.
     /// </summary>
     private void Update()
     {
         var windows = UISystemManager.Windows;
-        if (!Input.GetKeyDown(KeyCode.Escape) || windows.Count == 0 || windows[windows.Count - 1] != this)
+        if (!Input.GetKeyDown(KeyCode.Escape) || backKeyFrame == Time.frameCount || windows.Count == 0 || windows[windows.Count - 1] != this)
         {
             return;
         }
+        backKeyFrame = Time.frameCount;
         if (windows.Count == 1)
         {
             exitDialog.ShowExit();
