@@ -109,6 +109,27 @@ namespace StickmanArcher.Tests
         }
 
         [Fact]
+        public void WithTheFreeHeroSinglePlayLiftsTheSecondCellForTheSkillTutorial()
+        {
+            Open("buttonHeroShop/button");
+            Game.Do("tap Tutorial Buy Hero(Clone)/buttonBuyGold");
+            Game.Run(3);
+            Game.Do("key Escape");
+            Game.Run(1);
+            Game.Do("tap buttonSinglePlay");
+            Game.Run(3);
+
+            // Child 2 of the roster, after the scroller's first padder: the second hero.
+            Assert.Contains("UIMainViewManager/singlePlayScreen/HeroIconElement 1/button [button]", HostConsole.Show());
+            Game.Do("tap singlePlayScreen/HeroIconElement 0/button");
+            Game.Run(1);
+            Game.Do("tap Dialog Tutorial UI Show Skill(Clone)/buttonOk");
+            Game.Run(1);
+            Assert.True(TutorialManager.Instance.IsShowSkillParty);
+            Assert.Contains("heroContainer/HeroIconElement 1/button [button]", HostConsole.Show());
+        }
+
+        [Fact]
         public void UpgradingRaisesTheLevelForGoldUntilItRunsOut()
         {
             Open("buttonUpgrade");

@@ -1,7 +1,8 @@
 // Stand-in for EnhancedScroller (EnhancedUI.EnhancedScroller), with the members the game added to it (_container,
 // ClearAllCell, scrollerLoadCellViewFinished). A reload asks the delegate for the count and a cell view for each index
-// and keeps every cell, named by its data index, as a child of the container (no recycling); scrollerLoadCellViewFinished is called on the
-// frame after a reload, once the caller has had the chance to set it.
+// and keeps every cell, named by its data index, as a child of the container (no recycling), between the container's
+// "First Padder" and "Last Padder" children as in the real one; scrollerLoadCellViewFinished is called on the frame
+// after a reload, once the caller has had the chance to set it.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -99,7 +100,18 @@ namespace EnhancedUI.EnhancedScroller
                 cells.Add(cell);
                 cellViewVisibilityChanged?.Invoke(cell);
             }
+            Padder("First Padder").SetAsFirstSibling();
+            Padder("Last Padder").SetAsLastSibling();
             finishPending = true;
+        }
+
+        /// <summary>The container's padder of that name, made if missing.</summary>
+        Transform Padder(string name)
+        {
+            for (int i = 0; i < _container.childCount; i++) if (_container.GetChild(i).name == name) return _container.GetChild(i);
+            var go = new GameObject(name);
+            go.transform.SetParent(_container, false);
+            return go.transform;
         }
 
         /// <summary>A new copy of the prefab under the container.</summary>

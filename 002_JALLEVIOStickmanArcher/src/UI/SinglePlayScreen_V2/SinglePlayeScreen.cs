@@ -477,8 +477,8 @@ namespace JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2
     }
 
     /// <summary>
-    /// Dims the screen and lifts the third roster cell (child index 2) and the hand above the
-    /// dimmer. The content needs at least three children for this.
+    /// Dims the screen and lifts the second roster cell (child index 2, after the scroller's first
+    /// padder) and the hand above the dimmer. The content needs at least three children for this.
     /// </summary>
     public void ShowTutorialSkillParty()
     {
