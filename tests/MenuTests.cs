@@ -57,11 +57,14 @@ namespace StickmanArcher.Tests
             Assert.True(Host.RunUntil(() => TimedRewards.Instance.CanClaim, 5));
             Game.Do("tap buttonDailyGift/button");
             Game.Run(1);
+            // Day 3 gives items, each cell showing its own.
+            Assert.Contains("listElement_2/itemElement/textQuanlity \"2\"", HostConsole.Show());
 
             Game.Do("tap daiyGiftDialog/buttonClaim");
             Game.Run(1);
-            // Day 1 gives 500 gold.
+            // Day 1 gives 500 gold; day 2 counts down, its label inside the timer that hides with it.
             Assert.Equal(1500, Player.Instance.Gold);
+            Assert.Contains("listElement_1/object_timer_counter/labelTimeCounter_1 \"00:59:5", HostConsole.Show());
             Assert.Equal(0, TimedRewards.Instance.LastReward);
             Assert.False(TimedRewards.Instance.CanClaim);
 
