@@ -158,6 +158,7 @@ namespace StickmanArcher.Tests
             Game.Do("tap buttonHeroList");
             Game.Run(1);
             Assert.Contains("detail/characterName \"GREEN ARROW\"", HostConsole.Show());
+            Assert.Contains("listItemHero_0/heroIcon/avatarHero", HostConsole.Show());
 
             var popup = ((Component)Fields.Get(UIMainViewManager.Instance, "popupDescSkill")).gameObject;
             Game.Do("down heroListDialogs/listSkillInfo_0");
@@ -189,6 +190,7 @@ namespace StickmanArcher.Tests
             Assert.Contains("frameDeatail/labelSkillName \"RAIN OF ARROWS\"", shown);
             Assert.Contains("frameDeatail/labelDescSkill \"Arrows rain on up to 5 enemies.\"", shown);
             Assert.Contains("frameDeatail/buttonPreviousSkillStar [button, disabled]", shown);
+            Assert.Contains("frameHero/listHeroIcon_0/avatarHero", shown);
 
             Game.Do("tap buttonNextSkillStar");
             Assert.Contains("frameDeatail/labelDescSkill \"Arrows rain on up to 9 enemies.\"", HostConsole.Show());
