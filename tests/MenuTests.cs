@@ -164,6 +164,7 @@ namespace StickmanArcher.Tests
             Game.Do("down heroListDialogs/listSkillInfo_0");
             Game.Run(0.5f);
             Assert.True(popup.activeSelf);
+            Assert.DoesNotContain("popupDescSkill/heroIcon", HostConsole.Show());
             Game.Do("up heroListDialogs/listSkillInfo_0");
             Game.Run(0.5f);
             Assert.False(popup.activeSelf);
