@@ -128,6 +128,7 @@ namespace StickmanArcher.Tests
             Game.Run(6);
             Assert.Equal(11, BattleManager.Instance.CurrentWave);
             Assert.Contains("rightFrame/labelUnlockMap \"New map unlocked: Red Canyon\"", HostConsole.Show());
+            Assert.Contains("nextWaveDialog/buttonBuyHeroNextWave/button [button]", HostConsole.Show());
             Assert.Equal(2, Player.Instance.IndexCurrentMap);
             Assert.Equal(11, Player.Instance.CurrentWave);
 
