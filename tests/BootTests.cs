@@ -24,7 +24,9 @@ namespace StickmanArcher.Tests
             // First start: the language dialog opens and tutorial step 1 is set up.
             Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.LanguageDialog.CurrentState);
             Assert.True(UIMainViewManager.Instance.PanelTutorials.gameObject.activeSelf);
+            Assert.False(UIMainViewManager.Instance.TutorialStep_2.gameObject.activeSelf);
             string shown = HostConsole.Show();
+            Assert.Contains("tutorialStep_1/buttonSinglePlay [button]", shown);
             Assert.Contains("PlayerResources/gold/labelResources \"1000\"", shown);
             Assert.Contains("PlayerResources/gem/labelResources \"100\"", shown);
             Assert.DoesNotContain("canvasLoading", shown);
