@@ -142,7 +142,7 @@ namespace StickmanArcher.Tests
         [Fact]
         public void KillingTheBossShowsItsRewardsWhichClosingGrants()
         {
-            var battle = Game.Fight(wave: 5);
+            var battle = Game.Fight(wave: 16);
             var hades = battle.RightParty.Characters.Single();
             Assert.Equal("hades", hades.Base_Character.Name);
             float health = battle.CurrentCharacter.CurrentHeath;
@@ -155,7 +155,7 @@ namespace StickmanArcher.Tests
             Game.Run(1);
             Assert.True(Player.Instance.Gold > gold);
             Assert.True(Player.Instance.Gem > gem);
-            Assert.True(Host.RunUntil(() => battle.CurrentWave == 6, 5));
+            Assert.True(Host.RunUntil(() => battle.CurrentWave == 17, 5));
         }
     }
 }
