@@ -152,6 +152,7 @@ namespace StickmanArcher.Tests
         {
             Open("buttonUpgrade", "batman_3");
             var batman = Player.Instance.ListHeroInfo[1];
+            Player.Instance.PartyHeroes[1] = batman.ID;
             Game.Do("tap upgradeHeroScreen/HeroIconElement 1/button");
             Game.Run(1);
 
@@ -161,6 +162,8 @@ namespace StickmanArcher.Tests
             Game.Run(3);
             Assert.DoesNotContain(batman, Player.Instance.ListHeroInfo);
             Assert.Equal(1000 + (int)batman.CalculateSellHero(), Player.Instance.Gold);
+            // The sold hero's party slot is emptied; the party keeps its three slots.
+            Assert.Equal(new[] { Player.Instance.ListHeroInfo[0].ID, "", "" }, Player.Instance.PartyHeroes);
 
             Game.Do("tap upgradeHeroScreen/buttonSellHero");
             Game.Run(0.5f);

@@ -404,7 +404,7 @@ namespace JALLEVIO.StickmanArcher.UI.UpgradeScreen_V2
             Player.Instance.RemoveHero(heroInfo);
             listHeroInfo.Remove(heroInfo);
             if (Player.Instance.PartyHeroes.Exists(i => i == heroInfo.ID)) {
-                Player.Instance.PartyHeroes.Remove(heroInfo.ID);
+                Player.Instance.PartyHeroes[Player.Instance.PartyHeroes.IndexOf(heroInfo.ID)] = string.Empty;
             }
             float goldReceived = heroInfo.CalculateSellHero();
             Player.Instance.Gold += (int)goldReceived;
