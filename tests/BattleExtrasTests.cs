@@ -273,14 +273,16 @@ namespace StickmanArcher.Tests
         [Fact]
         public void TheRainOfArrowsHitsTheEnemiesThenCoolsDown()
         {
-            // Both heroes at their full two stars meet the rain of arrows at star 1.
+            // Green Arrow and Harley Quinn at star 2 meet the rain of arrows at star 1; a Green Arrow that can reach
+            // three stars is left out of its attack by the battle's max-star rule.
             var battle = Game.Fight(wave: 4, () =>
             {
+                var green = new HeroInfo("green_arrow_3", 1);
                 var harley = new HeroInfo("harley_quinn_2", 1);
-                harley.UpgradeStar(2);
-                Player.Instance.ListHeroInfo[0].UpgradeStar(2);
-                Player.Instance.ReceiveHero(harley);
+                foreach (var hero in new[] { green, harley }) { hero.UpgradeStar(2); Player.Instance.ReceiveHero(hero); }
+                Player.Instance.AddHeroToParty(green.ID, 0);
                 Player.Instance.AddHeroToParty(harley.ID, 1);
+                Player.Instance.HeroController = green.ID;
             });
             float health = battle.RightParty.Characters.Sum(c => c.CurrentHeath);
 

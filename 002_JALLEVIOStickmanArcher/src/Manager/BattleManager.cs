@@ -638,7 +638,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             }
             for (int i = 0; i < elementSkillParty.ListHeroRequriment.Count; i++)
             {
-                HeroInfo heroInfo = listHero.Find((Hero hero) => (hero.CachedHeroInfo.BaseName == elementSkillParty.ListHeroRequriment[i].BaseName && hero.CachedHeroInfo.MaxStar == elementSkillParty.ListHeroRequriment[i].CurrentStar)).CachedHeroInfo;
+                HeroInfo heroInfo = listHero.Find((Hero hero) => (hero.CachedHeroInfo.BaseName == elementSkillParty.ListHeroRequriment[i].BaseName && hero.CachedHeroInfo.MaxStar == elementSkillParty.ListHeroRequriment[i].CurrentStar))?.CachedHeroInfo;
                 if (heroInfo != null)
                     attackValueBaseLeftgroup += heroInfo.AttackValue;
             }
