@@ -21,15 +21,16 @@ namespace StickmanArcher.Tests
         {
             Game.Boot();
             int gold = Player.Instance.Gold, gem = Player.Instance.Gem;
-            var panel = new GameObject("cheatPanel").AddComponent<CheatPanel>();
 
-            panel.CheatGold();
-            panel.CheatGem();
+            Game.Do("tap homePageScreen/buttonCheat");
+            foreach (var button in new[] { "buttonCheatGold", "buttonCheatGold", "buttonCheatGem", "buttonCheatGem", "cheatPanel/buttonClose" })
+                Game.Do("tap " + button);
+            Assert.DoesNotContain("cheatPanel", HostConsole.Show());
 
             Game.Do("quit");
             Game.Boot(keepSaves: true);
-            Assert.Equal(gold + 500, Player.Instance.Gold);
-            Assert.Equal(gem + 500, Player.Instance.Gem);
+            Assert.Equal(gold + 1000, Player.Instance.Gold);
+            Assert.Equal(gem + 1000, Player.Instance.Gem);
         }
 
         [Fact]

@@ -111,6 +111,7 @@ namespace StickmanArcher.Tests
             Game.Run(1);
             Game.Do("tap exitDialogs/buttonCancel");
             Game.Run(1);
+            Assert.Equal(UISystemScreen.States.Closed, UIMainViewManager.Instance.ExitsDialog.CurrentState);
             Assert.False(Host.QuitRequested);
 
             Game.Do("key Escape");

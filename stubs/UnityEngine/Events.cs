@@ -13,15 +13,26 @@ namespace UnityEngine.Events
     {
     }
 
-    /// <summary>Runtime listeners only (the scenes' persistent ones are missing); they are not copied by Instantiate.</summary>
+    /// <summary>
+    /// Runtime listeners, which Instantiate does not copy, and the persistent ones that the scene editor sets (given in
+    /// the data), which it copies and RemoveAllListeners leaves in place. An invoke calls the persistent ones first.
+    /// </summary>
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
+        /// <summary>A persistent listener: the target object and the name of a no-argument method of its component.</summary>
+        [Serializable] public class PersistentCall { public GameObject target; public string method; }
+        public List<PersistentCall> persistentCalls = new List<PersistentCall>();
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        public void Invoke()
+        {
+            foreach (var call in persistentCalls.ToArray())
+                foreach (var c in call.target.GetComponents<Component>()) Host.Call(c, call.method, new object[0]);
+            foreach (var l in listeners.ToArray()) l();
+        }
     }
 
     [Serializable]

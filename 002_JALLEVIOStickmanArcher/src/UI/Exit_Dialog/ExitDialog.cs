@@ -76,16 +76,6 @@ namespace JALLEVIO.StickmanArcher.UI.Exit_Dialog
             Show();
         }
 
-        public override void Show()
-        {
-            buttonCancel.onClick.AddListener(() =>
-            {
-                SoundManager.ButtonClick();
-                Hide();
-            });
-            base.Show();
-        }
-
         void Dispose()
         {
             labelTitleOk.SetActive(false);
