@@ -48,6 +48,9 @@ namespace StickmanArcher.Tests
 
             Game.Boot(keepSaves: true);
             Assert.Equal("Korean", LocalizationManager.CurrentLanguage);
+            Game.Do("tap buttonSettings");
+            Game.Run(1);
+            Assert.Contains("settingDialog/music/label \"음악: 켜짐\"", HostConsole.Show());
         }
 
         [Fact]
