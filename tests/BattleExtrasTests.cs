@@ -145,16 +145,22 @@ namespace StickmanArcher.Tests
             var battle = Game.Fight(wave: 16);
             var hades = battle.RightParty.Characters.Single();
             Assert.Equal("hades", hades.Base_Character.Name);
+            // Wave 16's boss stands with a quarter of his health, and his bar shows it.
+            float quarter = new NpcInfo("hades", 16).Heath / 4;
+            Assert.True(Host.RunUntil(() => hades.MaxHeath == quarter, 10));
+            Assert.Equal(quarter, hades.CurrentHeath);
+            Assert.Equal((int)quarter, hades.EnegryBar.Heath_Bar.valueMax);
             float health = battle.CurrentCharacter.CurrentHeath;
             Assert.True(Host.RunUntil(() => battle.CurrentCharacter.CurrentHeath < health, 20));
 
             hades.ReceiveDamage(100000);
             Assert.True(Host.RunUntil(() => UIBattleManager.Instance.BossRewardDialog.CurrentState == UISystemScreen.States.Opened, 10));
-            int gold = Player.Instance.Gold, gem = Player.Instance.Gem;
+            int gold = Player.Instance.Gold, gem = Player.Instance.Gem, items = Player.Instance.ListItemInfo.Sum(i => i.Quantity);
             Game.Do("tap bossRewardDialog/buttonClose");
             Game.Run(1);
             Assert.True(Player.Instance.Gold > gold);
             Assert.True(Player.Instance.Gem > gem);
+            Assert.True(Player.Instance.ListItemInfo.Sum(i => i.Quantity) > items);
             Assert.True(Host.RunUntil(() => battle.CurrentWave == 17, 5));
         }
     }

@@ -104,7 +104,7 @@ namespace Spine
                 if (t == null) continue;
                 float d = t.Animation.Duration, before = t.TrackTime;
                 t.TrackTime += delta * TimeScale * t.TimeScale;
-                for (int k = d > 0 ? (int)(before / d) : 0; t.Animation.eventName != null && (t.Loop || k == 0); k++)
+                for (int k = d > 0 ? (int)(before / d) : 0; !string.IsNullOrEmpty(t.Animation.eventName) && (t.Loop || k == 0); k++)
                 {
                     float at = k * d + t.Animation.eventTime;
                     if (at > t.TrackTime || d <= 0 && k > 0) break;
