@@ -43,6 +43,17 @@ namespace StickmanArcher.Tests
         }
 
         [Fact]
+        public void AnItemTheSaveLacksShowsAsNoneAndTheBattleScreenStillOpens()
+        {
+            Game.Fight(setup: () => Player.Instance.ListItemInfo.RemoveAll(i => i.ItemType == Constant.ItemType.Ice_Cold_Party));
+
+            string shown = HostConsole.Show();
+            Assert.Contains("listButtonItem_3/button [button, disabled]", shown);
+            Assert.Contains("listButtonItem_3/labelQuantity \"0\"", shown);
+            Assert.Contains("mainUI/buttonPauseGame [button]", shown);
+        }
+
+        [Fact]
         public void PauseStopsTheBattleAndHomeLeavesIt()
         {
             Game.Fight(wave: 3);
@@ -113,6 +124,10 @@ namespace StickmanArcher.Tests
             Game.Run(1);
             Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.SinglePlayScreen.CurrentState);
             Game.Do("key Escape");
+            Game.Run(1);
+            Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.HomePageScreen.CurrentState);
+            // Opened from the home page, the upgrade screen leaves it open beneath.
+            Game.Do("tap buttonUpgrade");
             Game.Run(1);
             Assert.Equal(UISystemScreen.States.Opened, UIMainViewManager.Instance.HomePageScreen.CurrentState);
         }

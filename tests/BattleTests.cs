@@ -69,9 +69,9 @@ namespace StickmanArcher.Tests
             Assert.True(enemy.IsDead);
             // A type A monster pays its gold plus 25.
             Assert.Equal(gold + (int)((BaseNpcGold(enemy)) + 25), Player.Instance.Gold);
-            // The won wave moves on to the next.
-            Assert.Equal(2, battle.CurrentWave);
-            Assert.True(Host.RunUntil(() => battle.RightParty.Characters.Count == 2 && battle.State == BattleManager.BattleState.Playing, 15));
+            // The won wave moves on to the next once the death animation ends.
+            Assert.True(Host.RunUntil(() => battle.CurrentWave == 2, 2));
+            Assert.True(Host.RunUntil(() => battle.RightParty.Characters?.Count == 2 && battle.State == BattleManager.BattleState.Playing, 15));
         }
 
         static float BaseNpcGold(Character enemy) => ((NPC)enemy).Gold;
@@ -91,6 +91,23 @@ namespace StickmanArcher.Tests
             // 25 for the head where the body gives 10; the damage itself is the arrow's own.
             Assert.InRange(hero.CurrentManaRegen - mana, 25, 27);
             Assert.Equal(health - ((Hero)hero).CachedHeroInfo.AttackValue, enemy.CurrentHeath, 2);
+        }
+
+        [Fact]
+        public void AFullManaShotFansTheSkillArrowsFiveDegreesApart()
+        {
+            // Green Arrow at star 2 fires three skill arrows.
+            Game.Fight(setup: () => Player.Instance.ListHeroInfo[0].UpgradeStar(2));
+            Game.Do("tap listButtonItem_0/button");
+            Game.Enemy(out var body);
+
+            Game.Do(Game.AimAt(body));
+
+            var angles = Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.GetComponent<JALLEVIO.StickmanArcher.Battle.Projectile.Projectile>() != null)
+                .Select(b => Mathf.Atan2(b.velocity.y, b.velocity.x) * Mathf.Rad2Deg).OrderByDescending(a => a).ToList();
+            Assert.Equal(3, angles.Count);
+            Assert.InRange(angles[0] - angles[1], 4.5f, 5.5f);
+            Assert.InRange(angles[1] - angles[2], 4.5f, 5.5f);
         }
 
         [Fact]

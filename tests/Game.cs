@@ -22,8 +22,10 @@ namespace StickmanArcher.Tests
             Program.Setup();
             Debug.Verbose = false;
             // The world-clock replacement the example starts (one may run already, from the example).
-            WorldClockService.WorldClockServer.Start(Program.WorldClockPort);
+            Clock = WorldClockService.WorldClockServer.Start(Program.WorldClockPort);
         }
+
+        public static WorldClockService.WorldClockServer Clock;
 
         public static void Start(string scene = "GameStart", bool keepSaves = false)
         {

@@ -175,6 +175,11 @@ namespace StickmanArcher.Tests
         public void FiveMoreSlotsCostFiftyGems()
         {
             Open("buttonSinglePlay");
+            // Cancelling leaves the button ready for another try.
+            Game.Do("tap singlePlayScreen/buttonAddSlot");
+            Game.Run(0.5f);
+            Game.Do("tap exitDialogs/buttonCancel");
+            Game.Run(0.5f);
 
             Game.Do("tap singlePlayScreen/buttonAddSlot");
             Game.Run(0.5f);

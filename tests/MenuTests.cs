@@ -94,6 +94,56 @@ namespace StickmanArcher.Tests
         }
 
         [Fact]
+        public void BehindASignInPageTheClockFallsBackToTheSavedTimeAndSavesNoneOfItsOwn()
+        {
+            Game.Boot();
+            Game.Do("quit");
+            var saved = System.DateTime.ParseExact(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("last_time_play"), "O", null);
+            Game.Clock?.Dispose();
+            try
+            {
+                using (SignInPage(Program.WorldClockPort))
+                {
+                    // The page is no time: the clock starts from the time saved on quitting.
+                    Game.Boot(keepSaves: true);
+                    Assert.True(ManagerTimer.Instance.IsInitialized);
+                    Assert.InRange(ManagerTimer.Instance.Now, saved, saved.AddMinutes(1));
+
+                    // A first start has no saved time to fall back on, and quitting saves none.
+                    Game.Boot();
+                    Assert.False(ManagerTimer.Instance.IsInitialized);
+                    Game.Do("quit");
+                    Assert.False(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("last_time_play"));
+                }
+            }
+            finally
+            {
+                Game.Clock = WorldClockService.WorldClockServer.Start(Program.WorldClockPort);
+            }
+        }
+
+        /// <summary>A network's sign-in page, answering every request where the time service should.</summary>
+        static System.IDisposable SignInPage(int port)
+        {
+            var listener = new System.Net.HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                byte[] page = System.Text.Encoding.UTF8.GetBytes("<html><body>Sign in to use this network.</body></html>");
+                while (true)
+                {
+                    System.Net.HttpListenerContext context;
+                    try { context = await listener.GetContextAsync(); } catch (System.Exception) { return; }
+                    context.Response.ContentType = "text/html";
+                    await context.Response.OutputStream.WriteAsync(page, 0, page.Length);
+                    context.Response.Close();
+                }
+            });
+            return listener;
+        }
+
+        [Fact]
         public void TheBackKeyClosesTheTopWindowThenAsksToQuit()
         {
             Game.Boot();

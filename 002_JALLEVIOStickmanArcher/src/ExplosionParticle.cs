@@ -37,7 +37,7 @@ public class ExplosionParticle : MonoBehaviour
 	private void Awake()
 	{
 		thisTransform = transform;
-		radiusSquared = radius;
+		radiusSquared = radius * radius;
 	}
 
 	private void OnEnable()
@@ -124,9 +124,9 @@ public class ExplosionParticle : MonoBehaviour
 				explosionSpeed = startingExplosionSpeed * Mathf.Pow(explosionDecay, Time.time - explosionTime);
 			}
 
-			// Below 1 the decay above stops updating, so a speed that has settled near 1 is
+			// Below 1 the decay above stops updating, so a speed that has fallen below 1 is
 			// cleared here.
-			if (Mathf.Approximately(explosionSpeed, 1.0f))
+			if (explosionSpeed < 1.0f)
 			{
 				explosionSpeed = 0.0f;
 			}

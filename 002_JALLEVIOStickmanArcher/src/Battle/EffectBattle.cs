@@ -183,9 +183,9 @@ namespace JALLEVIO.StickmanArcher.Battle
             {
                 PoolManager.InitPool(key, "Effect");
             }
-            // Unlike the other getters, this one never sets the pooled object's position, so it
-            // plays wherever the object was last left.
             GameObject gameObject = PoolManager.Get(key);
+            // The position must be set before Play so the burst starts at the gem spot.
+            gameObject.transform.position = position;
             // Zero or negative gem counts skip the floating text, and only the particle burst
             // plays.
             if (gemReceive > 0)

@@ -476,11 +476,11 @@ namespace JALLEVIO.StickmanArcher.Battle
         /// <param name="buc"></param>
         private void InitFirstMove(BucMonster buc)
         {
-            // The random start picks from all four limits, whatever the move axis, so a Y mover
-            // can get a width value as its first target until the late update flips it.
+            // The random start picks one of the two limits of the move axis: heights (0, 1) for
+            // a Y mover, widths (2, 3) for an X mover.
             if (buc == null || (buc != null && buc.DiChuyenLanDau == StartDiChuyen.Random))
             {
-                int index = Random.Range(0, 4);
+                int index = moveType == CustomLengthMove.Axis_X ? Random.Range(2, 4) : Random.Range(0, 2);
                 switch (index)
                 {
                     case 0:
@@ -583,7 +583,8 @@ namespace JALLEVIO.StickmanArcher.Battle
         /// </summary>
         private void GroundMoving(float yHeight, float speed)
         {
-            Vector3 movingTo = Vector3.zero;
+            // A platform with no move axis stays where it is.
+            Vector3 movingTo = transform.localPosition;
             if (moveType == CustomLengthMove.Axis_Y)
             {
                 movingTo = new Vector3(transform.localPosition.x, yHeight, transform.localPosition.z);

@@ -31,8 +31,7 @@ namespace JALLEVIO.StickmanArcher.Battle
         private float speed = 0f;
 
         /// <summary>
-        /// The base health of 50 grows with the wave in Set but is never reset, so a reused
-        /// obstacle adds to its previous value.
+        /// The base health of 50, which Set starts from again and grows with the wave.
         /// </summary>
         [SerializeField, ReadOnly]
         private float currentHeath = 50f;
@@ -89,6 +88,7 @@ namespace JALLEVIO.StickmanArcher.Battle
             collider.isTrigger = false;
             if (initHeath)
             {
+                currentHeath = 50f;
                 //trọng lượng
                 if (vatCan.Type_VatCan == VatCan.TypeVatCan.A)
                 {

@@ -59,7 +59,7 @@ namespace DailyReward
             StartCoroutine(InitializeTimer());
         }
 
-        private void OnDisable()
+        private void OnDestroy()
         {
             ManagerTimer.Instance.OnValueChangeTimer -= Instance_OnValueChangeTimer;
 

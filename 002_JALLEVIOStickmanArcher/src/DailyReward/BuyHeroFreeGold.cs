@@ -56,7 +56,7 @@ namespace DailyReward
             StartCoroutine(InitializeTimer());
         }
 
-        private void OnDisable()
+        private void OnDestroy()
         {
             ManagerTimer.Instance.OnValueChangeTimer -= Instance_OnValueChangeTimer;
 

@@ -86,9 +86,10 @@ namespace DailyReward
         }
 
         /// <summary>
-        /// Assumes ManagerTimer.Instance still exists here; it is read without a null check.
+        /// Assumes ManagerTimer.Instance still exists here; it is read without a null check. The
+        /// clock is left at destroy, so the countdown goes on while this is disabled.
         /// </summary>
-        private void OnDisable()
+        private void OnDestroy()
         {
             JALLEVIO.StickmanArcher.Manager.ManagerTimer.Instance.OnValueChangeTimer -= Instance_OnValueChangeTimer;
         }
@@ -155,13 +156,13 @@ namespace DailyReward
         /// <param name="rewardIdx"></param>
         public void ClaimReward(int rewardIdx)
         {
-            // Saves the next reward time before the index and events, so the cooldown is stored
-            // even if a listener throws.
+            // Saves the next reward time and the index before the events, so the cooldown and the
+            // claimed index are stored together even if a listener throws.
             nextRewardTime = JALLEVIO.StickmanArcher.Manager.ManagerTimer.Instance.Now.Add(TimeSpan.FromSeconds(maxTime));
             ObscuredPrefs.SetString(TIMED_REWARDS_TIME, nextRewardTime.ToString(FMT));
+            LastReward = rewardIdx;
             ObscuredPrefs.Save();
             timer = nextRewardTime - JALLEVIO.StickmanArcher.Manager.ManagerTimer.Instance.Now;
-            LastReward = rewardIdx;
             onClaimPrize?.Invoke(rewardIdx);
             CanClaim = false;
         }

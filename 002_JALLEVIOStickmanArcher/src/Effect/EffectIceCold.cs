@@ -44,10 +44,10 @@ namespace JALLEVIO.StickmanArcher.Effect
 
         public void Init(Character character, float time)
         {
-            // Null or dead characters are ignored and the object is not parented, so it never
-            // despawns on its own.
+            // Null or dead characters get no ice, and the object goes back to the pool at once.
             if (character == null || character.IsDead)
             {
+                Despawn();
                 return;
             }
 

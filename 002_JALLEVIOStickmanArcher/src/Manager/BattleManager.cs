@@ -720,14 +720,17 @@ namespace JALLEVIO.StickmanArcher.Manager
             {
                 // On a boss wave the boss names are split off so that every regular monster spawns
                 // first and the bosses spawn last with AiType.Type_1.
+                // Walked from the end, so a removal does not shift the entries still to check,
+                // and each name keeps its own AI type.
                 List<string> listBoss = new List<string>();
-                for (int i = 0; i < listNpcName.Count; i++)
+                for (int i = listNpcName.Count - 1; i >= 0; i--)
                 {
                     BaseNpc baseNpc = DataManager.BaseNPC[mapCurrent.ListBuc[i].BaseNPC];
                     if (baseNpc.Type == NpcType.Boss)
                     {
-                        listBoss.Add(listNpcName[i]);
-                        listNpcName.Remove(listNpcName[i]);
+                        listBoss.Insert(0, listNpcName[i]);
+                        listNpcName.RemoveAt(i);
+                        listBaseAi.RemoveAt(i);
                     }
                 }
 
@@ -1235,14 +1238,16 @@ namespace JALLEVIO.StickmanArcher.Manager
             }
             else
             {
+                // Walked from the end, as in InitBattleSinglePlay.
                 List<string> listBoss = new List<string>();
-                for (int i = 0; i < listNpcName.Count; i++)
+                for (int i = listNpcName.Count - 1; i >= 0; i--)
                 {
                     BaseNpc baseNpc = DataManager.BaseNPC[mapCurrent.ListBuc[i].BaseNPC];
                     if (baseNpc.Type == NpcType.Boss)
                     {
-                        listBoss.Add(listNpcName[i]);
-                        listNpcName.Remove(listNpcName[i]);
+                        listBoss.Insert(0, listNpcName[i]);
+                        listNpcName.RemoveAt(i);
+                        listBaseAI.RemoveAt(i);
                     }
                 }
 
@@ -1589,7 +1594,7 @@ namespace JALLEVIO.StickmanArcher.Manager
 
             int typeItem = UnityEngine.Random.Range(0, listIndexItemsCanAvailable.Count);
 
-            instanceItem.transform.position = listPositionDropItems[typeItem].position;
+            instanceItem.transform.position = listPositionDropItems[listIndexItemsCanAvailable[typeItem]].position;
 
             Items.Items itemScript = instanceItem.GetComponent<Items.Items>();
 
@@ -1663,7 +1668,7 @@ namespace JALLEVIO.StickmanArcher.Manager
 
                 int typeItem = UnityEngine.Random.Range(0, listIndexItemsCanAvailable.Count);
 
-                instanceItem.transform.position = listPositionDropItems[typeItem].position;
+                instanceItem.transform.position = listPositionDropItems[listIndexItemsCanAvailable[typeItem]].position;
 
                 Items.Items itemScript = instanceItem.GetComponent<Items.Items>();
 
@@ -1672,6 +1677,11 @@ namespace JALLEVIO.StickmanArcher.Manager
                 itemReward.InitRewardNormal(GetRewardNormal);
 
                 itemScript.Move();
+            }
+            else
+            {
+                // No chest this time, so a later tenth wave may offer one.
+                isShowingRewardNormal = false;
             }
         }
 
@@ -1740,10 +1750,13 @@ namespace JALLEVIO.StickmanArcher.Manager
         }
         void GetRewardSpecial(ItemReward itemReward)
         {
-            // Nothing is given if the controlled hero is missing or dead. In that case the special
-            // reward flag is not cleared here.
+            // Nothing is given if the controlled hero is missing or dead. The chest is then lost and
+            // the wait for the next one starts again.
             if (currentCharacter == null || currentCharacter.IsDead)
             {
+                itemReward.Despawn();
+                isShowingRewardSpecial = false;
+                DropItems_RewardSpecial();
                 return;
             }
             // This is a weighted bag, and each entry is one draw.
@@ -2066,7 +2079,7 @@ namespace JALLEVIO.StickmanArcher.Manager
                 listIndexItemsCanAvailable.Add(4);
             }
             int typeItem = UnityEngine.Random.Range(0, listIndexItemsCanAvailable.Count);
-            Vector3 position = listPositionDropItems[typeItem].position;
+            Vector3 position = listPositionDropItems[listIndexItemsCanAvailable[typeItem]].position;
 
             instanceItem.transform.position = position;
 
@@ -2158,7 +2171,7 @@ namespace JALLEVIO.StickmanArcher.Manager
                 listIndexItemsCanAvailable.Add(4);
             }
             int typeItem = UnityEngine.Random.Range(0, listIndexItemsCanAvailable.Count);
-            Vector3 position = listPositionDropItems[typeItem].position;
+            Vector3 position = listPositionDropItems[listIndexItemsCanAvailable[typeItem]].position;
 
             instanceItem.transform.position = position;
 
@@ -2250,7 +2263,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             }
 
             int typeItem = UnityEngine.Random.Range(0, listIndexItemsCanAvailable.Count);
-            Vector3 position = listPositionDropItems[typeItem].position;
+            Vector3 position = listPositionDropItems[listIndexItemsCanAvailable[typeItem]].position;
 
             instanceItem.transform.position = position;
 
@@ -2345,7 +2358,7 @@ namespace JALLEVIO.StickmanArcher.Manager
 
             int typeItem = UnityEngine.Random.Range(0, listIndexItemsCanAvailable.Count);
 
-            Vector3 position = listPositionDropItems[typeItem].position;
+            Vector3 position = listPositionDropItems[listIndexItemsCanAvailable[typeItem]].position;
 
             instanceItem.transform.position = position;
 

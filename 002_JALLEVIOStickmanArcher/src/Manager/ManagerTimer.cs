@@ -78,17 +78,20 @@ namespace JALLEVIO.StickmanArcher.Manager
 
         /// <summary>
         /// FMT "O" is the round-trip format, so CheckTime can parse the value back exactly with
-        /// ParseExact.
+        /// ParseExact. A clock that never initialized has no time to save.
         /// </summary>
         public void SaveTime()
         {
-            string datac = now.ToString(FMT);
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString(LAST_TIME_PLAY, datac);
+            if (isInitialized)
+            {
+                string datac = now.ToString(FMT);
+                CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString(LAST_TIME_PLAY, datac);
+            }
         }
 
         /// <summary>
-        /// Used only after every retry has failed. Without a saved time, the clock stays
-        /// uninitialized and Update never moves it.
+        /// Used after every retry has failed, or when the answer is not the service's time. Without
+        /// a saved time, the clock stays uninitialized and Update never moves it.
         /// </summary>
         void CheckTime()
         {
@@ -124,7 +127,7 @@ namespace JALLEVIO.StickmanArcher.Manager
         {
             if (useWorldClockApi)
             {
-                var www = new WWW(worldClockUrl);
+                using var www = new WWW(worldClockUrl);
 
                 while (!www.isDone)
                 {
@@ -148,15 +151,26 @@ namespace JALLEVIO.StickmanArcher.Manager
                 else
                 {
                     string date = www.text;
-                    worldClock = JsonUtility.FromJson<WorldClock>(date);
-                    string datetime = worldClock.currentDateTime;
-                    // The format has no seconds field, so the parsed time always falls on a whole
-                    // minute.
-                    now = DateTime.ParseExact(datetime, worldClockFMT, CultureInfo.InvariantCulture);
-                    // Adds the device clock's current seconds to estimate the seconds field. For
-                    // example, 10:15 becomes 10:15:42 when the local second is 42.
-                    now = now.AddSeconds(DateTime.Now.Second);
-                    isInitialized = true;
+                    try
+                    {
+                        worldClock = JsonUtility.FromJson<WorldClock>(date);
+                        string datetime = worldClock.currentDateTime;
+                        // The format has no seconds field, so the parsed time always falls on a whole
+                        // minute.
+                        now = DateTime.ParseExact(datetime, worldClockFMT, CultureInfo.InvariantCulture);
+                        // Adds the device clock's current seconds to estimate the seconds field. For
+                        // example, 10:15 becomes 10:15:42 when the local second is 42.
+                        now = now.AddSeconds(DateTime.Now.Second);
+                        isInitialized = true;
+                    }
+                    catch (Exception e)
+                    {
+                        // An answer that is not the service's time (a sign-in page, say) falls
+                        // back to the saved time.
+                        isErrorConnect = true;
+                        errorMessage = e.Message;
+                        CheckTime();
+                    }
                 }
             }
         }

@@ -23,8 +23,8 @@ namespace JALLEVIO.StickmanArcher.Manager
             gameObject.SetActive(true);
             // Moved to last sibling so it draws above the other UI under the same parent.
             transform.SetAsLastSibling();
-            // The handler is added on every Show and is never removed here, so repeated Show calls
-            // stack handlers.
+            // Removed before it is added, so repeated Show calls keep a single handler.
+            actorSpine.AnimationState.Complete -= AnimationState_Complete;
             actorSpine.AnimationState.Complete += AnimationState_Complete;
             this.completeAnimation = onCompleteAnimation;
             this.actorSpine.AnimationState.SetAnimation(0,"animation", false);

@@ -7,8 +7,8 @@ namespace JALLEVIO.StickmanArcher.Manager
 {
     /// <summary>
     /// Keeps battle sound clips behind static accessors. Every static member reads the current
-    /// instance, which becomes null once this object is disabled or destroyed, so calls made then
-    /// throw.
+    /// instance, which is null while this object is disabled or once it is destroyed, so calls
+    /// made then throw.
     /// </summary>
     public class SoundBattleManager : MonoBehaviour
     {
@@ -39,14 +39,13 @@ namespace JALLEVIO.StickmanArcher.Manager
         public static AudioClip SoundUseItemDefense => instance.soundUseItemDefense;
 
 
-        void Awake()
+        void OnEnable()
         {
             instance = this;
         }
 
         /// <summary>
-        /// Clears the instance when the object is disabled. After that, only Awake sets it again,
-        /// and re-enabling the object does not call Awake.
+        /// Clears the instance when the object is disabled; enabling it again sets it back.
         /// </summary>
         void OnDisable()
         {

@@ -124,12 +124,14 @@ namespace JALLEVIO.StickmanArcher.Manager
                     {
                         case "upgrade_view":
                             // The home page is closed and loading hidden only once the target
-                            // screen starts its show animation, not immediately.
+                            // screen starts its show animation, not immediately, and only for this
+                            // show: the listener removes itself.
                             upgradeHeroScreen.OnStartAnimationShow.AddListener(() =>
                             {
                                 UISystemManager.Close(homePageScreen);
                                 if(GameManager.Instance.UILoadingScene.gameObject.activeSelf)
                                     GameManager.Instance.UILoadingScene.Hide();
+                                upgradeHeroScreen.OnStartAnimationShow.RemoveAllListeners();
                             });
                             // singlePlayScreen is added to the window list ahead of the upgrade
                             // screen without being shown itself.
@@ -142,6 +144,7 @@ namespace JALLEVIO.StickmanArcher.Manager
                                 UISystemManager.Close(homePageScreen);
                                 if(GameManager.Instance.UILoadingScene.gameObject.activeSelf)
                                     GameManager.Instance.UILoadingScene.Hide();
+                                buyHeroScreen.OnStartAnimationShow.RemoveAllListeners();
                             });
                             buyHeroScreen.Show();
                             break;

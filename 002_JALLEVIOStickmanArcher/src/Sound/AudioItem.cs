@@ -22,7 +22,7 @@ namespace JALLEVIO.StickmanArcher.Sound
 
         public AudioClip AudioClip => audioClip;
 
-        public bool IsPlaying => audioClip != null ? false : audioSource.isPlaying;
+        public bool IsPlaying => audioClip == null ? false : audioSource.isPlaying;
 
         /// <summary>
         /// Shared duration, in seconds, for both the fade-in and the fade-out.

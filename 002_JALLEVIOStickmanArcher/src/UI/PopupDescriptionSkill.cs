@@ -12,7 +12,7 @@ namespace JALLEVIO.StickmanArcher.UI
 {
     /// <summary>
     /// Floating detail popup for a hero skill, passive, currency, item or hero; each Show call
-    /// turns on only its own icon and relies on Dispose to clear the rest.
+    /// first clears the earlier one with Dispose, then turns on only its own icon.
     /// </summary>
     public class PopupDescriptionSkill : MonoBehaviour
     {
@@ -41,6 +41,7 @@ namespace JALLEVIO.StickmanArcher.UI
         /// </summary>
         public void ShowSkill(HeroInfo heroInfo, bool hasTween = false)
         {
+            Dispose();
             iconNormal.gameObject.SetActive(true);
             iconNormal.overrideSprite = GameManager.Instance.AtlasUI.GetSpriteIconSkillHero(heroInfo); ;
             this.labelTitle.text = LocalizeKey.Hero.GetTitleSkillHero(heroInfo);
@@ -50,6 +51,7 @@ namespace JALLEVIO.StickmanArcher.UI
 
         public void ShowSkillPassive(JALLEVIO.StickmanArcher.Data.Constant.PassiveEnum passiveEnum, HeroInfo heroInfo,  bool hasTween = false)
         {
+            Dispose();
             iconNormal.gameObject.SetActive(true);
             iconNormal.overrideSprite = GameManager.Instance.AtlasUI.GetSpritePassive(passiveEnum);
             this.labelTitle.text = LocalizeKey.PassiveHero.GetTiltePassiveHero(passiveEnum);
@@ -103,6 +105,7 @@ namespace JALLEVIO.StickmanArcher.UI
         /// </summary>
         public void ShowCurrency(Currency currency, bool hasTween = true)
         {
+            Dispose();
             if (currency.Gem > 0)
             {
                 this.labelTitle.text = LocalizeKey.Common.Diamond;
@@ -121,6 +124,7 @@ namespace JALLEVIO.StickmanArcher.UI
 
         public void ShowItem(JALLEVIO.StickmanArcher.Data.Constant.ItemType type, int quanlity, bool hasTween = true)
         {
+            Dispose();
             var icon = GameManager.Instance.AtlasUI.GetSripteItem(type);
             this.labelDescription.text = LocalizeKey.Common.Quanlity + " " + quanlity.ToString();
             iconItem.gameObject.SetActive(true);
@@ -132,6 +136,7 @@ namespace JALLEVIO.StickmanArcher.UI
 
         public void ShowHero(string hero_name, int levelUpgrade, bool hasTween = true)
         {
+            Dispose();
             heroIcon.gameObject.SetActive(true);
             this.heroIcon.SetSprite(hero_name, levelUpgrade);
             this.labelDescription.text = string.Empty;

@@ -121,8 +121,8 @@ namespace JALLEVIO.StickmanArcher.UI
                 default: throw new System.NotSupportedException("not supported type " + type);
             }
 
-            // These listeners are added on every Show and are not removed in Dispose, so repeated
-            // opens add more of them.
+            // These listeners are added on every Show and removed in Dispose, so repeated opens
+            // keep one of each.
             OnFinishAnimationShow.AddListener(() =>
             {
                 object_harleyquinn.SetActive(true);
@@ -152,6 +152,8 @@ namespace JALLEVIO.StickmanArcher.UI
             InAppPurchasing.RestoreCompleted -= OnRestoreCompleted;
             toggleShopCoin.onValueChanged.RemoveAllListeners();
             toggleShopGem.onValueChanged.RemoveAllListeners();
+            OnFinishAnimationShow.RemoveAllListeners();
+            OnStartAnimationClose.RemoveAllListeners();
 
             // Both toggles go off so the next Show's isOn = true is a real change and raises
             // onValueChanged.

@@ -422,13 +422,13 @@ namespace JALLEVIO.StickmanArcher.Battle.Projectile
             EffectDefense effect = collider.GetComponent<EffectDefense>();
             if (effect != null)
             {
-                colliderObject.enabled = false;
-                // A shield of the shooter's own party returns early, leaving the projectile alive
-                // with its collider off.
+                // A shield of the shooter's own party returns early, leaving the projectile
+                // flying on with its collider on.
                 if (effect.CachedCharacter.CurrentParty == actorCharacter.CurrentParty)
                 {
                     return;
                 }
+                colliderObject.enabled = false;
 
                 Vector3 posClosetPoint = colliderObject.bounds.ClosestPoint(effect.transform.position);
                 EffectBattle.GetEffectProjectileExplosion(posClosetPoint);

@@ -54,9 +54,12 @@ namespace JALLEVIO.StickmanArcher.Battle.SkillPaty
         {
             cachedSkill = null;
             
+            // The cooldown ticker is the only thing that unlocks the button, so killing it unlocks
+            // the button here.
             if (tweener != null && tweener.IsPlaying())
             {
                 tweener.Kill();
+                buttonUseSkill.interactable = true;
             }
             tweener = null;
 

@@ -91,14 +91,17 @@ namespace JALLEVIO.StickmanArcher.Model.Character
 		}
 
 		/// <summary>
-		/// One-shot: with a looping animation this runs after the first loop only.
+		/// One-shot: with a looping animation this runs after the first loop only. The handler is
+		/// cleared before the callback runs, so a callback that plays the next animation keeps the
+		/// completion it sets for it.
 		/// </summary>
 		private void AnimationState_Complete (TrackEntry trackEntry)
 		{
-			if (this.onCompleteAnimation != null)
-				this.onCompleteAnimation();
+			Action onComplete = this.onCompleteAnimation;
 			this.actorSpine.AnimationState.Complete -= this.AnimationState_Complete;
 			this.onCompleteAnimation = null;
+			if (onComplete != null)
+				onComplete();
 		}
 
 		private void AnimationState_Start (TrackEntry trackEntry)

@@ -98,8 +98,8 @@ namespace JALLEVIO.StickmanArcher.Model.Character
         public SkillType TypeSkill => skillType;
 
         /// <summary>
-        /// Setting this to true flips the sign of the x scale, and setting it again flips it back.
-        /// Setting it to false keeps the current scale. It also moves every attack collider to the
+        /// Setting this to true makes the x scale negative and setting it to false makes it
+        /// positive, whatever it was before. It also moves every attack collider to the
         /// "left_side" or "right_side" layer, and those layers must exist.
         /// </summary>
         public bool LeftSide
@@ -108,9 +108,9 @@ namespace JALLEVIO.StickmanArcher.Model.Character
             {
                 isLeftSide = value;
 
-                // This is relative to the current scale. For example, a scale x of 1 becomes -1
-                // the first time the value is set to true, and 1 again the second time.
-                float xScale = isLeftSide ? -transform.localScale.x : transform.localScale.x;
+                // For example, a scale x of 1 or -1 becomes -1 for the left side, so a pooled
+                // fighter used on either side before faces the right way.
+                float xScale = isLeftSide ? -Mathf.Abs(transform.localScale.x) : Mathf.Abs(transform.localScale.x);
                 transform.localScale = new Vector3(xScale, transform.localScale.y, transform.localScale.z);
 
                 string _layerChar = isLeftSide ? "left_side" : "right_side";
@@ -247,7 +247,8 @@ namespace JALLEVIO.StickmanArcher.Model.Character
 
             canFindTarget = false;
 
-            animationBridge.ActorSpine.Skeleton.SetColor(Color.white);
+            // The skin tint is put back, so the next OnEnable caches it again.
+            animationBridge.ActorSpine.Skeleton.SetColor(originColorSpine);
 
             if (tweenerPause != null)
                 tweenerPause.Kill();
@@ -624,10 +625,10 @@ namespace JALLEVIO.StickmanArcher.Model.Character
         private void InitCharacterNgamBan(bool canRotate = true)
         {
             // Aiming can start only from Idle. If mana is full, the shot becomes a skill shot, and
-            // otherwise it is a normal shot.
+            // otherwise it is a normal shot. A fighter with no mana never has a skill shot.
             if (CurrentAnimation == CharacterAnimation.Idle)
             {
-                if (currentManaRegen < maxMana)
+                if (currentManaRegen < maxMana || maxMana <= 0)
                 {
                     skillType = SkillType.Normal;
                 }

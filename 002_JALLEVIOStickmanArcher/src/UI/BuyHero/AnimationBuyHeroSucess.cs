@@ -16,15 +16,20 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
         [SerializeField] private Camera camera;
 
         private Tweener tweener;
+        private Tweener tweenerTimer;
 
         /// <summary>
-        /// Stops the last stored tween so no callback touches this object after it is disabled.
+        /// Stops the fade and the timer so no callback touches this object after it is disabled.
         /// </summary>
         private void OnDisable()
         {
             if (tweener != null && DOTween.IsTweening(tweener))
             {
                 DOTween.Kill(tweener);
+            }
+            if (tweenerTimer != null && DOTween.IsTweening(tweenerTimer))
+            {
+                DOTween.Kill(tweenerTimer);
             }
         }
 
@@ -72,9 +77,9 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
             }).SetEase(Ease.InOutQuad);
             
             float start_timer_wait = 0f;
-            // A two-second timer that calls showCardSuccess; it overwrites the fade tween
-            // reference, so OnDisable only kills this one.
-            tweener = DOTween.To(() => start_timer_wait, (time) => { start_timer_wait = time; }, 1f, 2f).OnComplete(() =>
+            // A two-second timer that calls showCardSuccess; it has its own reference, so
+            // OnDisable kills both.
+            tweenerTimer = DOTween.To(() => start_timer_wait, (time) => { start_timer_wait = time; }, 1f, 2f).OnComplete(() =>
               {
                   if(showCardSuccess != null)
                   {
@@ -88,6 +93,8 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
         /// </summary>
         public void HiddenAnimation(float time = 0.5f)
         {
+            // The fade-in and the timer stop, so neither acts after the hiding starts.
+            OnDisable();
             Color startColor = GameHelper.StringToColor("#FFFFFFFF");
             Spine.Unity.SkeletonExtensions.SetColor(actorSpine.Skeleton, startColor);
             float checkTemp = 1.0f;

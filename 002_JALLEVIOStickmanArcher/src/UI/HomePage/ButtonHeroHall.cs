@@ -123,6 +123,8 @@ namespace JALLEVIO.StickmanArcher.UI.HomePage
         private void OnDisable()
         {
             DisableAnimationNotify();
+            // Hidden with its pulse, so the next enable shows and pulses it afresh.
+            iconNotification.SetActive(false);
             BuyHeroFreeGold.Instance.onCanClaim -= this.Instance_onCanClaim_Gold;
             BuyHeroFreeGem.Instance.onCanClaim -= this.Instance_onCanClaim_Gem;
             button.onClick.RemoveAllListeners();

@@ -41,6 +41,7 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
             {
                 FireBaseManager.PlayerClaim_GoldChest();
             }
+            receiveFirebaseClaimGoldChest = false;
             Dispose();
             if (tweener != null && tweener.IsPlaying())
             {
@@ -132,14 +133,10 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
             receiveFirebaseClaimGoldChest = false;
             cachedItemInfo = itemInfo;
             cachedCurrency = currency;
-            // The handlers are added only when an ad is ready at setup, but the click checks
-            // readiness again. If no ad was ready at setup and one is ready on click, no handler
-            // will pay the reward.
-            if (Advertising.IsRewardedAdReady())
-            {
-                Advertising.RewardedAdCompleted += Advertising_RewardedAdCompleted;
-                Advertising.RewardedAdSkipped += Advertising_RewardedAdSkipped;
-            }
+            // The handlers are added whether or not an ad is ready at setup, since the click checks
+            // readiness again and an ad that became ready since must still pay the reward.
+            Advertising.RewardedAdCompleted += Advertising_RewardedAdCompleted;
+            Advertising.RewardedAdSkipped += Advertising_RewardedAdSkipped;
             if (tweener != null && tweener.IsPlaying())
             {
                 tweener.Kill();

@@ -40,8 +40,11 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
             button.onClick.RemoveAllListeners();
             labelQuantity.text = string.Empty;
             iconItem.material = null;
-            // Dispose assumes Init has run. OnDisable before Init dereferences a null cachedItem.
-            cachedItem.OnQuantityItemChange -= CachedItem_OnQuantityItemChange;
+            // OnDisable may come before Init, with no item bound yet.
+            if (cachedItem != null)
+            {
+                cachedItem.OnQuantityItemChange -= CachedItem_OnQuantityItemChange;
+            }
             cachedItem = null;
             if (tweener != null && tweener.IsPlaying())
             {
@@ -83,9 +86,9 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
 
         private void UseItem()
         {
-            // Quantity is checked here, but each effect also returns early unless the battle is
-            // Playing, and then consumes nothing. The sound and analytics event still fire.
-            if (cachedItem.Quantity > 0 && BattleManager.Instance.IsInitialized )
+            // Items are used only while the battle is initialized and Playing, so the sound and
+            // analytics event fire only for an item that is consumed.
+            if (cachedItem.Quantity > 0 && BattleManager.Instance.IsInitialized && BattleManager.Instance.State == BattleManager.BattleState.Playing)
             {
                 switch (itemType)
                 {

@@ -112,14 +112,14 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
 
         /// <summary>
         /// Each item button gets the player's item info of the same type; when the player has none,
-        /// Find returns null and Init receives null.
+        /// it gets an empty one of that type.
         /// </summary>
         private void ShowItems()
         {
             for( var i = 0; i < this.listButtonItem.Count; i++)
             {
                 var itemInfo = Player.Instance.ListItemInfo.Find(item => item.ItemType == this.listButtonItem[i].ItemType );
-                this.listButtonItem[i].Init(itemInfo);
+                this.listButtonItem[i].Init(itemInfo ?? new ItemInfo(this.listButtonItem[i].ItemType, 0));
             }
         }
 
@@ -180,7 +180,7 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
                 actionComplete?.Invoke();
             };
             
-            itemBuff.transform.DOLocalMove(buttonUse.PositionOnScreen.position, speed).SetEase(Ease.Linear).OnComplete(()=>
+            itemBuff.transform.DOMove(buttonUse.PositionOnScreen.position, speed).SetEase(Ease.Linear).OnComplete(()=>
             {
                 // Killing all tweens on the item also stops the shrink started in OnStart if it
                 // has not yet finished.

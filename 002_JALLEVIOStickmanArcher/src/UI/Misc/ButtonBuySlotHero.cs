@@ -29,8 +29,7 @@ namespace JALLEVIO.StickmanArcher.UI.Misc
 
         private void OnEnable() 
         {
-            // When the player is not yet created, nothing is bound; Dispose on disable still
-            // reaches Player.Instance.
+            // When the player is not yet created, nothing is bound, and Dispose on disable skips it.
             if(Player.Instance == null) return;
 
             this.Init();
@@ -38,7 +37,10 @@ namespace JALLEVIO.StickmanArcher.UI.Misc
 
         private void Dispose()
         {
-            Player.Instance.OnValueSlotHeroChange -= this.Instance_OnValueSlotHeroChange;
+            if (Player.Instance != null)
+            {
+                Player.Instance.OnValueSlotHeroChange -= this.Instance_OnValueSlotHeroChange;
+            }
             this.buttonAddSlot.onClick.RemoveAllListeners();
             this.labelValueInventory.text = string.Empty;
         }
@@ -70,11 +72,11 @@ namespace JALLEVIO.StickmanArcher.UI.Misc
 
         private void AddedSlotInventory()
         {
-            // The button stays disabled until an alert is dismissed, which blocks repeat purchases
-            // while dialogs are open.
-            this.buttonAddSlot.interactable = false;
             SoundManager.ButtonClick();
             UIMainViewManager.Instance.ExitsDialog.ShowDialogIncreaseInventory(() => {
+                // Once confirmed, the button stays disabled until an alert is dismissed, which
+                // blocks repeat purchases while dialogs are open.
+                this.buttonAddSlot.interactable = false;
                 // With fewer than 50 gems nothing is spent and the alert's close action re-enables
                 // the button.
                 if(Player.Instance.Gem < 50)

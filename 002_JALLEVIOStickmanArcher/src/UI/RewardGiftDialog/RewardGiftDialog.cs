@@ -42,6 +42,11 @@ namespace JALLEVIO.StickmanArcher.UI.RewardGiftDialog
             Dispose();
             base.OnDisable();
             Player.Instance.IsShowingAds = false;
+            // The flag is only set by a claim, so a claimed chest is logged once it has closed.
+            if (receiveFirebaseClaimGoldChest)
+            {
+                FireBaseManager.PlayerClaim_GoldChest();
+            }
             receiveFirebaseClaimGoldChest = false;
         }
 
@@ -66,12 +71,7 @@ namespace JALLEVIO.StickmanArcher.UI.RewardGiftDialog
             {
                 Player.Instance.IsShowingAds = true;
                 BattleManager.Instance.PauseBattle(true);
-                // The flag is only set by a claim, and OnDisable clears it.
-                if (receiveFirebaseClaimGoldChest)
-                {
-                    FireBaseManager.PlayerClaim_GoldChest();
-                }
-                OnFinishAnimationShow.RemoveAllListeners();
+                OnStartAnimationShow.RemoveAllListeners();
             });
             buttonClaimSpecial.gameObject.SetActive(true);
 
@@ -137,7 +137,7 @@ namespace JALLEVIO.StickmanArcher.UI.RewardGiftDialog
             OnStartAnimationShow.AddListener(() =>
             {
                 BattleManager.Instance.PauseBattle(true);
-                OnFinishAnimationShow.RemoveAllListeners();
+                OnStartAnimationShow.RemoveAllListeners();
             });
             // Slot 0 holds gold and slot 1 the item; the list needs at least two entries.
             listItemReward[0].ShowGold(goldAdded);

@@ -72,7 +72,7 @@ namespace JALLEVIO.StickmanArcher.UI.SecondChance
                 // declined.
                 iconLoading.DOFillAmount(0, 10).SetEase(Ease.Linear).SetUpdate(true).OnUpdate(() =>
                 {
-                    RotateCirlce(imageAmount.fillAmount);
+                    RotateCirlce(iconLoading.fillAmount);
                 }).OnComplete(() =>
                 {
                     // Set before closing so timeouts are not logged as the player closing the

@@ -59,6 +59,8 @@ namespace JALLEVIO.StickmanArcher.UI.ShopBundle
             buttonBuyBundle.onClick.AddListener(() =>
             {
                 SoundManager.ButtonClick();
+                // Nothing is bought before a bundle is selected.
+                if (this.itemSelected == null) return;
                 // The reward action is built on each click and cleared in Dispose, so a purchase
                 // that completes after the screen closes grants nothing here.
                 this.completePurchase = () =>

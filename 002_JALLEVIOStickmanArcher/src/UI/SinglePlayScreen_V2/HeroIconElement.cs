@@ -100,9 +100,10 @@ namespace JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2
         {
             Dispose();
             RemoveEventButton();
-            // Selection means this hero's ID appears in the given party list.
-            IsOn = partyHeroes.Exists(i => i == info.ID);
             LoadInfoHero(info);
+            // Selection means this hero's ID appears in the given party list; it comes after
+            // LoadInfoHero so a selected hero's "new" badge stays hidden.
+            IsOn = partyHeroes.Exists(i => i == info.ID);
             lineObject.SetActive(!isLastIndex);
             button.onClick.AddListener(() =>
             {

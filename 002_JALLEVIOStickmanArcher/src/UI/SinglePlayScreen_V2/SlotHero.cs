@@ -172,10 +172,10 @@ namespace JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2
             heroIcon = iconElement;
             heroIcon.transform.SetParent(this.transform);
             heroIcon.transform.SetAsLastSibling();
-            // A running tween on this icon is paused, not killed, before the new move starts.
+            // A running tween on this icon is killed before the new move starts.
             if (DOTween.IsTweening(heroIcon.transform))
             {
-                DOTween.Pause(heroIcon.transform);
+                DOTween.Kill(heroIcon.transform);
             }
             heroIcon.transform.DOLocalMove(this.positionHeroIcon, 0.2f)
                 .SetEase(Ease.InOutQuad)
@@ -210,7 +210,7 @@ namespace JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2
             }
             else
             {
-                imageBorderSlot.overrideSprite = background_normal;
+                ShowIconHeroController(false);
             }
         }
 

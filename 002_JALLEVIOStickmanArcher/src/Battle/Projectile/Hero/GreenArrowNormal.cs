@@ -57,7 +57,7 @@ namespace JALLEVIO.StickmanArcher.Battle.Projectile.Hero
                 if(passive == null) return;
                 // ChooseRandom takes weights. Index 1 is the freeze outcome, which gives a 20%
                 // chance at 4 stars and 10% at 5 stars.
-                var chanceToSeePassive = hero.CachedHeroInfo.CurrentStar == 4 ? 90 : 80;
+                var chanceToSeePassive = hero.CachedHeroInfo.CurrentStar == 4 ? 80 : 90;
                 var chanceNotSeePassive = hero.CachedHeroInfo.CurrentStar == 5 ? 10 : 20;
                 var percent = new float[]{chanceToSeePassive, chanceNotSeePassive};
                 var index = GameHelper.ChooseRandom(percent);

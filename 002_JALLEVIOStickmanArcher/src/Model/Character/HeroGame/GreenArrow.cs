@@ -176,9 +176,9 @@ namespace JALLEVIO.StickmanArcher.Model.Character.HeroGame
             {
                 var projectile = GetProjectile(true);
 
-                // The angle is also assigned back, so the subtractions accumulate. Example:
-                // starting at 40 gives 40, 35, 25, 10 and -10.
-                float newForceShoot = force_angle_shoot = force_angle_shoot - (i * 5);
+                // Each projectile is 5 degrees below the one before. Example: starting at 40 gives
+                // 40, 35, 30, 25 and 20.
+                float newForceShoot = force_angle_shoot - (i * 5);
                 Vector2 _force = GetForceShoot(newForceShoot);
 
                 projectile.AddVelocity(_force, touchForce, angle_shoot_position, force_velocity);
