@@ -519,7 +519,7 @@ namespace JALLEVIO.StickmanArcher.UI.SinglePlayScreen_V2
           var resourceDialog = Resources.Load("Tutorial/Dialog Tutorial UI Show Skill", typeof(GameObject)) as
             GameObject;
           var gameObjectDialog =
-            Instantiate(resourceDialog, UIMainViewManager.Instance.DialogsCanvas) as GameObject;
+            Instantiate(resourceDialog, UIMainViewManager.Instance.DialogsCanvas);
           gameObjectDialog.transform.SetAsLastSibling();
           tutorialDialog = gameObjectDialog.GetComponent<TutorialDialog>();
           tutorialDialog.Show(null, actionFinishTutorial);

@@ -258,7 +258,7 @@ namespace JALLEVIO.StickmanArcher.UI.UpgradeScreen_V2
 
         public void LoadEffectUpgradeHero() {         
             var prefab = Resources.Load("Effect/Upgrade Hero/effect_upgrade_hero", typeof(EffectUpgradeHero)) as EffectUpgradeHero;
-            var obj = Instantiate(prefab, parentTransformHero) as EffectUpgradeHero;
+            var obj = Instantiate(prefab, parentTransformHero);
             // Scale 100 and the fixed offset place the effect over the hero model in UI space.
             obj.transform.localScale = Vector3.one * 100;
             obj.transform.localPosition = new Vector3(16, 163, 0);
