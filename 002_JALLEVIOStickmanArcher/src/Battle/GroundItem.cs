@@ -448,25 +448,25 @@ namespace JALLEVIO.StickmanArcher.Battle
             float result = 0f;
             // The top limit sits 5 units below the canvas top, the bottom 2 units above the canvas
             // bottom.
-            result = cameraHelper.CanvasTopRight.y - 5f;
+            result = cameraHelper.CanvasTopRight.y - Data.Constant.DISTANCE_TOP_SCREEN;
             return result;
         }
         //tính toán min height
         private float CalculateMinHeight(JALLEVIO.CamManager.ResolutionManager cameraHelper)
         {
-            float result = cameraHelper.CanvasBottomRight.y + 2f;
+            float result = cameraHelper.CanvasBottomRight.y + Data.Constant.DISTANCE_BOTTOM_SCREEN;
             return result;
         }
         //tính toán min width
         private float CalculateMinWidth(JALLEVIO.CamManager.ResolutionManager cameraHelper)
         {
-            float result = cameraHelper.CanvasBottomRight.x - 10.8f;
+            float result = cameraHelper.CanvasBottomRight.x - Data.Constant.FRONT_PARTY_DISTANCE_SCREEN;
             return result;
         }
         //tính toán max width
         private float CalculateMaxWidth(JALLEVIO.CamManager.ResolutionManager cameraHelper)
         {
-            float result = cameraHelper.CanvasBottomRight.x - 2.8f;
+            float result = cameraHelper.CanvasBottomRight.x - Data.Constant.BEHIND_PARTY_DISTANCE_SCREEN;
             return result;
         }
 

@@ -59,7 +59,7 @@ namespace JALLEVIO.StickmanArcher.Helper
             }
             Vector2 velocity = GameHelper.GetForceVelocityCharacter(touchForce, angle, forceVelocity);
             float magnitudeVelocity = Mathf.Sqrt(velocity.x * velocity.x + velocity.y * velocity.y);
-            float angleVelocity = 57.29578f * Mathf.Atan2(velocity.y, velocity.x);
+            float angleVelocity = Mathf.Rad2Deg * Mathf.Atan2(velocity.y, velocity.x);
 
             float currentSecond = 0f;
 
@@ -73,9 +73,9 @@ namespace JALLEVIO.StickmanArcher.Helper
                 float y = magnitudeVelocity * currentSecond * Mathf.Sin(angle * Mathf.PI / 180) - Physics2D.gravity.magnitude * currentSecond * currentSecond / 2;
                 Vector3 position = new Vector3(transform.position.x + x, transform.position.y + y, 0);
                 // The dot faces along the path's tangent at t, with the vertical speed reduced by
-                // g·t. Multiplying by 57.29578 converts radians to degrees.
+                // g·t. Multiplying by Mathf.Rad2Deg converts radians to degrees.
                 Vector3 rotation = new Vector3(0, 0,
-                                               Mathf.Atan2(velocity.y - (Physics.gravity.magnitude) * currentSecond, velocity.x) * 57.29578f);
+                                               Mathf.Atan2(velocity.y - (Physics.gravity.magnitude) * currentSecond, velocity.x) * Mathf.Rad2Deg);
                 listDotTrajectory[i].InitDot(position, rotation, maxTimeShow);
                 // Dots are always 0.05 s apart, whatever the count: 25 dots span 0 to 1.2 s of
                 // flight, and 7 dots span 0 to 0.3 s.

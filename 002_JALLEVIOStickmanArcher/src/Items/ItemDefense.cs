@@ -76,7 +76,7 @@ namespace JALLEVIO.StickmanArcher.Items
 				{
 					// A new effect is taken from EffectBattle for each character.
 					var effectDefense = EffectBattle.GetEffectDefense();
-					effectDefense.Init(character, 5.0f);
+					effectDefense.Init(character, TIME_VALUE_USE_ITEM_SHIELD);
 				}
 			}
 		}

@@ -73,10 +73,9 @@ namespace JALLEVIO.StickmanArcher.Items
 				var character = targetCharacters[i];
 				if(character != null && !character.IsDead)
 				{
-					// The pause and the ice visual both last 5 seconds and should be kept in step.
-					character.PauseCharacter(5.0f);
+					character.PauseCharacter(TIME_VALUE_USE_ITEM_ICE_COLD);
 					var effectIceCold = EffectBattle.GetEffectIceCold();
-					effectIceCold.Init(character, 5.0f);
+					effectIceCold.Init(character, TIME_VALUE_USE_ITEM_ICE_COLD);
 				}
 			}
 		}

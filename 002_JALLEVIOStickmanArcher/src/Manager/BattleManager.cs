@@ -925,7 +925,7 @@ namespace JALLEVIO.StickmanArcher.Manager
                     }
                     // The wave-10 item tutorial shows only once, because completing it sets
                     // IsReceiveItemInBattle.
-                    if (currentWave == 10 && !TutorialManager.Instance.IsReceiveItemInBattle)
+                    if (currentWave == WAVE_TUTORIAL_RECEIVE_ITEM && !TutorialManager.Instance.IsReceiveItemInBattle)
                     {
                         ShowTutorialWave_2();
                     }
@@ -1316,7 +1316,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             {
                 fullHeathRightParty += rightParty.Characters[i].CurrentHeath;
             }
-            if (currentWave == 10 && !TutorialManager.Instance.IsReceiveItemInBattle)
+            if (currentWave == WAVE_TUTORIAL_RECEIVE_ITEM && !TutorialManager.Instance.IsReceiveItemInBattle)
             {
                 ShowTutorialWave_2();
             }

@@ -92,7 +92,7 @@ namespace JALLEVIO.StickmanArcher.Battle.Backgorund
         {
             // Grows 25% from the current x scale, e.g. 1.0 to 1.25; calling it again compounds to
             // 1.5625.
-            float _scale = transform.localScale.x + transform.localScale.x * 0.25f;
+            float _scale = transform.localScale.x + transform.localScale.x * BattleManager.PERCENT_SCALE_MAP;
 
             transform.DOScale(_scale, timeTween).SetEase(Ease.InOutQuad).OnComplete(() =>
             {

@@ -198,8 +198,8 @@ namespace JALLEVIO.StickmanArcher.Battle.SkillPaty
 
             ActiveCooldown();
 
-            float maxX = (BattleManager.Instance.Resolution.ScreenTopRight.x) - 10.8f;
-            float minX = (BattleManager.Instance.Resolution.ScreenTopRight.x) - 2.8f;
+            float maxX = (BattleManager.Instance.Resolution.ScreenTopRight.x) - Constant.FRONT_PARTY_DISTANCE_SCREEN;
+            float minX = (BattleManager.Instance.Resolution.ScreenTopRight.x) - Constant.BEHIND_PARTY_DISTANCE_SCREEN;
             float posY = (BattleManager.Instance.Resolution.ScreenTopRight.y) + 1f;
 
             int countArrows = 0;

@@ -267,8 +267,8 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
 			});
 			// The prices are fixed at 1000 gold and 100 gems, and Dispose resets them to 0.
 			// Because of that, purchase checks are only meaningful between Show and Dispose.
-			totalGoldBuyHero = 1000;
-			totalGemBuyHero = 100;
+			totalGoldBuyHero = Constant.GOLD_BUY_HERO;
+			totalGemBuyHero = Constant.GEM_BUY_HERO;
 			labelValueBuyGem.text = totalGemBuyHero.ToString();
 			labelValueBuyGold.text = totalGoldBuyHero.ToString();
 			// Unsubscribes exactly the handlers that CheckFreeGem and CheckFreeGold add, so a

@@ -102,11 +102,9 @@ namespace JALLEVIO.StickmanArcher.UI.Exit_Dialog
             labelValueCurrency.gameObject.SetActive(true);
             iconCurrecy.gameObject.SetActive(true);
             iconCurrecy.overrideSprite = GameManager.Instance.AtlasUI.Gem;
-            // The cost of 50 gems and the 5 slots in the message are fixed here and are not read
-            // from any data.
-            labelValueCurrency.text = 50.ToString();
+            labelValueCurrency.text = Data.Constant.GEM_BUY_SLOT_IN_INVENTORY.ToString();
             labelTitleDialog.text = LocalizeKey.ExitDialog.TitleIncreaseSlotInventory;
-            labelContent.text = LocalizeKey.ExitDialog.MessageIncreaseSlotInventory(5);
+            labelContent.text = LocalizeKey.ExitDialog.MessageIncreaseSlotInventory(Data.Constant.COUNT_SLOT_INVENTORY_ADDED_WHEN_BUY);
             Show();
         }
 

@@ -348,11 +348,11 @@ namespace JALLEVIO.StickmanArcher.UI.GameOverDialogs
         private int CalculateGoldReceive()
         {
             int result = 0;
-            result += 25 * BattleManager.Instance.CountMonster_A_Die;
-            result += 35 * BattleManager.Instance.CountMonster_B_Die;
-            result += 60 * BattleManager.Instance.CountMonster_C_Die;
-            result += 100 * BattleManager.Instance.CountMonster_D_Die;
-            result += 165 * BattleManager.Instance.CountMonster_E_Die;
+            result += Constant.GOLD_KILL_MONSTER_A * BattleManager.Instance.CountMonster_A_Die;
+            result += Constant.GOLD_KILL_MONSTER_B * BattleManager.Instance.CountMonster_B_Die;
+            result += Constant.GOLD_KILL_MONSTER_C * BattleManager.Instance.CountMonster_C_Die;
+            result += Constant.GOLD_KILL_MONSTER_D * BattleManager.Instance.CountMonster_D_Die;
+            result += Constant.GOLD_KILL_MONSTER_E * BattleManager.Instance.CountMonster_E_Die;
             return result;
         }
     }

@@ -154,11 +154,9 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
                     Character chracter = enemy.Characters[i];
                     if (chracter != null && !chracter.IsDead)
                     {
-                        // Freeze length is 5 here and the effect visual also lasts 5 seconds; keep
-                        // the two equal.
-                        chracter.PauseCharacter(5);
+                        chracter.PauseCharacter(TIME_VALUE_USE_ITEM_ICE_COLD);
                         EffectIceCold icecold = EffectBattle.GetEffectIceCold();
-                        icecold.Init(chracter, 5f);
+                        icecold.Init(chracter, TIME_VALUE_USE_ITEM_ICE_COLD);
                     }
                 }
             }
@@ -177,7 +175,7 @@ namespace JALLEVIO.StickmanArcher.UI.MainBattle
                 if (chracter != null && !chracter.IsDead)
                 {
                     EffectDefense defense = EffectBattle.GetEffectDefense();
-                    defense.Init(chracter, 5f);
+                    defense.Init(chracter, TIME_VALUE_USE_ITEM_SHIELD);
                 }
             }
             ExcuteItem();

@@ -79,7 +79,7 @@ namespace JALLEVIO.StickmanArcher.UI.Misc
                 this.buttonAddSlot.interactable = false;
                 // With fewer than 50 gems nothing is spent and the alert's close action re-enables
                 // the button.
-                if(Player.Instance.Gem < 50)
+                if(Player.Instance.Gem < Constant.GEM_BUY_SLOT_IN_INVENTORY)
                 {
                     UIMainViewManager.Instance.AlertDialog.Show(LocalizeKey.Common.MessageNotEnoughGem, true, () => {
                             this.buttonAddSlot.interactable = true;;
@@ -89,10 +89,10 @@ namespace JALLEVIO.StickmanArcher.UI.Misc
 
                 // Five slots are added and 50 gems taken; the label is refreshed directly as well
                 // as through any slot change event.
-                Player.Instance.SlotInventory+=5;
-                Player.Instance.Gem-=50;
+                Player.Instance.SlotInventory+=Constant.COUNT_SLOT_INVENTORY_ADDED_WHEN_BUY;
+                Player.Instance.Gem-=Constant.GEM_BUY_SLOT_IN_INVENTORY;
                 LoadCountInventory();
-                UIMainViewManager.Instance.AlertDialog.Show(LocalizeKey.ExitDialog.MessageIncreaseSlotInventorySuccess(5), true, () => {
+                UIMainViewManager.Instance.AlertDialog.Show(LocalizeKey.ExitDialog.MessageIncreaseSlotInventorySuccess(Constant.COUNT_SLOT_INVENTORY_ADDED_WHEN_BUY), true, () => {
                     this.buttonAddSlot.interactable = true;
                 });
 

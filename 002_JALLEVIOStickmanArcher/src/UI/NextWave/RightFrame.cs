@@ -155,11 +155,11 @@ namespace JALLEVIO.StickmanArcher.UI.NextWave
         {
             int gold = 0;
 
-            gold += 25 * BattleManager.Instance.CountMonster_A_Die;
-            gold += 35 * BattleManager.Instance.CountMonster_B_Die;
-            gold += 60 * BattleManager.Instance.CountMonster_C_Die;
-            gold += 100 * BattleManager.Instance.CountMonster_D_Die;
-            gold += 165 * BattleManager.Instance.CountMonster_E_Die;
+            gold += Constant.GOLD_KILL_MONSTER_A * BattleManager.Instance.CountMonster_A_Die;
+            gold += Constant.GOLD_KILL_MONSTER_B * BattleManager.Instance.CountMonster_B_Die;
+            gold += Constant.GOLD_KILL_MONSTER_C * BattleManager.Instance.CountMonster_C_Die;
+            gold += Constant.GOLD_KILL_MONSTER_D * BattleManager.Instance.CountMonster_D_Die;
+            gold += Constant.GOLD_KILL_MONSTER_E * BattleManager.Instance.CountMonster_E_Die;
 
             return gold;
         }
