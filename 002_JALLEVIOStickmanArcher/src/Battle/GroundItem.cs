@@ -445,29 +445,24 @@ namespace JALLEVIO.StickmanArcher.Battle
         //tính toán max height
         private float CalculateMaxHeight(JALLEVIO.CamManager.ResolutionManager cameraHelper)
         {
-            float result = 0f;
             // The top limit sits 5 units below the canvas top, the bottom 2 units above the canvas
             // bottom.
-            result = cameraHelper.CanvasTopRight.y - Data.Constant.DISTANCE_TOP_SCREEN;
-            return result;
+            return cameraHelper.CanvasTopRight.y - Data.Constant.DISTANCE_TOP_SCREEN;
         }
         //tính toán min height
         private float CalculateMinHeight(JALLEVIO.CamManager.ResolutionManager cameraHelper)
         {
-            float result = cameraHelper.CanvasBottomRight.y + Data.Constant.DISTANCE_BOTTOM_SCREEN;
-            return result;
+            return cameraHelper.CanvasBottomRight.y + Data.Constant.DISTANCE_BOTTOM_SCREEN;
         }
         //tính toán min width
         private float CalculateMinWidth(JALLEVIO.CamManager.ResolutionManager cameraHelper)
         {
-            float result = cameraHelper.CanvasBottomRight.x - Data.Constant.FRONT_PARTY_DISTANCE_SCREEN;
-            return result;
+            return cameraHelper.CanvasBottomRight.x - Data.Constant.FRONT_PARTY_DISTANCE_SCREEN;
         }
         //tính toán max width
         private float CalculateMaxWidth(JALLEVIO.CamManager.ResolutionManager cameraHelper)
         {
-            float result = cameraHelper.CanvasBottomRight.x - Data.Constant.BEHIND_PARTY_DISTANCE_SCREEN;
-            return result;
+            return cameraHelper.CanvasBottomRight.x - Data.Constant.BEHIND_PARTY_DISTANCE_SCREEN;
         }
 
         /// <summary>

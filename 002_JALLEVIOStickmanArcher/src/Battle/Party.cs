@@ -244,8 +244,7 @@ namespace JALLEVIO.StickmanArcher.Battle
         public HeathBar GetHeathBar()
         {
             var heathBarObject = PoolManager.Get("Heath Bar");
-            var heathBar = heathBarObject.GetComponent<HeathBar>();
-            return heathBar;
+            return heathBarObject.GetComponent<HeathBar>();
         }
 
         #endregion

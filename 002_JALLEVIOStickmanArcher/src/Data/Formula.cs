@@ -107,8 +107,6 @@ namespace JALLEVIO.StickmanArcher.Data
 		}
 		public static  int CalculateGoldReceiveSpecial(int wave)
 		{
-			int total = 0;
-
 			// Integer division makes the bonus step every 10 waves: waves 0 to 9 add 0, waves 10
 			// to 19 add 250.
 			int rutGon = 250*  (wave/ 10);
@@ -120,9 +118,7 @@ namespace JALLEVIO.StickmanArcher.Data
 
 			// The int overload of Random.Range excludes its maximum, so the +1 keeps moc_max
 			// reachable. Wave 12 gives 650 to 1000 inclusive.
-			total = UnityEngine.Random.Range(moc_min, moc_max+1);
-
-			return total;
+			return UnityEngine.Random.Range(moc_min, moc_max+1);
 		}
 
 		/// <summary>
@@ -131,24 +127,17 @@ namespace JALLEVIO.StickmanArcher.Data
 		/// </summary>
 		public  static  int CalculateGemReceiveSpeical(int wave)
 		{
-			int total = 0;
-
 			var list_value = new List<int> (){ 40, 50, 60, 70 , 80 , 90, 100 , 150};
 
 			// The int Random.Range excludes Count, so the index always stays inside the list.
 			int index = UnityEngine.Random.Range(0, list_value.Count);
 
-			total = list_value[index];
-
-
-			return total;
+			return list_value[index];
 		}
 
 
 		public static int CalculateGoldReceiveNormal(int wave)
 		{
-			int total =0;
-
 			// Steps every 10 waves like the special reward, but by 150. Wave 25 gives 400 to 550
 			// inclusive.
 			int  rutGon = 150*(wave /10);
@@ -156,9 +145,7 @@ namespace JALLEVIO.StickmanArcher.Data
 			int moc_min = 100 + rutGon;
 			int moc_max = 250 + rutGon;
 
-			total = UnityEngine.Random.Range(moc_min, moc_max+1);
-
-			return total;
+			return UnityEngine.Random.Range(moc_min, moc_max+1);
 		}
 
 
@@ -173,15 +160,11 @@ namespace JALLEVIO.StickmanArcher.Data
 			moc_max = 1100 + (200 * (BattleManager.Instance.CurrentWave /10));
 
 
-			int value = UnityEngine.Random.Range(moc_min, moc_max +1);
-
-
-			return value;
+			return UnityEngine.Random.Range(moc_min, moc_max +1);
 		}
 
 		public static int CalculateGemBounsKillBoss()
 		{
-			int total=0;
 			int moc_min = 0;
 			int moc_max = 0;
 
@@ -189,9 +172,7 @@ namespace JALLEVIO.StickmanArcher.Data
 			moc_min = 10 + ( 5* ( BattleManager.Instance.CurrentWave /10 ));
 			moc_max = 20 +  (5* ( BattleManager.Instance.CurrentWave /10 ));
 
-			total = UnityEngine.Random.Range(moc_min, moc_max +1);
-
-			return total;
+			return UnityEngine.Random.Range(moc_min, moc_max +1);
 		}
 
 

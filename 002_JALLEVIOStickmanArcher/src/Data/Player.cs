@@ -144,11 +144,8 @@ namespace JALLEVIO.StickmanArcher.Data
             {
                 string language = ObscuredPrefs.GetString("Language_Game", "English");
 
-                UI.LanguageDialog.ItemLanguage.LanguageType typeLanguage =
-                    (UI.LanguageDialog.ItemLanguage.LanguageType) System.Enum.Parse(
-                        typeof(UI.LanguageDialog.ItemLanguage.LanguageType), language);
-
-                return typeLanguage;
+                return (UI.LanguageDialog.ItemLanguage.LanguageType) System.Enum.Parse(
+                    typeof(UI.LanguageDialog.ItemLanguage.LanguageType), language);
             }
         }
 

@@ -436,8 +436,7 @@ namespace JALLEVIO.StickmanArcher.Helper
             /// </summary>
             public static string CurrentWaveBattle(int wave)
             {
-                string text = string.Format("WAVE: <color=#f8ea35>{0}</color>", wave);
-                return text;
+                return string.Format("WAVE: <color=#f8ea35>{0}</color>", wave);
             }
 
             public static string HighestWave(int wave)

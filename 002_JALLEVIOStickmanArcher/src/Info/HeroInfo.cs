@@ -282,8 +282,7 @@ namespace JALLEVIO.StickmanArcher.Info
             string keyBaseGrowth = BaseName + "_" + current_star;
             float growthParam = DataManager.BaseHeroes[keyBaseGrowth].BaseGrowthValue;
 
-            float attack = currentBaseHero.BaseAttack + level * 2 * growthParam * currentBaseHero.BaseAttack * .05f;
-            return attack;
+            return currentBaseHero.BaseAttack + level * 2 * growthParam * currentBaseHero.BaseAttack * .05f;
         }
 
         public float CalculateHeathValueUpgradeHero(int level)
@@ -293,8 +292,7 @@ namespace JALLEVIO.StickmanArcher.Info
             float growthParam = DataManager.BaseHeroes[keyBaseGrowth].BaseGrowthValue;
             // Quadratic in level. For example, base 100, growth 1, level 10 gives 100 +
             // 10*(10+1+5) = 260.
-            float heath = currentBaseHero.BaseHeath + level * (level + growthParam + currentBaseHero.BaseHeath * .05f);
-            return heath;
+            return currentBaseHero.BaseHeath + level * (level + growthParam + currentBaseHero.BaseHeath * .05f);
         }
 
         public float CalculateGoldUpgradeHero(int level)
@@ -330,8 +328,7 @@ namespace JALLEVIO.StickmanArcher.Info
             var currentBaseHero = DataManager.BaseHeroes[name];
             // Uses the named hero's own BaseGrowthValue, not the star-keyed growth entry used for
             // attack and health.
-            float manaRegenValue = currentBaseHero.ManaRegen + star * (currentBaseHero.BaseGrowthValue * currentBaseHero.ManaRegen * .05f);
-            return manaRegenValue;
+            return currentBaseHero.ManaRegen + star * (currentBaseHero.BaseGrowthValue * currentBaseHero.ManaRegen * .05f);
         }
         #endregion
 

@@ -84,14 +84,12 @@ namespace JALLEVIO.StickmanArcher.Items
 
         private float CalculateBaseDamage(float heath)
         {
-            float dmg = 10.0f + heath * 0.4f;
-            return dmg;
+            return 10.0f + heath * 0.4f;
         }
 
         private float CalcuateBurnDamage(float heath)
         {
-            float dmg = 3.0f + heath * 0.03f;
-            return dmg;
+            return 3.0f + heath * 0.03f;
         }
     }
 }

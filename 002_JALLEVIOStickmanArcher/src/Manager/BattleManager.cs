@@ -605,7 +605,6 @@ namespace JALLEVIO.StickmanArcher.Manager
         }
         MapItem GetMap()
         {
-            MapItem mapCurrent = null;
             // Wave layouts are JSON files under Resources/Wave named by wave number. A wave with
             // no file reuses the Wave/60 layout, so wave 73 plays wave 60's layout unless a
             // Wave/73 file exists.
@@ -617,8 +616,7 @@ namespace JALLEVIO.StickmanArcher.Manager
             // Each call parses the file again and returns a fresh MapItem. That matters because
             // boss setup later removes entries from ListBuc, and the removal must not carry over
             // to the next wave.
-            mapCurrent = JsonMapper.ToObject<MapItem>(textAsset.text);
-            return mapCurrent;
+            return JsonMapper.ToObject<MapItem>(textAsset.text);
         }
         void LoadSkillPaties()
         {

@@ -251,8 +251,7 @@ namespace JALLEVIO.StickmanArcher.Tools
 			int index = indexMap = index_map;
 			// Loads "Map/Map_<n>/Data" from Resources; with index_map = 3 the path is
 			// "Map/Map_3/Data".
-			BackgroundData result = Resources.Load<BackgroundData>("Map/" + ("Map_" + index) + "/Data");
-			return result;
+			return Resources.Load<BackgroundData>("Map/" + ("Map_" + index) + "/Data");
 		}
 
 		public void SetUpBackground()

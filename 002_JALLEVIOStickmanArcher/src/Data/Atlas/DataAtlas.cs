@@ -88,15 +88,13 @@ namespace JALLEVIO.StickmanArcher.Data.Atlas
             // Icon name is "skill_" + hero name; for example, a hero named batman needs a sprite
             // "skill_batman".
             string spriteName = "skill_" + heroInfo.Name;
-            var sprite = GetSprite(spriteName);
-            return sprite;
+            return GetSprite(spriteName);
         }
 
         public Sprite GetSpriteIconSkillHero(string name)
         {
             string spriteName = "skill_" + name;
-            var sprite = GetSprite(spriteName);
-            return sprite;
+            return GetSprite(spriteName);
         }
 
 
@@ -121,8 +119,7 @@ namespace JALLEVIO.StickmanArcher.Data.Atlas
                 default:
                     throw new NotSupportedException("not supported type " + passiveEnum);
             }
-            Sprite sprite = GetSprite(name);
-            return sprite;
+            return GetSprite(name);
         }
 
         /// <summary>
@@ -131,8 +128,7 @@ namespace JALLEVIO.StickmanArcher.Data.Atlas
         /// </summary>
         public Sprite GetSpriteFromList(string name)
         {
-            var result = sprites.Find(i => i.name == name);
-            return result;
+            return sprites.Find(i => i.name == name);
         }
     }
 }

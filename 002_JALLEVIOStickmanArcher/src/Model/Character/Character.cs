@@ -758,16 +758,14 @@ namespace JALLEVIO.StickmanArcher.Model.Character
                     touchForce = GameHelper.GetTouchForceFollowAIType_NPC(aiType);
                 }
             }
-            var force_velocity = GameHelper.GetForceVelocityCharacter(touchForce, angle_shoot, _force_velocity);
-            return force_velocity;
+            return GameHelper.GetForceVelocityCharacter(touchForce, angle_shoot, _force_velocity);
         }
 
         public float GetAngleForceShoot()
         {
             // The angle sign depends on the side so that the same bone rotation aims toward the
             // enemy from either side.
-            float angle = isLeftSide ? -boneRotate.transform.localEulerAngles.z : boneRotate.transform.localEulerAngles.z;
-            return angle;
+            return isLeftSide ? -boneRotate.transform.localEulerAngles.z : boneRotate.transform.localEulerAngles.z;
         }
 
         public float AutoAimToTarget(Character _character)

@@ -1345,37 +1345,27 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
 
 		private List<BaseHero> BaseHero_Type_1()
 		{
-			var herosTest = new List<BaseHero>();
-			herosTest = DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 1);
-			return herosTest;
+			return DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 1);
 		}
 
 		private List<BaseHero> BaseHero_Type_2()
 		{
-			var herosTest = new List<BaseHero>();
-			herosTest = DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 2);
-			return herosTest;
+			return DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 2);
 		}
 
 		private List<BaseHero> BaseHero_Type_3()
 		{
-			var herosTest = new List<BaseHero>();
-			herosTest = DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 3);
-			return herosTest;
+			return DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 3);
 		}
 
 		private List<BaseHero> BaseHero_Type_4()
 		{
-			var herosTest = new List<BaseHero>();
-			herosTest = DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 4);
-			return herosTest;
+			return DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 4);
 		}
 
 		private List<BaseHero> BaseHero_Type_5()
 		{
-			var herosTest = new List<BaseHero>();
-			herosTest = DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 5);
-			return herosTest;
+			return DataManager.ListBaseHeroes.FindAll(i => i.MaxStar == 5);
 		}
 
 		/// <summary>

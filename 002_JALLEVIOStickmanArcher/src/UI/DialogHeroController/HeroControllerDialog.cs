@@ -119,10 +119,8 @@ namespace JALLEVIO.StickmanArcher.UI.DialogHeroController
 
         public int GetNumberOfCells(EnhancedScroller scroller)
         {
-            var count = 0;
             // Ceiling of Count / 4: 8 heroes give 2 rows, 9 give 3.
-            count = Player.Instance.ListHeroInfo.Count % 4 == 0 ? Player.Instance.ListHeroInfo.Count / 4 : Player.Instance.ListHeroInfo.Count / 4 + 1;
-            return count;
+            return Player.Instance.ListHeroInfo.Count % 4 == 0 ? Player.Instance.ListHeroInfo.Count / 4 : Player.Instance.ListHeroInfo.Count / 4 + 1;
         }
         #endregion
     }
