@@ -73,9 +73,9 @@ namespace JALLEVIO.StickmanArcher.Battle
             // The character must already belong to a party with a platform, because the party is
             // dereferenced here.
             var cachedGround = character.CurrentParty.GetGround(character);
-            var isBOsss = cachedGround as Battle.GroundItemNPC;
+            var groundNpc = cachedGround as Battle.GroundItemNPC;
             // offset boss heath == (x, y +1.5f, z);
-            if (isBOsss != null && isBOsss.Type == GroundItemNPC.GroundType.Boss)
+            if (groundNpc != null && groundNpc.Type == GroundItemNPC.GroundType.Boss)
             {
                 Vector3 offset = new Vector3(character.OffsetHeathBar.x,
                                             character.OffsetHeathBar.y + 1.5f,

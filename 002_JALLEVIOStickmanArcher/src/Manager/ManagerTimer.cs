@@ -84,8 +84,8 @@ namespace JALLEVIO.StickmanArcher.Manager
         {
             if (isInitialized)
             {
-                string datac = now.ToString(FMT);
-                CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString(LAST_TIME_PLAY, datac);
+                string savedTime = now.ToString(FMT);
+                CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString(LAST_TIME_PLAY, savedTime);
             }
         }
 

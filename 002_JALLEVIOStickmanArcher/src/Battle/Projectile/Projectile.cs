@@ -154,7 +154,7 @@ namespace JALLEVIO.StickmanArcher.Battle.Projectile
 
         #endregion
 
-        #region TestCollider
+        #region Collision Events
 
         /// <summary>
         /// Any exception from impact handling just removes the projectile.

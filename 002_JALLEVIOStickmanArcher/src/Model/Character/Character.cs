@@ -1367,7 +1367,7 @@ namespace JALLEVIO.StickmanArcher.Model.Character
         }
         #endregion
 
-        #region YYY
+        #region TYPES & TWEENS
         /// <summary>
         /// These values are compared only for equality. Their names double as the Spine animation
         /// names.

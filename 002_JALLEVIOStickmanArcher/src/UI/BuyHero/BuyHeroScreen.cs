@@ -1374,12 +1374,12 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
 		/// </summary>
 		private List<BaseHero> BaseHero_Type_2_1()
 		{
-			var herosTest = new List<BaseHero>();
+			var heroes = new List<BaseHero>();
 			var baseGreenArrow = DataManager.BaseHeroes["green_arrow_2"];
 			var baseHarleyQueen = DataManager.BaseHeroes["harley_quinn_2"];
-			herosTest.Add(baseGreenArrow);
-			herosTest.Add(baseHarleyQueen);
-			return herosTest;
+			heroes.Add(baseGreenArrow);
+			heroes.Add(baseHarleyQueen);
+			return heroes;
 		}
 
 		/// <summary>
@@ -1387,22 +1387,22 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
 		/// </summary>
 		private List<BaseHero> BaseHero_Type_3_1()
 		{
-			var herosTest = new List<BaseHero>();
+			var heroes = new List<BaseHero>();
 			var baseGreenArrow = DataManager.BaseHeroes["green_arrow_3"];
 			var baseHarleyQueen = DataManager.BaseHeroes["batman_3"];
-			herosTest.Add(baseGreenArrow);
-			herosTest.Add(baseHarleyQueen);
-			return herosTest;
+			heroes.Add(baseGreenArrow);
+			heroes.Add(baseHarleyQueen);
+			return heroes;
 		}
 
 		private List<BaseHero> BaseHero_Type_5_1()
 		{
-			var herosTest = new List<BaseHero>();
+			var heroes = new List<BaseHero>();
 			var baseGreenArrow = DataManager.BaseHeroes["green_arrow_5"];
 			var baseHarleyQueen = DataManager.BaseHeroes["batman_5"];
-			herosTest.Add(baseGreenArrow);
-			herosTest.Add(baseHarleyQueen);
-			return herosTest;
+			heroes.Add(baseGreenArrow);
+			heroes.Add(baseHarleyQueen);
+			return heroes;
 		}
 
 		/// <summary>
@@ -1411,12 +1411,12 @@ namespace JALLEVIO.StickmanArcher.UI.BuyHero
 		/// </summary>
 		private List<BaseHero> BaseHero_Type_2_2()
 		{
-			var herosTest = new List<BaseHero>();
+			var heroes = new List<BaseHero>();
 			var baseGreenArrow = DataManager.BaseHeroes["green_arrow_2"];
 			var baseHarleyQueen = DataManager.BaseHeroes["batman_2"];
-			herosTest.Add(baseGreenArrow);
-			herosTest.Add(baseHarleyQueen);
-			return herosTest;
+			heroes.Add(baseGreenArrow);
+			heroes.Add(baseHarleyQueen);
+			return heroes;
 		}
 	}
 }
