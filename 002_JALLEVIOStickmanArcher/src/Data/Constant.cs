@@ -18,9 +18,6 @@ namespace JALLEVIO.StickmanArcher.Data
         public const int GEM_BUY_SLOT_IN_INVENTORY = 50;
         public const int COUNT_SLOT_INVENTORY_ADDED_WHEN_BUY = 5;
 
-        /// <summary>
-        /// Likely gem exchange rate; only the value 100 is shown here.
-        /// </summary>
         public const int GEM_RATE = 100;
         public const int GOLD_KILL_MONSTER_A = 25;
         public const int GOLD_KILL_MONSTER_B = 35;
@@ -122,9 +119,6 @@ namespace JALLEVIO.StickmanArcher.Data
         public const string PROJECTILE_SUNSHINE_TAG = "projectile_sunshine";
 
 
-        /// <summary>
-        /// Each ItemType value except 0 is a single bit, but 3 is skipped.
-        /// </summary>
         public enum GroundNPC
         {
             NPC,
@@ -139,7 +133,7 @@ namespace JALLEVIO.StickmanArcher.Data
         }
 
         /// <summary>
-        /// flag item
+        /// flag item: each value except 0 is a single bit.
         /// </summary>
         public enum ItemType
         {
